@@ -206,6 +206,7 @@ namespace FenlaLia {
     }
 
     [System.CodeDom.Compiler.GeneratedCodeAttribute("Microsoft.Tools.ServiceModel.Svcutil", "2.2.0-preview1.23462.5")]
+    [System.ServiceModel.ServiceContractAttribute(Namespace="http://tempuri.org/", ConfigurationName="FenlaLia.webServiceSoap")]
     public interface webServiceSoap {
         
         [System.ServiceModel.OperationContractAttribute(Action="http://tempuri.org/IsUserValid", ReplyAction="*")]

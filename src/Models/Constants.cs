@@ -90,5 +90,19 @@ namespace zaldeTec.Models
 		public static string Sort_Auswahl_TK_Kontrolle = "00100";
 		public static string Sort_Auswahl_Arzneibuch = "11110";
 		public static string Sort_Auswahl_Rauschekontrolle = "00100";		
+
+		/// <summary>
+		/// Values of valtedor_StammSau.Status_aktuell: 1 Zuchtläufer, 2 abgesetzt, 3 belegt, 5 Abgang
+		/// (4 is ferkelführend). Beruecksichtigung and Deckbereit have no code of their own.
+		/// </summary>
+		public enum Status
+		{
+			Zuchtlaeufer = 1,
+			abgesetzt = 2,
+			traechtig = 3,
+			Abgang = 5,
+			Beruecksichtigung = 6,
+			Deckbereit = 7
+		}
 	}
 }

@@ -1,5 +1,7 @@
+#if ANDROID
 using Android.Views;
 using Android.Views.InputMethods;
+#endif
 using Microsoft.Maui.ApplicationModel;
 
 namespace zaldeTec.Platforms
@@ -11,6 +13,7 @@ namespace zaldeTec.Platforms
         /// </summary>
         public static void HideKeyboard()
         {
+#if ANDROID
             Android.Content.Context context = global::Microsoft.Maui.ApplicationModel.Platform.AppContext;
             InputMethodManager imm = context.GetSystemService(Android.Content.Context.InputMethodService) as InputMethodManager;
             if (imm is not null)
@@ -23,6 +26,7 @@ namespace zaldeTec.Platforms
                 // Clearing focus keeps a focused entry from reopening the keyboard straight away.
                 activity.Window.DecorView.ClearFocus();
             }
+#endif
         }
     }
 }

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using zaldeTec.Models;
 using SQLite;
-using CommunityToolkit.Maui;
 
 namespace zaldeTec.Services
 {
@@ -76,7 +75,7 @@ namespace zaldeTec.Services
         /// Filter is read as flags: character n set to "1" admits status n+1, so "1010" keeps
         /// Zuchtläufer and Belegt; an empty filter keeps every animal.
         /// </summary>
-        public static List<string> GetTierList(string CodeArt, string Filter)
+        public static List<string> GetTierList(string CodeArt, string Filter = "")
         {
             Data.SkSauenItemDatabase database = new Data.SkSauenItemDatabase();
             Data.StammSauDatabase datastammsau = new Data.StammSauDatabase();

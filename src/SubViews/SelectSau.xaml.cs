@@ -1,13 +1,6 @@
 namespace zaldeTec.SubViews;
 
+// The constructor and the members are in SelectSau.2.xaml.cs.
 public partial class SelectSau : ContentView
 {
-	/// <summary>
-	/// Builds the picker, entry and submit button from XAML; all values come from the page's
-	/// binding context.
-	/// </summary>
-	public SelectSau()
-	{
-		InitializeComponent();
-	}
 }

@@ -1,5 +1,4 @@
 using CommunityToolkit.Mvvm.ComponentModel;
-using DevExpress.Maui.CollectionView;
 using DevExpress.Maui.Core;
 using DevExpress.Maui.Editors;
 using zaldeTec.Data;
@@ -7,8 +6,6 @@ using zaldeTec.Models;
 using zaldeTec.Resources.Languages;
 using zaldeTec.Services;
 using zaldeTec.Views;
-using zaldeTec.Views.Controls;
-using zaldeTec.Views.Controls.Popup_View;
 using Microsoft.Maui.ApplicationModel;
 using Microsoft.Maui.Controls.Compatibility;
 using Microsoft.Maui.Dispatching;

@@ -154,7 +154,7 @@ public partial class BelegenViewModel : BaseViewModel
     public BelegenViewModel()
     {
         InputEnabled = "True";
-        _LoadTierItems(TierArtItems[SelectedSauArt].Name, Sort_Auswahl_Belegen_Alle);
+        _LoadTierItems(TierArtItems[SelectedSauArt].Name, Constants.Sort_Auswahl_Belegen_Alle);
 
         vorgaengeDatabase = new VorgaengeDatabase();
         belegungDatabase = new BelegungDatabase();

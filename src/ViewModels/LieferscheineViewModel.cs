@@ -8,11 +8,9 @@ using zaldeTec.Services;
 using DevExpress.Maui.Controls;
 using System.Collections.Generic;
 using System.Linq;
-using CommunityToolkit.Maui.Converters;
 using zaldeTec.Data;
 using DevExpress.Maui.Editors;
 using zaldeTec.Resources.Languages;
-using CommunityToolkit.Maui.Views;
 using Microsoft.Maui.Controls;
 using System.Windows.Input;
 

@@ -15,7 +15,7 @@ using zaldeTec.Platforms;
 
 namespace zaldeTec.ViewModels;
 
-public class TKViewModel : BaseViewModel
+public partial class TKViewModel : BaseViewModel
 {
     public string TabTitelTK = AppResources.TK_Tab_TK;
     public string TabTitelBrunst = AppResources.TK_Tab_Brunst;

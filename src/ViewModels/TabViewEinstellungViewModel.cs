@@ -11,7 +11,6 @@ using zaldeTec.Data;
 using zaldeTec.Models;
 using zaldeTec.Resources.Languages;
 using zaldeTec.Services;
-using zaldeTec.Utilities;
 using Microsoft.Maui.ApplicationModel.DataTransfer;
 using Microsoft.Maui.Controls;
 using Microsoft.Maui.Storage;

@@ -1,4 +1,3 @@
-using CommunityToolkit.Maui.Behaviors;
 using zaldeTec.Controls;
 using zaldeTec.Helper;
 using zaldeTec.Resources.Languages;

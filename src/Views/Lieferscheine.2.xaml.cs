@@ -1,5 +1,4 @@
 using zaldeTec.Services;
-using zaldeTec.Views.DialogViews;
 
 namespace zaldeTec.Views;
 

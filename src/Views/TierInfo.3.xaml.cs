@@ -2,18 +2,12 @@ using zaldeTec.Resources.Languages;
 using zaldeTec.Services;
 using DevExpress.Maui.Charts;
 using DevExpress.Maui.Editors;
-using DevExpress.Maui.Scheduler;
 
 namespace zaldeTec.Views
 {
     // Tierdetails-Ansicht
     public partial class TierInfo : ContentPage
     {
-        public TierInfo()
-        {
-            InitializeComponent();
-        }
-
         // Kopfzeile der Wurfdaten
         private DataTemplate CreateWurfdatenHeaderTemplate()
         {

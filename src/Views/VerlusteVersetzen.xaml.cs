@@ -1,7 +1,5 @@
 using CommunityToolkit.Mvvm.Messaging;
-using zaldeTec.Common;
 using zaldeTec.Controls;
-using zaldeTec.Messages;
 using zaldeTec.ViewModels;
 
 namespace zaldeTec.Views;

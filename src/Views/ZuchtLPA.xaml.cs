@@ -1,12 +1,9 @@
 using zaldeTec.Data;
-using zaldeTec.Functions;
-using zaldeTec.SubClasses;
 using zaldeTec.SubViews;
 using zaldeTec.ViewModels;
 using DevExpress.Maui.Editors;
 using System;
 using zaldeTec.Resources.Languages;
-using zaldeTec.Resources.Strings;
 using zaldeTec.Controls;
 
 namespace zaldeTec.Views;
@@ -236,6 +233,7 @@ public partial class ZuchtLPA : ContentPage
     {
         Save.Focus();
     }
+#if ANDROID
     /// <summary>
     /// Depth-first search that returns the first EditText under root, or null if the tree holds
     /// none. Composite controls wrap their text box in containers.
@@ -253,8 +251,10 @@ public partial class ZuchtLPA : ContentPage
         }
         return null;
     }
+#endif
     private void WireNumpadEnter(Microsoft.Maui.Controls.VisualElement element, Action onSubmit)
     {
+#if ANDROID
         void Attach()
         {
             var native = element?.Handler?.PlatformView as Android.Views.View;
@@ -303,5 +303,6 @@ public partial class ZuchtLPA : ContentPage
         // is retried whenever the handler changes or the element loads.
         element.HandlerChanged += (_, __) => Attach();
         element.Loaded += (_, __) => Attach();
+#endif
     }
 }

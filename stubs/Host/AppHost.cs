@@ -26,6 +26,7 @@ public static class AppHost
     public static Action<string> Output = Console.WriteLine;
 
     static bool platformInstalled;
+    static List<(FieldInfo, object)> initialState;
 
     /// <summary>Starts the app on the data folder: the window and its Shell with the start page.</summary>
     public static Window Start(string dataDirectory)
@@ -40,11 +41,17 @@ public static class AppHost
         Shown.Clear(); Launched.Clear(); SharedFiles.Clear(); Answers.Clear();
 
         // Each start is a new process on the phone: the app's static state (open databases, settings,
-        // preselected animals) begins anew.
-        foreach (var connection in new[] { Data.Database._connection, Data.SettingsDatabase._connection, Data.SettingsVorgaengeDatabase._connection })
-            connection?.Close();
-        foreach (var type in typeof(MauiProgram).Assembly.GetTypes().Where(t => !t.ContainsGenericParameters && t.Namespace is "zaldeTec.Models" or "zaldeTec.Data" or "zaldeTec.ViewModels"))
-            type.TypeInitializer?.Invoke(null, null);
+        // preselected animals) begins anew. The first start takes the values that a new process has.
+        Data.Database._connection?.Close();
+        Data.SettingsDatabase._connection?.Close();
+        Data.SettingsVorgaengeDatabase._connection?.Close();
+        initialState ??= typeof(MauiProgram).Assembly.GetTypes()
+            .Where(t => !t.ContainsGenericParameters && t.Namespace is "zaldeTec.Models" or "zaldeTec.Data" or "zaldeTec.ViewModels")
+            .SelectMany(t => t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
+            .Where(f => !f.IsLiteral && !f.IsInitOnly)
+            .Select(f => (f, f.GetValue(null))).ToList();
+        foreach (var (field, value) in initialState)
+            field.SetValue(null, value);
 
         MauiApp = MauiProgram.CreateMauiApp();
         var app = MauiApp.Services.GetRequiredService<IApplication>();

@@ -1,6 +1,7 @@
 // Stand-in for the Android host, which is not rebuilt here. It plays the platform's part for the app:
 // an inline dispatcher, the Essentials the app calls (file system, version tracking, launcher, share,
 // main thread), answers to dialogs, a window with a minimal handler, and a printout of what the app shows.
+using System.Globalization;
 using System.Reflection;
 using Microsoft.Extensions.DependencyInjection;
 using Microsoft.Maui.ApplicationModel.DataTransfer;
@@ -87,6 +88,8 @@ public static class AppHost
 
     static void InstallPlatform()
     {
+        // The phone's locale: the app reads and writes dates as dd.MM.yyyy.
+        CultureInfo.DefaultThreadCurrentCulture = CultureInfo.CurrentCulture = new CultureInfo("de-DE");
         DispatcherProvider.SetCurrent(new InlineDispatcherProvider());
         var essentials = typeof(FileSystem).Assembly;
         void Call(Type type, string method, params object[] args) =>

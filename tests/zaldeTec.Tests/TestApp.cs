@@ -12,7 +12,7 @@ public static class TestApp
     public static Window Start(bool farm = true, bool zucht = true)
     {
         // One data folder for all tests: the app's paths are set once per process, as on the phone.
-        var dir = Path.Combine(Path.GetTempPath(), "zaldetec-tests");
+        var dir = Path.Combine(Path.GetTempPath(), "zaldetec-tests-" + Environment.ProcessId);
         if (Directory.Exists(dir))
             Directory.Delete(dir, true);
         Directory.CreateDirectory(dir);

@@ -120,7 +120,7 @@ namespace zaldeTec.Data
             {
                 VorgaengeDatabase qs = new VorgaengeDatabase();
                 List<valtedor_vorgaenge> liste = qs.QueryAsync<valtedor_vorgaenge>(
-                     "select * from valtedor_vorgaenge where Para1 = \"ElETier\" and Para8 = \"" + TierNr?.Replace("\"", "\"\"") + "\";");
+                     "select * from valtedor_vorgaenge where Para1 = 'ElETier' and Para8 = '" + TierNr?.Replace("'", "''") + "';");
                 if (liste != null && liste.Count > 0)
                 {
                     DsaID = Convert.ToInt32(liste.First().Para3.ToString());

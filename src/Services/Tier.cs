@@ -179,8 +179,8 @@ namespace zaldeTec.Services
                 Data.AfETierDatabase database = new Data.AfETierDatabase();
 
                 // mit Alter
-                string connectionString = "select *, cast(julianday(date('now')) - julianday(SUBSTR(WurfDat, 7,4)||\"-\"||substr(WurfDat, 4,2)||\"-\"||substr(WurfDat, 1,2)) as INTEGER) as 'Tage' from valtedor_AfETier";
-                connectionString += " where RegTestDT = \"\"";
+                string connectionString = "select *, cast(julianday(date('now')) - julianday(SUBSTR(WurfDat, 7,4)||'-'||substr(WurfDat, 4,2)||'-'||substr(WurfDat, 1,2)) as INTEGER) as 'Tage' from valtedor_AfETier";
+                connectionString += " where RegTestDT = ''";
 
                 // Single quotes are doubled because the sex value is concatenated straight into
                 // the SQL text.

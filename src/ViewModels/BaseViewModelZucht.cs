@@ -49,11 +49,8 @@ namespace zaldeTec.ViewModels
             TierItemsZucht = Tier.GetTierListZucht(TierArtItemsZucht[value].Name);
 
             var Einstellung = new TabViewEinstellungModel();
-            // The choice is saved under the breeding key, but the same static SelectBoxTierArt
-            // used by BaseViewModel is overwritten. A later BaseViewModel constructor therefore
-            // looks this name up in its own TierArtItems.
             Einstellung.saveEinstellung("SelectBoxTierArtZucht", TierArtItemsZucht[value].Name);
-            TabViewEinstellungModel.SelectBoxTierArt = TierArtItemsZucht[value].Name;
+            TabViewEinstellungModel.SelectBoxTierArtZucht = TierArtItemsZucht[value].Name;
         }
     }
 }

@@ -32,6 +32,8 @@ public static class AppHost
     /// <summary>Starts the app on the data folder: the window and its Shell with the start page.</summary>
     public static Window Start(string dataDirectory)
     {
+        // The phone's locale: the app reads and writes dates as dd.MM.yyyy.
+        CultureInfo.DefaultThreadCurrentCulture = CultureInfo.CurrentCulture = new CultureInfo("de-DE");
         DataDirectory = Path.GetFullPath(dataDirectory);
         Directory.CreateDirectory(DataDirectory);
         if (!platformInstalled)
@@ -88,8 +90,6 @@ public static class AppHost
 
     static void InstallPlatform()
     {
-        // The phone's locale: the app reads and writes dates as dd.MM.yyyy.
-        CultureInfo.DefaultThreadCurrentCulture = CultureInfo.CurrentCulture = new CultureInfo("de-DE");
         DispatcherProvider.SetCurrent(new InlineDispatcherProvider());
         var essentials = typeof(FileSystem).Assembly;
         void Call(Type type, string method, params object[] args) =>

@@ -1,4 +1,3 @@
-using System.Globalization;
 using zaldeTec.Controls;
 using zaldeTec.Models;
 using zaldeTec.Resources.Languages;
@@ -7,13 +6,8 @@ using zaldeTec.Views;
 
 namespace zaldeTec.Tests;
 
-public class ZuchtTests : IDisposable
+public class ZuchtTests
 {
-    // the phone's German locale: the farm database's dates are dd.MM.yyyy, which the app parses with the current culture
-    readonly CultureInfo kultur = CultureInfo.CurrentCulture;
-    public ZuchtTests() => CultureInfo.CurrentCulture = new CultureInfo("de-DE");
-    public void Dispose() => CultureInfo.CurrentCulture = kultur;
-
     static string Today => DateTime.Now.ToString("dd.MM.yyyy");
 
     // Sets the breeding form as the settings page saves it, has the app read the settings, and presses the Zucht button.

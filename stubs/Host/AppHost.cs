@@ -45,6 +45,9 @@ public static class AppHost
 
         // Each start is a new process on the phone: the app's static state (open databases, settings,
         // preselected animals) begins anew. The first start takes the values that a new process has.
+        // The old process's objects are gone too (their finalizers close the shared connections).
+        GC.Collect();
+        GC.WaitForPendingFinalizers();
         Data.Database._connection?.Close();
         Data.SettingsDatabase._connection?.Close();
         Data.SettingsVorgaengeDatabase._connection?.Close();

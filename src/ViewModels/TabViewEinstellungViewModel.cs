@@ -612,10 +612,10 @@ namespace zaldeTec.ViewModels
                 TabViewEinstellungModel.eMailBestaetigung = "";
             }
 
-            settingsDatabase.SaveItemAsync("vornullen", EberAutoNullen.ToString());
-            TabViewEinstellungModel.vorNullen = EberAutoNullen;
-            settingsDatabase.SaveItemAsync("vornullenbarcode", RfidAutoNullen.ToString());
-            TabViewEinstellungModel.vorNullenBarcode = RfidAutoNullen;
+            settingsDatabase.SaveItemAsync("vornullen", RfidAutoNullen.ToString());
+            TabViewEinstellungModel.vorNullen = RfidAutoNullen;
+            settingsDatabase.SaveItemAsync("vornullenbarcode", EberAutoNullen.ToString());
+            TabViewEinstellungModel.vorNullenBarcode = EberAutoNullen;
 
             // Erfolgreich gespeichert
             await Shell.Current.DisplayAlert(AppResources.MessageBox_Erfolgreich, AppResources.MessageBox_Datengespeichert, AppResources.MessageBox_OK);

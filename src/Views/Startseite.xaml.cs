@@ -7,6 +7,8 @@ namespace zaldeTec.Views
     {
         public Startseite()
         {
+            // The stored language is loaded before the texts are built (the view model comes later).
+            new TabViewEinstellungModel().setEinstellungen();
             InitializeComponent();
         }
 
@@ -28,7 +30,7 @@ namespace zaldeTec.Views
         private async void OnLieferscheinClicked(object sender, EventArgs e) { } // joined with its page's issue
         private async void OnReportClicked(object sender, EventArgs e) { } // joined with its page's issue
         private async void OnBlitzerfassungClicked(object sender, EventArgs e) => await Navigation.PushAsync(new Blitzerfassung());
-        private async void OnEinstellungClicked(object sender, EventArgs e) { } // joined with its page's issue
+        private async void OnEinstellungClicked(object sender, EventArgs e) => await Navigation.PushAsync(new TabViewEinstellung());
 
         // Setting AnsichtZucht is the index into the settings page's list of forms.
         private async void OnZuchtClicked(object sender, EventArgs e)

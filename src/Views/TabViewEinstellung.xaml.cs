@@ -1,0 +1,13 @@
+using zaldeTec.ViewModels;
+
+namespace zaldeTec.Views
+{
+    public partial class TabViewEinstellung : ContentPage
+    {
+        public TabViewEinstellung()
+        {
+            InitializeComponent();
+            BindingContext = new TabViewEinstellungViewModel();
+        }
+    }
+}

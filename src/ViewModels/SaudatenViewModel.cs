@@ -486,9 +486,7 @@ namespace zaldeTec.ViewModels
                         if (v.Para15.Length > 0)
                         {
                             // This assumes Para15 holds only an integer code and throws otherwise.
-                            // It is looked up in "T_01", while the departure reason is chosen
-                            // against "S_05".
-                            AbgGrund = v.Para15 + " - " + Codes.CodeToText(int.Parse(v.Para15), "T_01");
+                            AbgGrund = v.Para15 + " - " + Codes.CodeToText(int.Parse(v.Para15), "S_05");
                         }
                         if (v.Para20.Length > 0)
                         {

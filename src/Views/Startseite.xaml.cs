@@ -23,10 +23,10 @@ namespace zaldeTec.Views
         private async void OnAbsetzenClicked(object sender, EventArgs e) { } // joined with its page's issue
         private async void OnTKBrunstClicked(object sender, EventArgs e) => await Navigation.PushAsync(new TK());
         private async void OnTierInfoClicked(object sender, EventArgs e) => await Navigation.PushAsync(new TierInfo());
-        private async void OnSauClicked(object sender, EventArgs e) { } // joined with its page's issue
+        private async void OnSauClicked(object sender, EventArgs e) => await Navigation.PushAsync(new Saudaten());
         private async void OnArzneibuchClicked(object sender, EventArgs e) { } // joined with its page's issue
         private async void OnLieferscheinClicked(object sender, EventArgs e) { } // joined with its page's issue
-        private async void OnReportClicked(object sender, EventArgs e) { } // joined with its page's issue
+        private async void OnReportClicked(object sender, EventArgs e) => await Navigation.PushAsync(new Report());
         private async void OnBlitzerfassungClicked(object sender, EventArgs e) => await Navigation.PushAsync(new Blitzerfassung());
         private async void OnEinstellungClicked(object sender, EventArgs e) { } // joined with its page's issue
 

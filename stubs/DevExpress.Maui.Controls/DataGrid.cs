@@ -1,6 +1,7 @@
-// Stand-in for DevExpress.Maui.DataGrid: DataGridView with its columns and header appearance. Nothing is drawn;
-// the grid only holds what is bound or set on it and passes its BindingContext on to its columns and header
-// appearance.
+// Stand-in for DevExpress.Maui.DataGrid: DataGridView with its columns and header appearance, and CellData, the
+// binding context of a template column's cell. Nothing is drawn; the grid only holds what is bound or set on it
+// and passes its BindingContext on to its columns and header appearance (no cells are made: whoever shows a cell
+// makes it from the column's DisplayTemplate with a CellData for its row).
 using System.Collections;
 using System.Collections.ObjectModel;
 
@@ -206,5 +207,16 @@ namespace DevExpress.Maui.DataGrid
             get => (DataTemplate)GetValue(DisplayTemplateProperty);
             set => SetValue(DisplayTemplateProperty, value);
         }
+    }
+
+    // The binding context of a TemplateColumn cell: Item is the row's object.
+    public class CellData
+    {
+        public CellData(object item)
+        {
+            Item = item;
+        }
+
+        public object Item { get; }
     }
 }

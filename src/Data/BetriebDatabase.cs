@@ -8,14 +8,5 @@ namespace zaldeTec.Data
         public BetriebDatabase()
         {
         }
-
-        /// <summary>
-        /// Closes the static connection that every Database subclass shares, so finalizing any
-        /// instance closes it for all of them. The next Init reopens it.
-        /// </summary>
-        ~BetriebDatabase()
-        {
-            ConnectionClose();
-        }
     }
 }

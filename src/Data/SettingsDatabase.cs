@@ -158,20 +158,5 @@ namespace zaldeTec.Data
 
             return (_connection.Delete(item));
         }
-
-
-        /// <summary>
-        /// The finalizer closes the static connection shared by all instances, so collecting any
-        /// one instance closes it for the rest until the next Init reopens it.
-        /// </summary>
-        ~SettingsDatabase()
-        {
-            if (_connection is not null)
-            {
-                _connection.Close();
-                _connection.Dispose();
-                _connection = null;
-            }
-        }
     }
 }

@@ -11,13 +11,7 @@ public class ReportTests : IDisposable
     // The view models read the typed dates in the device's culture: a German phone here.
     readonly CultureInfo culture = CultureInfo.CurrentCulture;
     public ReportTests() => CultureInfo.CurrentCulture = new CultureInfo("de-DE");
-
-    // The pages' preselection statics outlive a page; the tests leave them empty for the others.
-    public void Dispose()
-    {
-        CultureInfo.CurrentCulture = culture;
-        AbferkelnViewModel.TierNrAbferkeln = BelegenViewModel.TierNrBelegen = SaudatenViewModel.TierNrAbgang = "";
-    }
+    public void Dispose() => CultureInfo.CurrentCulture = culture;
 
     static List<valtedor_Report> Rows(Report page, string grid) =>
         ((IEnumerable<valtedor_Report>)page.FindByName<DataGridView>(grid).ItemsSource).ToList();

@@ -158,7 +158,9 @@ namespace zaldeTec.Services
         {
             WebClient wc = new WebClient();
             Uri uri = new Uri(url);
-            wc.UploadDataCompleted += (sender, e) =>
+            // UploadFileAsync raises UploadFileCompleted; the caller deletes the CSV and the database once this returns,
+            // so it waits for the upload as DownloadDB waits for the download.
+            wc.UploadFileCompleted += (sender, e) =>
                     {
                         uploadComplete = true;
                     };
@@ -172,6 +174,10 @@ namespace zaldeTec.Services
         });
                 startTask.Wait();
 
+                while (uploadComplete == false)
+                {
+                    await Task.Delay(1);
+                }
             }
             catch (Exception ex)
             {

@@ -239,4 +239,15 @@ public static class SampleFarm
         }
         db.CreateTable<valtedor_vorgaenge>();
     }
+
+    /// <summary>Puts the sample farm on the server stand-in for the user: into its storage folder, under the user
+    /// name as the app sends it (encrypted by Datentransfer), '/' written as '_' (stubs/Server); returns that folder.</summary>
+    public static string Put(string storageDir, string user)
+    {
+        var keyphrase = (string)typeof(zaldeTec.Services.Datentransfer).GetField("keyphrase", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).GetValue(null);
+        string dir = Path.Combine(storageDir, zaldeTec.Services.Datentransfer.Encrypt(user, keyphrase).Replace('/', '_'));
+        Directory.CreateDirectory(dir);
+        Write(Path.Combine(dir, Constants.DatabaseFilename));
+        return dir;
+    }
 }

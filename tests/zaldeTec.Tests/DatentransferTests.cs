@@ -1,0 +1,109 @@
+using MimeKit;
+using zaldeTec.Data;
+using zaldeTec.Models;
+using zaldeTec.Resources.Languages;
+using zaldeTec.ViewModels;
+
+namespace zaldeTec.Tests;
+
+/// <summary>The login part of the settings page, driven through its view model, against the server stand-in
+/// (stubs/Server) that .ci/run starts; ZALDETEC_SERVER_DATA names its data folder, its mail folder is next to it.</summary>
+public class DatentransferTests
+{
+    static readonly string ServerData = Environment.GetEnvironmentVariable("ZALDETEC_SERVER_DATA") ?? "/tmp/zaldetec-server/data";
+    static readonly string MailFolder = Path.Combine(Path.GetDirectoryName(Path.GetFullPath(ServerData)), "mail");
+    const string User = "test", Password = "geheim";
+
+    // The user's folder on the server: the sample farm database only, or nothing when farm is not set.
+    static string ServerFolder(bool farm)
+    {
+        string dir = SampleFarm.Put(ServerData, User);
+        foreach (var file in Directory.GetFiles(dir).Where(f => !farm || f != Path.Combine(dir, Constants.DatabaseFilename)))
+            File.Delete(file);
+        return dir;
+    }
+
+    static TabViewEinstellungViewModel Login(string password = Password) => new() { BenutzernameText = User, PasswortText = password };
+
+    static string Alert(string title, string message) => $"Alert: {title} | {message} [{AppResources.MessageBox_OK}]";
+
+    [Theory]
+    [InlineData(Password, "MessageBox_BenutzernameUngueltig")]
+    [InlineData("", "MessageBox_BenutzernameFehlt")]
+    public async Task LoginCheckIsRefusedAndNothingSaved(string password, string message)
+    {
+        TestApp.Start(farm: false);
+
+        await Login(password).ButtonSpeichernCommand.ExecuteAsync(null);
+
+        Assert.Equal(Alert(AppResources.MessageBox_Fehler, LocalizationResourceManager.GetValue(message)), AppHost.Shown.Last());
+        Assert.Equal("", TestApp.Setting("Benutzername"));
+        Assert.Equal("", TestApp.Setting("Passwort"));
+    }
+
+    [Fact]
+    public async Task DownloadBringsTheFarmDatabase()
+    {
+        TestApp.Start(farm: false);
+        string server = ServerFolder(farm: true);
+        await TestApp.StartPage.Navigation.PushAsync(new ContentPage()); // in place of the settings page (issue 11)
+
+        await Login().ButtonUebertragenCommand.ExecuteAsync(null);
+        await TestApp.StartPage.Navigation.PopAsync();
+
+        Assert.Contains(Alert(AppResources.MessageBox_OK, AppResources.MessageBox_Datenzugeladen), AppHost.Shown);
+        Assert.True(File.Exists(Constants.DatabasePath));
+        Assert.False(File.Exists(Path.Combine(server, Constants.DatabaseFilename)));
+        Assert.Equal(("276001", "Musterhof Sommer"), (Constants.BtrNr, Constants.BtrName));
+        Assert.True(TestApp.StartButton("ButtonBelegen").IsEnabled);
+    }
+
+    [Fact]
+    public async Task UploadSendsTheRecordsArchivesThemAndMailsTheFarm()
+    {
+        TestApp.Start();
+        string server = ServerFolder(farm: false);
+        new VorgaengeDatabase().SaveItemAsync(new valtedor_vorgaenge { Para1 = "Bel", Para2 = "5", Para3 = "1301" });
+        var settings = new SettingsDatabase();
+        settings.SaveItemAsync("Benutzername", User);
+        settings.SaveItemAsync("Passwort", Password);
+        settings.SaveItemAsync("email", "betrieb@mail.example");
+        var mails = Directory.GetFiles(MailFolder);
+        var model = new TabViewEinstellungViewModel();
+        Assert.Equal(AppResources.Einstellung_Login_Button_Datenhochladen, model.ButtonDatenLadenText);
+
+        await model.ButtonUebertragenCommand.ExecuteAsync(null);
+
+        // the stand-in stores the CSV only when its MD5 matches the one the app sent
+        var csv = File.ReadAllLines(Path.Combine(server, Constants.CSVFilename));
+        Assert.StartsWith("\"db-Mobil-Start\",", csv[0]);
+        Assert.Equal(new[]
+        {
+            "\"Betrieb\",\"276001\",\"Musterhof Sommer\"",
+            "\"Bel\",\"5\",\"1301\"," + string.Join(",", Enumerable.Repeat("\"\"", 47)),
+            "\"db-Mobil-Ende\"",
+        }, csv[1..]);
+        Assert.Equal("1301", Assert.Single(new SettingsDatabase().GetItemsAsync<valtedor_vorgaenge>()).Para3);
+        Assert.False(File.Exists(Constants.DatabasePath));
+        var mail = MimeMessage.Load(Assert.Single(Directory.GetFiles(MailFolder).Except(mails)));
+        Assert.Equal("Datenübertragung 276001 Musterhof Sommer", mail.Subject);
+        Assert.Contains(Alert(AppResources.MessageBox_OK, AppResources.MessageBox_Datenhochgeladen), AppHost.Shown);
+    }
+
+    [Theory]
+    [InlineData(true, "Es stehen noch Vorgänge im Internet bereit.")]
+    [InlineData(false, "Es steht derzeit keine Datenbank bereit.")]
+    public async Task DownloadIsRefused(bool uploadedWaiting, string message)
+    {
+        TestApp.Start(farm: false);
+        string server = ServerFolder(farm: uploadedWaiting);
+        if (uploadedWaiting)
+            File.WriteAllText(Path.Combine(server, Constants.CSVFilename), "\"db-Mobil-Ende\"");
+
+        await Login().ButtonUebertragenCommand.ExecuteAsync(null);
+
+        Assert.StartsWith("Alert: Fehler! | " + message, AppHost.Shown.Last());
+        Assert.False(File.Exists(Constants.DatabasePath));
+        Assert.Equal(uploadedWaiting, File.Exists(Path.Combine(server, Constants.DatabaseFilename)));
+    }
+}

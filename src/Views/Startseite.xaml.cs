@@ -19,8 +19,8 @@ namespace zaldeTec.Views
         }
 
         private async void OnBelegenClicked(object sender, EventArgs e) => await Navigation.PushAsync(new Belegen());
-        private async void OnAbferkelnClicked(object sender, EventArgs e) { } // joined with its page's issue
-        private async void OnAbsetzenClicked(object sender, EventArgs e) { } // joined with its page's issue
+        private async void OnAbferkelnClicked(object sender, EventArgs e) => await Navigation.PushAsync(new Abferkeln());
+        private async void OnAbsetzenClicked(object sender, EventArgs e) => await Navigation.PushAsync(new Absetzen());
         private async void OnTKBrunstClicked(object sender, EventArgs e) => await Navigation.PushAsync(new TK());
         private async void OnTierInfoClicked(object sender, EventArgs e) => await Navigation.PushAsync(new TierInfo());
         private async void OnSauClicked(object sender, EventArgs e) { } // joined with its page's issue

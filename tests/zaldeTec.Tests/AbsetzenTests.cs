@@ -1,0 +1,54 @@
+using zaldeTec.Data;
+using zaldeTec.Resources.Languages;
+using zaldeTec.ViewModels;
+using zaldeTec.Views;
+
+namespace zaldeTec.Tests;
+
+public class AbsetzenTests
+{
+    // Opens Absetzen from the start page and chooses the sow as the sow picker does.
+    static AbsetzenViewModel Choose(string sau)
+    {
+        var model = (AbsetzenViewModel)TestApp.Open<Absetzen>("ButtonAbsetzen").BindingContext;
+        model.TierNrSelect = sau;
+        model.SubmitCommand.Execute(null);
+        return model;
+    }
+
+    [Fact]
+    public void WeaningIsSavedAsThePendingRecordBelegenLooksFor()
+    {
+        TestApp.Start();
+        var model = Choose("1401");
+
+        // sow 1401 farrowed 25 days ago with 14 born alive; the downloaded tables hold 2 losses and 2 transferred
+        Assert.Equal((DateTime.Today.AddDays(-25).ToString("dd.MM.yyyy"), "25"), (model.WurfDt, model.Saeugetage));
+        Assert.Equal(("14", "2", "2"), (model.FerkelGesamt, model.VerlusteGesamt, model.VersetzenGesamt));
+        (model.SelectedAbgFerkel, model.SelectedWeiblich, model.SelectedKommentar1) = ("12", "6", "2");
+        model.SubmitKommentar1Command.Execute(null);
+        model.ButtonSpeichernCommand.Execute(null);
+
+        var r = Assert.Single(TestApp.Records("Absetzen"));
+        Assert.Equal(new[] { "0", "9", DateTime.Today.ToString("dd.MM.yyyy"), "12", "6", "2", "", "" },
+            new[] { r.Para3, r.Para4, r.Para5, r.Para6, r.Para7, r.Para8, r.Para9, r.Para10 });
+        Assert.Equal("9", Assert.Single(TestApp.Records("Verluste")).Para4);
+        Assert.Contains(AppHost.Shown, s => s.Contains(AppResources.Allgemein_Info_Datengespeichert));
+        // what Belegen looks up before it lets a suckling sow be mated
+        Assert.Single(new VorgaengeDatabase().GetItemAsync("Absetzen", "9"));
+    }
+
+    [Theory]
+    [InlineData("1101", "Allgemein_Info_Zuchtlaufer")]
+    [InlineData("1201", "Allgemein_Info_Abgesetzt")]
+    [InlineData("1301", "Allgemein_Info_Belegt")]
+    [InlineData("1501", "Allgemein_Info_Abgegangen")]
+    public void SowThatIsNotSucklingIsRefused(string sau, string message)
+    {
+        TestApp.Start();
+        var model = Choose(sau);
+
+        Assert.Equal("False", model.InputEnabled);
+        Assert.Contains(AppHost.Shown, s => s.Contains(string.Format(LocalizationResourceManager.GetValue(message), "Saunummer", sau)));
+    }
+}

@@ -347,6 +347,7 @@ public partial class BelegenViewModel : BaseViewModel
             return;
         }
         _DsaId = DsaId_Temp;
+        InputEnabled = "False"; // until the checks below pass, so a refused sow cannot be saved with the previous sow's input
 
         // A group already entered is kept; only an empty one is derived from today.
         if (Gruppe.Trim().Length == 0)

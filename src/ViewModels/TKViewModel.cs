@@ -142,6 +142,7 @@ public partial class TKViewModel : BaseViewModel
         }
         // The dsa id is kept in a field because the save commands build their SQL from it.
         _DsaId = dsa_id;
+        InputEnabled = "False"; // until the checks below pass, so a refused sow cannot be saved with the previous sow's input
 
         // Sau in valteDor_skStammSau finden 
         // --> Status prüfen

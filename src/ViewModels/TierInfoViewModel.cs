@@ -165,7 +165,7 @@ namespace zaldeTec.ViewModels
             // The three reads are used synchronously. skSauItem and stammItem are dereferenced
             // without a null check; only prodItem is checked.
             valtedor_skSauen skSauItem = skSauen.GetItemAsync(dsaId);
-            valtedor_skProd prodItem = skProd.GetItemAsync(dsaId);
+            valtedor_skProd prodItem = skProd.GetLastItem(dsaId);
             valtedor_StammSau stammItem = skStamm.GetItemAsync(dsaId);
             
             DateTime parsedDate = new DateTime(1900,1,1);
@@ -225,9 +225,9 @@ namespace zaldeTec.ViewModels
                 AverageLGF = 0;
                 AverageAGF = 0;
                 AverageAU = 0;
-                int countlgf = 0;
-                int countagf = 0;
-                int countau = 0;
+                double countlgf = 0;
+                double countagf = 0;
+                double countau = 0;
 
                 var tmp = new List<WurfDatenModel>();
                 int i = 0;
@@ -280,10 +280,9 @@ namespace zaldeTec.ViewModels
                 if (WurfDaten.Count > 1)
                 {
 
-                    // Integer division: the sums and the divisor are ints, so the average is
-                    // truncated before it is stored as a double, e.g. 23 live piglets over 2
-                    // litters gives 11, not 11.5. When the status is "belegt", the newest litter
-                    // is left out of the divisor but its values stay in the sum.
+                    // The sums are doubles, so e.g. 23 live piglets over 2 litters gives 11.5.
+                    // When the status is "belegt", the newest litter is left out of the divisor
+                    // but its values (not yet born: 0) stay in the sum.
                     AverageLGF = skSauItem.Status == "belegt" ? countlgf / (WurfDaten.Count - 1) : countlgf / WurfDaten.Count;
                     AverageAGF = skSauItem.Status == "belegt" ? countagf / (WurfDaten.Count - 1) : countagf / WurfDaten.Count;
                     AverageAU = skSauItem.Status == "belegt" ? countau / (WurfDaten.Count - 1) : countau / WurfDaten.Count;

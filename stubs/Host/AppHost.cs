@@ -1,6 +1,8 @@
 // Stand-in for the Android host, which is not rebuilt here. It plays the platform's part for the app:
 // an inline dispatcher, the Essentials the app calls (file system, version tracking, launcher, share,
-// main thread), answers to dialogs, a window with a minimal handler, and a printout of what the app shows.
+// main thread, display), the phone's German regional format, answers to dialogs, a window with a minimal
+// handler, and a printout of what the app shows.
+using System.Globalization;
 using System.Reflection;
 using Microsoft.Extensions.DependencyInjection;
 using Microsoft.Maui.ApplicationModel.DataTransfer;
@@ -39,6 +41,9 @@ public static class AppHost
             platformInstalled = true;
         }
         Shown.Clear(); Launched.Clear(); SharedFiles.Clear(); Answers.Clear();
+        // The phone of a German farm: dates and numbers in its regional format (the app parses "dd.MM.yyyy"
+        // with the current culture); the app's language setting changes only the UI culture.
+        CultureInfo.CurrentCulture = CultureInfo.DefaultThreadCurrentCulture = new CultureInfo("de-DE");
 
         // Each start is a new process on the phone: the app's static state (open databases, settings,
         // preselected animals) begins anew. The first start takes the values that a new process has.
@@ -95,6 +100,7 @@ public static class AppHost
         Call(typeof(VersionTracking), "SetDefault", new HostVersionTracking());
         Call(typeof(Launcher), "SetDefault", new HostLauncher());
         Call(typeof(Share), "SetDefault", new HostShare());
+        Call(typeof(DeviceDisplay), "SetCurrent", new HostDeviceDisplay());
         Call(typeof(MainThread), "SetCustomImplementation", new Func<bool>(() => true), new Action<Action>(action => action()));
         CommunityToolkit.Maui.Alerts.Toast.Shown = text => Say("Toast: " + text);
     }
@@ -174,6 +180,14 @@ public static class AppHost
         public Task<bool> TryOpenAsync(Uri uri) { Launched.Add(uri.ToString()); Say("Launcher: " + uri); return Task.FromResult(false); }
     }
 
+    // A phone display: 1080 x 2400 pixels at density 2.75.
+    class HostDeviceDisplay : IDeviceDisplay
+    {
+        public bool KeepScreenOn { get; set; }
+        public DisplayInfo MainDisplayInfo => new(1080, 2400, 2.75, DisplayOrientation.Portrait, DisplayRotation.Rotation0);
+        public event EventHandler<DisplayInfoChangedEventArgs> MainDisplayInfoChanged { add { } remove { } }
+    }
+
     class HostShare : IShare
     {
         public Task RequestAsync(ShareTextRequest request) { Say("Share: " + request.Text); return Task.CompletedTask; }
@@ -238,7 +252,8 @@ public static class AppHost
         public void SetMauiContext(IMauiContext mauiContext) => MauiContext = mauiContext;
         public void SetVirtualView(IElement view) => VirtualView = view;
         public void UpdateValue(string property) { }
-        public void Invoke(string command, object args = null) { }
+        // A focus request (VisualElement.Focus) is granted.
+        public void Invoke(string command, object args = null) => (args as RetrievePlatformValueRequest<bool>)?.TrySetResult(true);
         public void DisconnectHandler() { }
     }
 }

@@ -142,6 +142,7 @@ public static class SampleFarm
                     x.Eber1BesArt = last.Eber1Nr.StartsWith("70") ? 2 : 1; x.Eber1Herk = last.Eber1Herk; x.Eber1Anz = 1;
                     if (last.Eber2Nr.Length > 0) { x.Eber2Nr = last.Eber2Nr; x.Eber2BesSt = "1"; x.Eber2BesArt = 1; x.Eber2Herk = last.Eber2Herk; x.Eber2Anz = 1; }
                     x.Gruppe = last.Gruppe; x.KbTech = "1"; x.Bucht = "2";
+                    if (s.Id == 7) { x.Eber2Nr = "40456"; x.Eber2BesSt = "2"; x.Eber2BesArt = 1; x.Eber2Herk = "12"; x.Eber2Anz = 1; x.Eber3Nr = "40123"; x.Eber3BesSt = "1"; x.Eber3BesArt = 1; x.Eber3Herk = "12"; x.Eber3Anz = 1; } // sow 1303: three services
                     if (s.Status == 4 || s.Days >= 21) { x.TK1Dat = bel0.AddDays(21); x.TK1Erg = 1; }
                     x.DatDavor = bel0.AddDays(-5); x.StatDavor = "2";
                 }));

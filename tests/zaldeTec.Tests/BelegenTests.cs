@@ -1,0 +1,84 @@
+using DevExpress.Maui.Editors;
+using zaldeTec.Resources.Languages;
+using zaldeTec.SubViews;
+using zaldeTec.ViewModels;
+using zaldeTec.Views;
+
+namespace zaldeTec.Tests;
+
+public class BelegenTests
+{
+    // Opens Belegen from the start page and chooses the sow in its selector.
+    static (Belegen Page, BelegenViewModel Model) ChooseSow(string sau)
+    {
+        TestApp.Start();
+        var page = TestApp.Open<Belegen>("ButtonBelegen");
+        Choose(page, sau);
+        return (page, (BelegenViewModel)page.BindingContext);
+    }
+
+    static void Choose(Belegen page, string sau)
+    {
+        var editor = page.FindByName<SelectSau>("SaunummerText").FindByName<AutoCompleteEdit>("autoComplete");
+        editor.Text = sau;
+        editor.SelectItem(sau);
+    }
+
+    // Types a boar number into the boar field and presses Return.
+    static void EnterBoar(Belegen page, string eber)
+    {
+        var field = page.FindByName<AutoCompleteEdit>("EberNrText");
+        field.Text = eber;
+        field.GetVisualTreeDescendants().OfType<Entry>().Single().SendCompleted();
+    }
+
+    [Fact]
+    public void MatingIsSavedAsOneRecordAndTheFieldsAreCleared()
+    {
+        // sow 1201 (DSaID 3), weaned: first service
+        var (page, model) = ChooseSow("1201");
+        Assert.Equal("True", model.InputEnabled);
+        Assert.Equal("Belegaktionen: 1", model.AnzahlBelegaktion);
+        string gruppe = model.Gruppe;
+
+        EnterBoar(page, "701");                 // own boar: origin and kind from valtedor_StammEber
+        model.BesStat = "3";
+        model.Anzahl = "2";
+        model.SelectedKBTechniker = "2 - Schmidt";
+        model.SelectedKommentar1 = "1 - Gute Duldung";
+        model.SelectedKommentar2 = "3";
+        model.ButtonSpeichernCommand.Execute(null);
+
+        var r = Assert.Single(TestApp.Records("Belegen"));
+        Assert.Equal(("0", "3", DateTime.Today.ToString("dd.MM.yyyy")), (r.Para3, r.Para4, r.Para5));
+        Assert.Equal(("701", "3", "2", "8", "2", "", "0"), (r.Para6, r.Para7, r.Para8, r.Para9, r.Para10, r.Para33, r.Para36));
+        Assert.Equal((gruppe, "2", "", "1", "3"), (r.Para21, r.Para22, r.Para23, r.Para29, r.Para30));
+        Assert.Null(r.Para11);
+        Assert.Contains($"Alert: OK! | {AppResources.Allgemein_Info_Datengespeichert} [OK]", AppHost.Shown);
+        Assert.Equal(("", "False", "", ""), (model.TierNrSelect, model.InputEnabled, model.SelectedKommentar1, model.SelectedKommentar2));
+    }
+
+    [Fact]
+    public void KbBoarFillsOriginAndStation()
+    {
+        var (page, model) = ChooseSow("1202");
+
+        EnterBoar(page, "40456");
+        model.ButtonSpeichernCommand.Execute(null);
+
+        Assert.Equal(("12 - Pi", "2 - Station Süd", "1 - KB"), (model.SelectedHerkunft, model.BesStat, model.SelectedBesArt));
+        var r = Assert.Single(TestApp.Records("Belegen"));
+        Assert.Equal(("40456", "2", "1", "12", "10"), (r.Para6, r.Para7, r.Para8, r.Para9, r.Para36));
+    }
+
+    [Fact]
+    public void SowWithThreeServicesIsRefused()
+    {
+        // sow 1303 was served three times two days ago (valtedor_bel); sow 1201 was shown before
+        var (page, model) = ChooseSow("1201");
+        Choose(page, "1303");
+
+        Assert.Contains($"Alert: {AppResources.Allgemein_Fehler} | {AppResources.Belegen_Info_AnzahlDrei} [OK]", AppHost.Shown);
+        Assert.Equal("False", model.InputEnabled);
+    }
+}

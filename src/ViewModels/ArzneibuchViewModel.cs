@@ -142,6 +142,12 @@ namespace zaldeTec.ViewModels
         [ObservableProperty]
         ObservableCollection<valtedor_skSauen> sauenliste = new ObservableCollection<valtedor_skSauen>();
 
+        /// <summary>
+        /// Whether the drug popup (PopUpArznei) is open.
+        /// </summary>
+        [ObservableProperty]
+        bool arzneiPopupIsOpen = false;
+
         public ArzneibuchViewModel()
         {
             // Runs before the "ohne Ident" entry is appended below, so it reads from the
@@ -215,10 +221,9 @@ namespace zaldeTec.ViewModels
                 int DsaId = Tier.GetDsaId(TierNrSelect, CodeArt);
                 if (DsaId == 0)
                 {
-                    // Cleared before the message, so the message receives an empty number instead
-                    // of the entry that failed.
-                    TierNrSelect = "";
+                    // The message names the entry that failed; the field is cleared after it.
                     MessageBox.FehlerKeineSau(CodeArt, TierNrSelect);
+                    TierNrSelect = "";
                     return;
                 }
                 _DsaId = DsaId;
@@ -451,6 +456,32 @@ namespace zaldeTec.ViewModels
         {
             Anzahl = string.Format(AppResources.Arzneibuch_Collum_Anzahl, AnzahlInput);
         }
+        /// <summary>
+        /// The "Arznei" button: opens the drug popup and shows the stock of the chosen drugs.
+        /// </summary>
+        public void Button_Click(object sender, EventArgs e)
+        {
+            ArzneiButton();
+            ArzneiPopupIsOpen = true;
+        }
+
+        /// <summary>
+        /// The popup's close button (it also runs ArzneiButtonCommand): closes the drug popup, so the
+        /// page's entries are open again.
+        /// </summary>
+        public void OpenOverlayEntry()
+        {
+            ArzneiPopupIsOpen = false;
+        }
+
+        /// <summary>
+        /// The camera reader of the animal entry closed with a scanned number: the animal is added.
+        /// </summary>
+        public void CloseOverlayEntry()
+        {
+            _LoadData();
+        }
+
         [RelayCommand]
         public void BarcodeIcon()
         {
@@ -502,7 +533,7 @@ namespace zaldeTec.ViewModels
             item.Para24 = Arznei3.Trim().Length > 0 ? Arznei3.Split(":")[0].ToString() : "";
             item.Para25 = Mt3;
             item.Para26 = Codes.TextToCode(Me3, "B_08").ToString();
-            item.Para27 = Codes.TextToCode(Va3, "B_0B_078").ToString();
+            item.Para27 = Codes.TextToCode(Va3, "B_07").ToString();
             item.Para28 = Bel3;
 
             // The form is cleared and success is reported unconditionally; the returned result is

@@ -32,6 +32,8 @@ public partial class Arzneibuch : ContentPage
         collectionView.HeaderTemplate = _headerTemplate;
         collectionView.ItemTemplate = _itemTemplate;
         collectionView.FooterTemplate = _footerTemplate;
+        // Last, so that the list's binding to Sauenliste replaces the empty list above.
+        BindingContext = new ArzneibuchViewModel();
     }
 
     private void InitializeComponent()
@@ -116,6 +118,7 @@ public partial class Arzneibuch : ContentPage
             Margin = new Thickness(20),
             Content = arzneiScroll
         };
+        PopUpArznei.SetBinding(DevExpress.Maui.Controls.DXPopup.IsOpenProperty, new Binding("ArzneiPopupIsOpen", BindingMode.TwoWay));
         mainGrid.Children.Add(PopUpArznei);
 
         // Animal selection
@@ -276,6 +279,65 @@ public partial class Arzneibuch : ContentPage
         field.SetBinding(InputField.EntryTextProperty, new Binding(path, BindingMode.TwoWay));
         field.SetValue(InputField.LabelTextProperty, label);
         return field;
+    }
+
+    // The list's columns: the animal's numbers, birth date and origin, and a delete button.
+    private static Grid CreateListGrid() => new Grid
+    {
+        Padding = new Thickness(5, 0, 0, 0),
+        ColumnSpacing = 10,
+        RowDefinitions = { new RowDefinition(new GridLength(25)) },
+        ColumnDefinitions =
+        {
+            new ColumnDefinition(GridLength.Star),
+            new ColumnDefinition(new GridLength(1.5, GridUnitType.Star)),
+            new ColumnDefinition(GridLength.Star),
+            new ColumnDefinition(GridLength.Star),
+            new ColumnDefinition(GridLength.Star),
+            new ColumnDefinition(new GridLength(0.5, GridUnitType.Star))
+        }
+    };
+
+    private object LoadHeaderTemplate()
+    {
+        var grid = CreateListGrid();
+        grid.BackgroundColor = (Color)GetResource("Primary");
+        string[] titles =
+        {
+            AppResources.Arzneibuch_Collum_Sau, AppResources.Arzneibuch_Collum_IdentNr, AppResources.Arzneibuch_Collum_Ohrmarke,
+            AppResources.Arzneibuch_Collum_Geburtsdatum, AppResources.Arzneibuch_Collum_Herkunft
+        };
+        for (int i = 0; i < titles.Length; i++)
+        {
+            grid.Add(new Label { Text = titles[i], FontAttributes = FontAttributes.Bold, TextColor = Colors.White }, i, 0);
+        }
+        return grid;
+    }
+
+    // One row per animal in Sauenliste; the delete button runs the page's DeleteCommand with the row.
+    private object LoadItemTemplate()
+    {
+        var grid = CreateListGrid();
+        string[] paths = { "Sau", "IdentNr", "LieferOhrm", "GebDat", "Herk" };
+        for (int i = 0; i < paths.Length; i++)
+        {
+            var label = new Label { VerticalTextAlignment = TextAlignment.Center };
+            label.SetBinding(Label.TextProperty, new Binding(paths[i]));
+            grid.Add(label, i, 0);
+        }
+        var deleteButton = new ImageButton { Source = ImageSource.FromFile("remove_icon.png"), Margin = new Thickness(5) };
+        deleteButton.SetBinding(ImageButton.CommandProperty, new Binding("DeleteCommand",
+            source: new RelativeBindingSource(RelativeBindingSourceMode.FindAncestorBindingContext, typeof(ArzneibuchViewModel))));
+        deleteButton.SetBinding(ImageButton.CommandParameterProperty, new Binding("."));
+        grid.Add(deleteButton, 5, 0);
+        return grid;
+    }
+
+    private object LoadFooterTemplate()
+    {
+        var label = new Label { TextColor = Colors.White, BackgroundColor = (Color)GetResource("Primary") };
+        label.SetBinding(Label.TextProperty, new Binding("Anzahl"));
+        return label;
     }
 
     private static object GetResource(string key)

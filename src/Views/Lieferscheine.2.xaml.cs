@@ -1,4 +1,7 @@
+using zaldeTec.Resources.Languages;
 using zaldeTec.Services;
+using zaldeTec.SubViews;
+using zaldeTec.ViewModels;
 
 namespace zaldeTec.Views;
 
@@ -6,10 +9,53 @@ public partial class Lieferscheine : ContentPage
 {
     bool SURE;//Sicher ob ein erfolgreicher Logistikabbruch
 
+    LieferscheineViewModel _viewModel;
+
+    // The named elements that InitializeComponent (Lieferscheine.g.cs) assigns.
+    private ContentPage @this;
+    private SelectSau SaunummerText;
+    private CollectionView collectionView;
+
 	public Lieferscheine()
 	{
 		InitializeComponent();
+		BindingContext = _viewModel = new LieferscheineViewModel();
 	}
+
+    private void entry_CustomClick(object sender, EventArgs e)
+    {
+        _viewModel.BarcodeIcon();
+    }
+
+    // Column titles over the animal list, in the item template's columns (Lieferscheine.xaml, LoadHeaderTemplate).
+    private object CreateHeaderTemplate()
+    {
+        var grid = new Grid
+        {
+            Padding = new Thickness(5, 0, 0, 0),
+            BackgroundColor = (Color)Application.Current.Resources["Primary"],
+            RowSpacing = 5,
+            ColumnSpacing = 10,
+            RowDefinitions = { new RowDefinition(new GridLength(25)) },
+            ColumnDefinitions =
+            {
+                new ColumnDefinition(new GridLength(1, GridUnitType.Star)),
+                new ColumnDefinition(new GridLength(1, GridUnitType.Star)),
+                new ColumnDefinition(new GridLength(1.5, GridUnitType.Star)),
+                new ColumnDefinition(new GridLength(1, GridUnitType.Star)),
+                new ColumnDefinition(new GridLength(0.5, GridUnitType.Star))
+            }
+        };
+        string[] titles = { AppResources.Lieferschein_Tabelle_Identnummer, AppResources.Lieferschein_Tabelle_Ohrmarke,
+                            AppResources.Lieferschein_Tabelle_Herkunft, AppResources.Lieferschein_Tabelle_Alter };
+        for (int i = 0; i < titles.Length; i++)
+            grid.Add(new Label { Text = titles[i], FontAttributes = FontAttributes.Bold, TextColor = Colors.White }, i, 0);
+        return grid;
+    }
+
+    private object CreateItemTemplate() => new ci().LoadDataTemplate();
+
+    private object CreateFooterTemplate() => AnzahlTemplate().CreateContent();
 
     /// <summary>
     /// The factory builds a new label for every item.

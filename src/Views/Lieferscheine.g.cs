@@ -74,7 +74,7 @@ public partial class Lieferscheine : ContentPage
         });
         grid.SetValue(Grid.RowSpacingProperty, 5d);
         grid.SetValue(Grid.ColumnSpacingProperty, 10d);
-        grid.SetValue(Layout.PaddingProperty, new Thickness(10, 0, 10, 10));
+        grid.SetValue(Microsoft.Maui.Controls.Layout.PaddingProperty, new Thickness(10, 0, 10, 10));
 
         linearGradientBrush.SetValue(LinearGradientBrush.StartPointProperty, new Microsoft.Maui.Graphics.Point(0, 0.2));
         linearGradientBrush.SetValue(LinearGradientBrush.EndPointProperty, new Microsoft.Maui.Graphics.Point(0, 1));

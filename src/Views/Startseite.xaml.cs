@@ -24,8 +24,8 @@ namespace zaldeTec.Views
         private async void OnTKBrunstClicked(object sender, EventArgs e) => await Navigation.PushAsync(new TK());
         private async void OnTierInfoClicked(object sender, EventArgs e) => await Navigation.PushAsync(new TierInfo());
         private async void OnSauClicked(object sender, EventArgs e) { } // joined with its page's issue
-        private async void OnArzneibuchClicked(object sender, EventArgs e) { } // joined with its page's issue
-        private async void OnLieferscheinClicked(object sender, EventArgs e) { } // joined with its page's issue
+        private async void OnArzneibuchClicked(object sender, EventArgs e) => await Navigation.PushAsync(new Arzneibuch());
+        private async void OnLieferscheinClicked(object sender, EventArgs e) => await Navigation.PushAsync(new Lieferscheine());
         private async void OnReportClicked(object sender, EventArgs e) { } // joined with its page's issue
         private async void OnBlitzerfassungClicked(object sender, EventArgs e) => await Navigation.PushAsync(new Blitzerfassung());
         private async void OnEinstellungClicked(object sender, EventArgs e) { } // joined with its page's issue

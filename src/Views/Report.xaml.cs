@@ -42,13 +42,13 @@ public partial class Report : ContentPage
 	private async void OnAbferkelnClicked(object sender, EventArgs e)
 	{
 		AbferkelnViewModel.TierNrAbferkeln = SauNr(sender);
-		//await Navigation.PushAsync(new Abferkeln()); // issue 7: enable once Abferkeln is in the build
+		await Navigation.PushAsync(new Abferkeln());
 	}
 
 	private async void OnAbsetzenClicked(object sender, EventArgs e)
 	{
-		//AbsetzenViewModel.TierNrAbsetzen = SauNr(sender); // issue 7: enable once AbsetzenViewModel exists
-		//await Navigation.PushAsync(new Absetzen()); // issue 7: enable once Absetzen is in the build
+		AbsetzenViewModel.TierNrAbsetzen = SauNr(sender);
+		await Navigation.PushAsync(new Absetzen());
 	}
 
 	private async void OnBelegenClicked(object sender, EventArgs e)

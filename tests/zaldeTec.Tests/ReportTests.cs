@@ -1,4 +1,3 @@
-using System.Globalization;
 using DevExpress.Maui.DataGrid;
 using zaldeTec.Models;
 using zaldeTec.ViewModels;
@@ -6,13 +5,8 @@ using zaldeTec.Views;
 
 namespace zaldeTec.Tests;
 
-public class ReportTests : IDisposable
+public class ReportTests
 {
-    // The view models read the typed dates in the device's culture: a German phone here.
-    readonly CultureInfo culture = CultureInfo.CurrentCulture;
-    public ReportTests() => CultureInfo.CurrentCulture = new CultureInfo("de-DE");
-    public void Dispose() => CultureInfo.CurrentCulture = culture;
-
     static List<valtedor_Report> Rows(Report page, string grid) =>
         ((IEnumerable<valtedor_Report>)page.FindByName<DataGridView>(grid).ItemsSource).ToList();
 
@@ -55,16 +49,21 @@ public class ReportTests : IDisposable
         }
     }
 
-    [Fact]
-    public void BelegenButtonOfAWeanedSowOpensBelegenWithTheSow()
+    // The next step of each tab opens its page with the row's sow loaded.
+    [Theory]
+    [InlineData("dataGridViewBelegt", "1304", "Abferkeln", 8)]
+    [InlineData("dataGridViewFerkel", "1401", "Absetzen", 9)]
+    [InlineData("dataGridViewAbgesetzt", "1201", "Belegen", 3)]
+    public void NextStepButtonOpensItsPageWithTheSow(string grid, string sau, string button, int dsaId)
     {
         TestApp.Start();
         var page = TestApp.Open<Report>("ButtonReport");
 
-        CellButton(page, "dataGridViewAbgesetzt", "1201", "Belegen").SendClicked();
+        CellButton(page, grid, sau, button).SendClicked();
 
-        var model = (BelegenViewModel)Assert.IsType<Belegen>(AppHost.CurrentPage).BindingContext;
-        Assert.Equal(("1201", 3), (model.TierNrSelect, model._DsaId));
+        Assert.Equal(button, AppHost.CurrentPage.GetType().Name);
+        dynamic model = AppHost.CurrentPage.BindingContext;
+        Assert.Equal((sau, dsaId), ((string)model.TierNrSelect, (int)model._DsaId));
     }
 
     [Theory]

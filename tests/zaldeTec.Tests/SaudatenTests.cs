@@ -1,4 +1,3 @@
-using System.Globalization;
 using DevExpress.Maui.Editors;
 using zaldeTec.Controls;
 using zaldeTec.Data;
@@ -8,13 +7,8 @@ using zaldeTec.Views;
 
 namespace zaldeTec.Tests;
 
-public class SaudatenTests : IDisposable
+public class SaudatenTests
 {
-    // The view models read the typed dates in the device's culture: a German phone here.
-    readonly CultureInfo culture = CultureInfo.CurrentCulture;
-    public SaudatenTests() => CultureInfo.CurrentCulture = new CultureInfo("de-DE");
-    public void Dispose() => CultureInfo.CurrentCulture = culture;
-
     static readonly string Heute = DateTime.Now.ToString("dd.MM.yyyy");
 
     // Opens the page from the start page and picks a sow in the SelectSau of a tab, as a choice from its list does.

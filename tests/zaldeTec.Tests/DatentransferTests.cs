@@ -3,6 +3,7 @@ using zaldeTec.Data;
 using zaldeTec.Models;
 using zaldeTec.Resources.Languages;
 using zaldeTec.ViewModels;
+using zaldeTec.Views;
 
 namespace zaldeTec.Tests;
 
@@ -23,7 +24,14 @@ public class DatentransferTests
         return dir;
     }
 
-    static TabViewEinstellungViewModel Login(string password = Password) => new() { BenutzernameText = User, PasswortText = password };
+    // The settings page, opened from the start page; its login part given user and password when set.
+    static TabViewEinstellungViewModel Settings(string password = null)
+    {
+        var model = (TabViewEinstellungViewModel)TestApp.Open<TabViewEinstellung>("ButtonEinstellung").BindingContext;
+        if (password != null)
+            (model.BenutzernameText, model.PasswortText) = (User, password);
+        return model;
+    }
 
     static string Alert(string title, string message) => $"Alert: {title} | {message} [{AppResources.MessageBox_OK}]";
 
@@ -34,7 +42,7 @@ public class DatentransferTests
     {
         TestApp.Start(farm: false);
 
-        await Login(password).ButtonSpeichernCommand.ExecuteAsync(null);
+        await Settings(password).ButtonSpeichernCommand.ExecuteAsync(null);
 
         Assert.Equal(Alert(AppResources.MessageBox_Fehler, LocalizationResourceManager.GetValue(message)), AppHost.Shown.Last());
         Assert.Equal("", TestApp.Setting("Benutzername"));
@@ -46,10 +54,9 @@ public class DatentransferTests
     {
         TestApp.Start(farm: false);
         string server = ServerFolder(farm: true);
-        await TestApp.StartPage.Navigation.PushAsync(new ContentPage()); // in place of the settings page (issue 11)
 
-        await Login().ButtonUebertragenCommand.ExecuteAsync(null);
-        await TestApp.StartPage.Navigation.PopAsync();
+        await Settings(Password).ButtonUebertragenCommand.ExecuteAsync(null);
+        await AppHost.CurrentPage.Navigation.PopAsync();
 
         Assert.Contains(Alert(AppResources.MessageBox_OK, AppResources.MessageBox_Datenzugeladen), AppHost.Shown);
         Assert.True(File.Exists(Constants.DatabasePath));
@@ -69,7 +76,7 @@ public class DatentransferTests
         settings.SaveItemAsync("Passwort", Password);
         settings.SaveItemAsync("email", "betrieb@mail.example");
         var mails = Directory.GetFiles(MailFolder);
-        var model = new TabViewEinstellungViewModel();
+        var model = Settings();
         Assert.Equal(AppResources.Einstellung_Login_Button_Datenhochladen, model.ButtonDatenLadenText);
 
         await model.ButtonUebertragenCommand.ExecuteAsync(null);
@@ -100,7 +107,7 @@ public class DatentransferTests
         if (uploadedWaiting)
             File.WriteAllText(Path.Combine(server, Constants.CSVFilename), "\"db-Mobil-Ende\"");
 
-        await Login().ButtonUebertragenCommand.ExecuteAsync(null);
+        await Settings(Password).ButtonUebertragenCommand.ExecuteAsync(null);
 
         Assert.StartsWith("Alert: Fehler! | " + message, AppHost.Shown.Last());
         Assert.False(File.Exists(Constants.DatabasePath));

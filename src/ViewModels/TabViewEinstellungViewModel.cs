@@ -448,6 +448,7 @@ namespace zaldeTec.ViewModels
             {
                 if (File.Exists(Constants.DatabasePath))
                 {
+                    new Database().ConnectionClose();
                     File.Delete(Constants.DatabasePath);
                 }
                 if (await Datentransfer.DownloadDB(TabViewEinstellungModel.DemoUser, TabViewEinstellungModel.DemoPaswd, true))
@@ -463,6 +464,7 @@ namespace zaldeTec.ViewModels
             {
                 if (System.IO.File.Exists(Constants.DatabasePath))
                 {
+                    new Database().ConnectionClose();
                     System.IO.File.Delete(Constants.DatabasePath);
                 }
                 if (await Datentransfer.DownloadDB(BenutzernameText, PasswortText, false))
@@ -485,6 +487,7 @@ namespace zaldeTec.ViewModels
                     vorgaengeKopieren();
 
                     // Datenbank löschen
+                    new Database().ConnectionClose();
                     File.Delete(Constants.DatabasePath);
                     Constants.BtrNr = "";
                     Constants.BtrName = "";

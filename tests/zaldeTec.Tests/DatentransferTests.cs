@@ -97,6 +97,36 @@ public class DatentransferTests
         Assert.Contains(Alert(AppResources.MessageBox_OK, AppResources.MessageBox_Datenhochgeladen), AppHost.Shown);
     }
 
+    // The daily round with the app left open: upload in the evening, download (here another farm) the next morning.
+    [Fact]
+    public async Task AfterAnUploadTheNextDownloadIsTheFarmWorkedOn()
+    {
+        TestApp.Start();
+        ServerFolder(farm: false);
+        new VorgaengeDatabase().SaveItemAsync(new valtedor_vorgaenge { Para1 = "Bel", Para2 = "5", Para3 = "1301" });
+        new SettingsDatabase().SaveItemAsync("Benutzername", User);
+        new SettingsDatabase().SaveItemAsync("Passwort", Password);
+        var model = Settings();
+        await model.ButtonUebertragenCommand.ExecuteAsync(null);
+        Assert.Contains(Alert(AppResources.MessageBox_OK, AppResources.MessageBox_Datenhochgeladen), AppHost.Shown);
+
+        // the office collected the upload and provides farm 276002
+        string farm = Path.Combine(ServerFolder(farm: true), Constants.DatabaseFilename);
+        using (var db = new SQLite.SQLiteConnection(farm))
+            db.Execute("UPDATE valtedor_Betrieb SET Btrnr = 276002");
+        await model.ButtonUebertragenCommand.ExecuteAsync(null);
+        await AppHost.CurrentPage.Navigation.PopAsync();
+
+        Assert.Equal("276002 - Musterhof Sommer", TestApp.StartPage.Title);
+        var tk = (TKViewModel)TestApp.Open<TK>("ButtonTKBrunst").BindingContext;
+        tk.TierNrSelect = "1301";
+        tk.SubmitCommand.Execute(null);
+        tk.Positiv = true;
+        await tk.ButtonSpeichernCommand.ExecuteAsync(null);
+        using var downloaded = new SQLite.SQLiteConnection(Constants.DatabasePath);
+        Assert.Equal("TK_Kontrolle", Assert.Single(downloaded.Table<valtedor_vorgaenge>().ToList()).Para1);
+    }
+
     [Theory]
     [InlineData(true, "Es stehen noch Vorgänge im Internet bereit.")]
     [InlineData(false, "Es steht derzeit keine Datenbank bereit.")]

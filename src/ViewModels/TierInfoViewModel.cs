@@ -162,6 +162,8 @@ namespace zaldeTec.ViewModels
             }
             
             _DsaId = dsaId;
+            // Another sow: the next tap on any litter reads that litter's details anew.
+            wurfInfoShown = "";
             // The three reads are used synchronously. skSauItem and stammItem are dereferenced
             // without a null check; only prodItem is checked.
             valtedor_skSauen skSauItem = skSauen.GetItemAsync(dsaId);

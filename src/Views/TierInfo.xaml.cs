@@ -12,6 +12,8 @@ public partial class TierInfo : ContentPage
     {
         InitializeComponent();
         BindingContext = _viewModel = new TierInfoViewModel();
+        collectionView.HeaderTemplate = CreateWurfdatenHeaderTemplate();
+        collectionView.ItemTemplate = CreateLitterTemplate();
 
         // MainDisplayInfo.Width is in physical pixels; dividing by Density gives
         // device-independent units, e.g. 1080 px at density 2.75 is about 393 units.

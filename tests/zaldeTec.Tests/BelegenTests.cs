@@ -72,6 +72,20 @@ public class BelegenTests
     }
 
     [Fact]
+    public void ReturnInTheSowFieldLoadsTheSow()
+    {
+        TestApp.Start();
+        var page = TestApp.Open<Belegen>("ButtonBelegen");
+        var editor = page.FindByName<SelectSau>("SaunummerText").FindByName<AutoCompleteEdit>("autoComplete");
+
+        editor.Text = "1201";
+        editor.GetVisualTreeDescendants().OfType<Entry>().Single().SendCompleted();
+
+        var model = (BelegenViewModel)page.BindingContext;
+        Assert.Equal(("True", "Belegaktionen: 1"), (model.InputEnabled, model.AnzahlBelegaktion));
+    }
+
+    [Fact]
     public void SowWithThreeServicesIsRefused()
     {
         // sow 1303 was served three times two days ago (valtedor_bel); sow 1201 was shown before

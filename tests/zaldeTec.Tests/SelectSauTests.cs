@@ -59,6 +59,22 @@ public class SelectSauTests
     }
 
     [Fact]
+    public void ReturnLoadsTheTypedSowAndReportsAnUnknownOne()
+    {
+        var (_, editor, model) = OpenTierInfo();
+        var entry = editor.GetVisualTreeDescendants().OfType<Entry>().Single();
+
+        editor.Text = "1201";
+        entry.SendCompleted();
+        Assert.Equal("1201", model.TierNr);
+
+        editor.Text = "9999";
+        entry.SendCompleted();
+        Assert.Contains($"Alert: {AppResources.Allgemein_Fehler}! | Kein Tier mit Saunummer 9999 gefunden. [OK]", AppHost.Shown);
+        Assert.Equal("", model.TierNr);
+    }
+
+    [Fact]
     public void UnknownNumberIsReportedAndNothingLoads()
     {
         var (_, editor, model) = OpenTierInfo();

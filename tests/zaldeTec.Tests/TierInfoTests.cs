@@ -1,6 +1,7 @@
 using DevExpress.Maui.Controls;
 using DevExpress.Maui.Editors;
 using zaldeTec.Models;
+using zaldeTec.Resources.Languages;
 using zaldeTec.SubViews;
 using zaldeTec.ViewModels;
 using zaldeTec.Views;
@@ -14,11 +15,19 @@ public class TierInfoTests
     {
         TestApp.Start();
         var page = TestApp.Open<TierInfo>("ButtonTierInfo");
+        Choose(page, sau);
+        return (page, (TierInfoViewModel)page.BindingContext);
+    }
+
+    static void Choose(TierInfo page, string sau)
+    {
         var editor = page.FindByName<SelectSau>("entry").FindByName<AutoCompleteEdit>("autoComplete");
         editor.Text = sau;
         editor.SelectItem(sau);
-        return (page, (TierInfoViewModel)page.BindingContext);
     }
+
+    static void Tap(TierInfo page, int belNr) =>
+        page.FindByName<CollectionView>("collectionView").SelectedItem = ((TierInfoViewModel)page.BindingContext).WurfDaten.Single(w => w.BelNr == belNr);
 
     [Fact]
     public void ChosenSowShowsItsDataLittersAndAverages()
@@ -44,7 +53,7 @@ public class TierInfoTests
     {
         var (page, model) = ShowSow("1201");
 
-        page.FindByName<CollectionView>("collectionView").SelectedItem = model.WurfDaten.Single(w => w.BelNr == 1);
+        Tap(page, 1);
 
         Assert.True(page.FindByName<DXPopup>("PopUpWurfInfo").IsOpen);
         Assert.Equal("1", model.Belegungnummer);
@@ -53,6 +62,27 @@ public class TierInfoTests
         Assert.Equal(("40123", "12", ""), (model.Eber1, model.EberHerkunft1, model.Eber2));
         Assert.Equal(("15", "1", "2", "13"), (model.LebendGeborene, model.TotGeborene, model.Verluste, model.AbgesetzteFerkel));
         Assert.Equal(("Gute Duldung", "", "Gute Kondition"), (model.KommentarBelegen1, model.KommentarAbferkeln1, model.KommentarAbsetzen1));
+
+        // the same litter number of the next sow shows that sow's litter
+        Choose(page, "1401");
+        Tap(page, 1);
+        Assert.Equal(("1", "11", "40456"), (model.Belegungnummer, model.LebendGeborene, model.Eber1));
+    }
+
+    [Fact]
+    public void LitterTableShowsEachLitterUnderTheColumnTitles()
+    {
+        var (page, model) = ShowSow("1201");
+        var list = page.FindByName<CollectionView>("collectionView");
+
+        var row = (View)list.ItemTemplate.CreateContent();
+        var litter = model.WurfDaten.First();
+        row.BindingContext = litter;
+        Assert.Equal(new[] { "3", $"{litter.Datetime:dd.MM.yy}", $"{litter.Wurfdatum:dd.MM.yy}", "12", $"{litter.Absetzdatum:dd.MM.yy}", "10", "28" },
+            row.GetVisualTreeDescendants().OfType<Label>().Select(l => l.Text));
+        Assert.Equal(new[] { AppResources.TierInfo_Wurfdaten_Nr, AppResources.TierInfo_Wurfdaten_Belegdatum, AppResources.TierInfo_Wurfdaten_Wurfdatum,
+                AppResources.TierInfo_Wurfdaten_Lebend, AppResources.TierInfo_Wurfdaten_Absetzdatum, AppResources.TierInfo_Wurfdaten_Ab, AppResources.TierInfo_Wurfdaten_Au },
+            ((View)list.HeaderTemplate.CreateContent()).GetVisualTreeDescendants().OfType<Label>().Select(l => l.Text));
     }
 
     [Fact]

@@ -60,7 +60,10 @@ public class InputField : ContentView
         label.SetBinding(Label.TextProperty, new Binding(nameof(LabelText), source: this));
 
         entry = new Entry();
-        entry.SetBinding(Entry.TextProperty, new Binding(nameof(EntryText), BindingMode.TwoWay, source: this));
+        // The entry shows EntryText; only a text that differs (typed) is set back, so a page's one-way
+        // binding of EntryText keeps following the view model and a two-way one writes the typing back.
+        entry.SetBinding(Entry.TextProperty, new Binding(nameof(EntryText), BindingMode.OneWay, source: this));
+        entry.TextChanged += (s, e) => { if (EntryText != e.NewTextValue) EntryText = e.NewTextValue; };
         entry.SetBinding(InputView.KeyboardProperty, new Binding(nameof(KeyboardType), source: this));
         entry.SetBinding(InputView.IsReadOnlyProperty, new Binding(nameof(InputEnabled), source: this));
         entry.SetBinding(Entry.ReturnCommandProperty, new Binding(nameof(ReturnCommand), source: this));

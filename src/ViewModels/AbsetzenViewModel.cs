@@ -27,7 +27,7 @@ public partial class AbsetzenViewModel : BaseViewModel
     private String tierNrSelect = "";
 
     /// <summary>
-    /// The page's remark field is not bound, so this keeps the loaded remark for the record.
+    /// The page's remark field; a loaded record's remark is shown in it and saved with the record.
     /// </summary>
     [ObservableProperty]
     private string bemerkung = "";

@@ -445,7 +445,7 @@ public partial class BelegenViewModel : BaseViewModel
         // Reset first so that a failed lookup saves code set "0"; "10" marks a boar taken from the
         // AI-boar table.
         _DatenaustauschCodeset = "0";
-        string scancode = "";
+        _SpermaTubeCode = "";
         List<valtedor_kbeber> kbeber = kBEberDatabase.GetItemAsync(EberNummer, SuchFeld);
         if (kbeber.Count > 0)
         {
@@ -458,7 +458,7 @@ public partial class BelegenViewModel : BaseViewModel
             _DatenaustauschCodeset = "10";
             string besStation = kbeber[0].BesStation;
             string herkunft = kbeber[0].Herk;
-            scancode = kbeber[0].Scancode.Length > 0 ? kbeber[0].Scancode : "";
+            _SpermaTubeCode = kbeber[0].Scancode.Length > 0 ? kbeber[0].Scancode : "";
 
             Ebernr = kbeber[0].Eber;
             // Herk and BesStation must be numeric codes in Int16 range, otherwise Convert.ToInt16
@@ -579,6 +579,7 @@ public partial class BelegenViewModel : BaseViewModel
         InputEnabled = "False";
         _DsaId = 0;
         _DatenaustauschCodeset = "0";
+        _SpermaTubeCode = "";
     }
 
     /// <summary>

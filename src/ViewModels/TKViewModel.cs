@@ -358,9 +358,9 @@ public partial class TKViewModel : BaseViewModel
         vorgaenge.Para2 = DateTime.Now.ToString("dd.MM.yyyy HH:mm:ss");
         vorgaenge.Para3 = "0";
         vorgaenge.Para4 = _DsaId.ToString();
-        // The stored date takes the current hour as its time part, so a check dated 12.03.2025 and
-        // saved at 14:25 is written as "12.03.2025 14:00:00".
-        vorgaenge.Para5 = kontrollDatum.AddHours(DateTime.Now.Hour).ToString("dd.MM.yyyy HH:mm:ss");
+        // Stored with the date only, the "dd.MM.yyyy" text that the delete above and the brunst
+        // lookup in _LoadData compare Para5 against.
+        vorgaenge.Para5 = kontrollDatum.ToString("dd.MM.yyyy");
         vorgaenge.Para6 = symptom_gefunden;
 
         int ret1 = vorgaengeDatabase.SaveItemAsync(vorgaenge);

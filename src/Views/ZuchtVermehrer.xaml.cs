@@ -38,9 +38,8 @@ public partial class ZuchtVermehrer : ContentPage
         _viewModel.LbVFocus += OnLbVFocus;
         _viewModel.StHFocus += OnStHFocus;
         _viewModel.LbHFocus += OnLbHFocus;
-        // The BemR and RahH events move focus to the BemG and RahG fields.
-        _viewModel.BemRFocus += OnBemGFocus;
-        _viewModel.RahHFocus += OnRahGFocus;
+        _viewModel.BemGFocus += OnBemGFocus;
+        _viewModel.RahGFocus += OnRahGFocus;
         _viewModel.SaveFocus += OnSaveFocus;
     }
 

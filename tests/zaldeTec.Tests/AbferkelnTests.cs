@@ -31,9 +31,10 @@ public class AbferkelnTests
     public void FarrowingIsSavedForAMatedSow()
     {
         TestApp.Start();
-        var (_, model) = Choose("1301");
+        var (page, model) = Choose("1301");
 
         Assert.Equal(DateTime.Today.AddDays(-40 + 115).ToString("dd.MM.yyyy"), model.SollAbfDatum);
+        Assert.Equal(model.SollAbfDatum, TestApp.Field(page, AppResources.Abferkeln_Label_SollDatum).Text);
         (model.SelectedLebend, model.SelectedTot, model.SelectedMumien, model.SelectedKommentar1) = ("13", "1", "0", "2");
         model.SubmitKommentar1Command.Execute(null);
         Assert.Equal("2 - Oxytocin gegeben", model.SelectedKommentar1);

@@ -8,9 +8,11 @@ namespace zaldeTec.Tests;
 public class AbsetzenTests
 {
     // Opens Absetzen from the start page and chooses the sow as the sow picker does.
-    static AbsetzenViewModel Choose(string sau)
+    static AbsetzenViewModel Choose(string sau) => Choose(TestApp.Open<Absetzen>("ButtonAbsetzen"), sau);
+
+    static AbsetzenViewModel Choose(Absetzen page, string sau)
     {
-        var model = (AbsetzenViewModel)TestApp.Open<Absetzen>("ButtonAbsetzen").BindingContext;
+        var model = (AbsetzenViewModel)page.BindingContext;
         model.TierNrSelect = sau;
         model.SubmitCommand.Execute(null);
         return model;
@@ -20,17 +22,21 @@ public class AbsetzenTests
     public void WeaningIsSavedAsThePendingRecordBelegenLooksFor()
     {
         TestApp.Start();
-        var model = Choose("1401");
+        var page = TestApp.Open<Absetzen>("ButtonAbsetzen");
+        var model = Choose(page, "1401");
 
         // sow 1401 farrowed 25 days ago with 14 born alive; the downloaded tables hold 2 losses and 2 transferred
         Assert.Equal((DateTime.Today.AddDays(-25).ToString("dd.MM.yyyy"), "25"), (model.WurfDt, model.Saeugetage));
+        Assert.Equal(model.WurfDt, TestApp.Field(page, AppResources.Absetzen_Label_WurfDatum).Text);
         Assert.Equal(("14", "2", "2"), (model.FerkelGesamt, model.VerlusteGesamt, model.VersetzenGesamt));
         (model.SelectedAbgFerkel, model.SelectedWeiblich, model.SelectedKommentar1) = ("12", "6", "2");
         model.SubmitKommentar1Command.Execute(null);
+        TestApp.Type(TestApp.Field(page, "Bemerkung"), "gesund");
         model.ButtonSpeichernCommand.Execute(null);
 
+        Assert.Equal("", TestApp.Field(page, "Bemerkung").Text);
         var r = Assert.Single(TestApp.Records("Absetzen"));
-        Assert.Equal(new[] { "0", "9", DateTime.Today.ToString("dd.MM.yyyy"), "12", "6", "2", "", "" },
+        Assert.Equal(new[] { "0", "9", DateTime.Today.ToString("dd.MM.yyyy"), "12", "6", "2", "", "gesund" },
             new[] { r.Para3, r.Para4, r.Para5, r.Para6, r.Para7, r.Para8, r.Para9, r.Para10 });
         Assert.Equal("9", Assert.Single(TestApp.Records("Verluste")).Para4);
         Assert.Contains(AppHost.Shown, s => s.Contains(AppResources.Allgemein_Info_Datengespeichert));

@@ -47,19 +47,21 @@ public class BelegenTests
         model.SelectedKBTechniker = "2 - Schmidt";
         model.SelectedKommentar1 = "1 - Gute Duldung";
         model.SelectedKommentar2 = "3";
+        TestApp.Type(TestApp.Field(page, AppResources.Belegen_Label_Bucht), "2");
+        TestApp.Type(TestApp.Field(page, AppResources.Belegen_Label_Bemerkung), "lahmt leicht");
         model.ButtonSpeichernCommand.Execute(null);
 
         var r = Assert.Single(TestApp.Records("Belegen"));
         Assert.Equal(("0", "3", DateTime.Today.ToString("dd.MM.yyyy")), (r.Para3, r.Para4, r.Para5));
         Assert.Equal(("701", "3", "2", "8", "2", "", "0"), (r.Para6, r.Para7, r.Para8, r.Para9, r.Para10, r.Para33, r.Para36));
-        Assert.Equal((gruppe, "2", "", "1", "3"), (r.Para21, r.Para22, r.Para23, r.Para29, r.Para30));
+        Assert.Equal((gruppe, "2", "2", "1", "3", "lahmt leicht"), (r.Para21, r.Para22, r.Para23, r.Para29, r.Para30, r.Para31));
         Assert.Null(r.Para11);
         Assert.Contains($"Alert: OK! | {AppResources.Allgemein_Info_Datengespeichert} [OK]", AppHost.Shown);
         Assert.Equal(("", "False", "", ""), (model.TierNrSelect, model.InputEnabled, model.SelectedKommentar1, model.SelectedKommentar2));
     }
 
     [Fact]
-    public void KbBoarFillsOriginAndStation()
+    public void KbBoarFillsOriginStationAndScanCode()
     {
         var (page, model) = ChooseSow("1202");
 
@@ -68,7 +70,7 @@ public class BelegenTests
 
         Assert.Equal(("12 - Pi", "2 - Station Süd", "1 - KB"), (model.SelectedHerkunft, model.BesStat, model.SelectedBesArt));
         var r = Assert.Single(TestApp.Records("Belegen"));
-        Assert.Equal(("40456", "2", "1", "12", "10"), (r.Para6, r.Para7, r.Para8, r.Para9, r.Para36));
+        Assert.Equal(("40456", "2", "1", "12", "4045678901234567", "10"), (r.Para6, r.Para7, r.Para8, r.Para9, r.Para33, r.Para36));
     }
 
     [Fact]

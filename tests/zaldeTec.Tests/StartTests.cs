@@ -32,12 +32,13 @@ public class StartTests
     }
 
     [Fact]
-    public void BreedingButtonNeedsTheBreedingAnimalTable()
+    public void BreedingAndDeliveryNoteButtonsNeedTheBreedingAnimalTable()
     {
         TestApp.Start(zucht: false);
 
         Assert.True(TestApp.StartButton("ButtonBelegen").IsEnabled);
         Assert.False(TestApp.StartButton("ButtonZucht").IsEnabled);
+        Assert.False(TestApp.StartButton("ButtonLieferschein").IsEnabled);
     }
 
     [Theory]

@@ -33,6 +33,13 @@ public static class TestApp
         return Assert.IsType<T>(AppHost.CurrentPage);
     }
 
+    /// <summary>The entry of the page's input field with that caption, where the user types and reads.</summary>
+    public static Entry Field(Page page, string label) =>
+        page.GetVisualTreeDescendants().OfType<Controls.InputField>().Single(f => f.LabelText == label).GetVisualTreeDescendants().OfType<Entry>().Single();
+
+    /// <summary>Types into an entry as the phone's keyboard does: the platform sets the text (bindings stay).</summary>
+    public static void Type(Entry entry, string text) => ((IElementController)entry).SetValueFromRenderer(Entry.TextProperty, text);
+
     /// <summary>The records the app wrote into the farm database.</summary>
     public static List<valtedor_vorgaenge> Records(string kind = null) =>
         new VorgaengeDatabase().GetItemsAsync<valtedor_vorgaenge>().Where(r => kind == null || r.Para1 == kind).ToList();

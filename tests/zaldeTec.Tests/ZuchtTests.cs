@@ -86,6 +86,24 @@ public class ZuchtTests
             Assert.Equal(erwartet.GetValueOrDefault(n, ""), typeof(valtedor_vorgaenge).GetProperty("Para" + n).GetValue(r));
     }
 
+    [Fact]
+    public void VermehrerFocusGoesFromTheHindLegsToBemGAndRahG()
+    {
+        var page = OpenZucht<ZuchtVermehrer>("2");
+        Choose(page, "276097002");
+        Entry Field(string name) => page.FindByName<InputField>(name).GetVisualTreeDescendants().OfType<Entry>().Single();
+        var asked = new List<string>();
+#pragma warning disable CS0618  // the focus request that a platform view would answer
+        foreach (var name in new[] { "BemG", "RahG" })
+            Field(name).FocusChangeRequested += (s, e) => asked.Add(name);
+#pragma warning restore CS0618
+
+        TestApp.Type(Field("LbH"), "3");
+        TestApp.Type(Field("BemG"), "2");
+
+        Assert.Equal(new[] { "BemG", "RahG" }, asked);
+    }
+
     [Theory]
     [InlineData("", "1", "Zucht_MessageBox_KeinGewicht")]
     [InlineData("105", "", "Zucht_MessageBox_VKoderAusfall")]

@@ -104,8 +104,9 @@ public class DatentransferTests
         TestApp.Start();
         ServerFolder(farm: false);
         new VorgaengeDatabase().SaveItemAsync(new valtedor_vorgaenge { Para1 = "Bel", Para2 = "5", Para3 = "1301" });
-        new SettingsDatabase().SaveItemAsync("Benutzername", User);
-        new SettingsDatabase().SaveItemAsync("Passwort", Password);
+        var settings = new SettingsDatabase();
+        settings.SaveItemAsync("Benutzername", User);
+        settings.SaveItemAsync("Passwort", Password);
         var model = Settings();
         await model.ButtonUebertragenCommand.ExecuteAsync(null);
         Assert.Contains(Alert(AppResources.MessageBox_OK, AppResources.MessageBox_Datenhochgeladen), AppHost.Shown);

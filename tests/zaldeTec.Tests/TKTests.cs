@@ -22,10 +22,9 @@ public class TKTests
     static void Check(TK page, string label) =>
         page.GetVisualTreeDescendants().OfType<RadioButton>().Single(b => (string)b.Content == label).IsChecked = true;
 
-    // Chooses the sow in the tab's selector, checks the result or symptom and saves.
-    static void Save(TK page, string selector, string sau, string label, System.Windows.Input.ICommand save)
+    // Checks the result or symptom of the chosen sow and saves.
+    static void Save(TK page, string label, System.Windows.Input.ICommand save)
     {
-        Choose(page, selector, sau);
         Check(page, label);
         save.Execute(null);
     }
@@ -37,12 +36,13 @@ public class TKTests
         var page = TestApp.Open<TK>("ButtonTKBrunst");
         var model = (TKViewModel)page.BindingContext;
 
-        Save(page, "entry", "1301", AppResources.TK_Label_Positiv, model.ButtonSpeichernCommand);
+        Choose(page, "entry", "1301");
+        Save(page, AppResources.TK_Label_Positiv, model.ButtonSpeichernCommand);
         Assert.Equal("1", Assert.Single(TestApp.Records("TK_Kontrolle")).Para6);
 
         Choose(page, "entry", "1301");
         Assert.True(model.Positiv);             // the saved result is shown again
-        Save(page, "entry", "1301", AppResources.TK_Label_Negativ, model.ButtonSpeichernCommand);
+        Save(page, AppResources.TK_Label_Negativ, model.ButtonSpeichernCommand);
 
         var r = Assert.Single(TestApp.Records("TK_Kontrolle"));
         Assert.Equal(("0", "5", DateTime.Today.ToString("dd.MM.yyyy"), "3"), (r.Para3, r.Para4, r.Para5, r.Para6));
@@ -57,12 +57,13 @@ public class TKTests
         var model = (TKViewModel)page.BindingContext;
         page.GetVisualTreeDescendants().OfType<TabView>().Single().SelectedItemIndex = 1;
 
-        Save(page, "entryRausche", "1302", AppResources.TK_Label_Duldung, model.ButtonSpeichernRauscheCommand);
+        Choose(page, "entryRausche", "1302");
+        Save(page, AppResources.TK_Label_Duldung, model.ButtonSpeichernRauscheCommand);
         Assert.Equal("4", Assert.Single(TestApp.Records("brunst")).Para6);
 
         Choose(page, "entryRausche", "1302");
         Assert.True(model.Duldung);             // the saved symptom is shown again
-        Save(page, "entryRausche", "1302", AppResources.TK_Label_Roetung, model.ButtonSpeichernRauscheCommand);
+        Save(page, AppResources.TK_Label_Roetung, model.ButtonSpeichernRauscheCommand);
 
         var r = Assert.Single(TestApp.Records("brunst"));
         Assert.Equal(("6", DateTime.Today.ToString("dd.MM.yyyy"), "3"), (r.Para4, r.Para5, r.Para6));

@@ -484,7 +484,8 @@ public partial class BelegenViewModel : BaseViewModel
     {
         string eberNummer = "";
         bool ConvertToBarcode;
-        string _DatenaustauschCodeset = "0";
+        _DatenaustauschCodeset = "0";
+        _SpermaTubeCode = "";
         string Barcode = "";
 
         if (Ebernr.Length < 1)

@@ -37,10 +37,8 @@ public partial class ZuchtTopigs : ContentPage
 		_viewModel.LbVFocus += OnLbVFocus;
 		_viewModel.StHFocus += OnStHFocus;
 		_viewModel.LbHFocus += OnLbHFocus;
-		// The event names and handler names differ here: BemRFocus focuses the BemG field, and
-		// RahHFocus focuses RahG.
-		_viewModel.BemRFocus += OnBemGFocus;
-		_viewModel.RahHFocus += OnRahGFocus;
+		_viewModel.BemGFocus += OnBemGFocus;
+		_viewModel.RahGFocus += OnRahGFocus;
 		_viewModel.SaveFocus += OnSaveFocus;
 	}
 

@@ -41,6 +41,7 @@ public class BelegenTests
         Assert.Equal("Belegaktionen: 1", model.AnzahlBelegaktion);
         string gruppe = model.Gruppe;
 
+        EnterBoar(page, "40456");               // a KB boar first, corrected before saving: its KB marks go
         EnterBoar(page, "701");                 // own boar: origin and kind from valtedor_StammEber
         model.BesStat = "3";
         model.Anzahl = "2";

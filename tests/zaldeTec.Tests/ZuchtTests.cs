@@ -86,22 +86,42 @@ public class ZuchtTests
             Assert.Equal(erwartet.GetValueOrDefault(n, ""), typeof(valtedor_vorgaenge).GetProperty("Para" + n).GetValue(r));
     }
 
+    static Entry Field(Page page, string name) => page.FindByName<InputField>(name).GetVisualTreeDescendants().OfType<Entry>().Single();
+
+    // The focus requests that a platform view would answer, for these fields.
+    static List<string> FocusAsked(Page page, params string[] names)
+    {
+        var asked = new List<string>();
+#pragma warning disable CS0618
+        foreach (var name in names)
+            Field(page, name).FocusChangeRequested += (s, e) => asked.Add(name);
+#pragma warning restore CS0618
+        return asked;
+    }
+
     [Fact]
     public void VermehrerFocusGoesFromTheHindLegsToBemGAndRahG()
     {
         var page = OpenZucht<ZuchtVermehrer>("2");
         Choose(page, "276097002");
-        Entry Field(string name) => page.FindByName<InputField>(name).GetVisualTreeDescendants().OfType<Entry>().Single();
-        var asked = new List<string>();
-#pragma warning disable CS0618  // the focus request that a platform view would answer
-        foreach (var name in new[] { "BemG", "RahG" })
-            Field(name).FocusChangeRequested += (s, e) => asked.Add(name);
-#pragma warning restore CS0618
+        var asked = FocusAsked(page, "BemG", "RahG");
 
-        TestApp.Type(Field("LbH"), "3");
-        TestApp.Type(Field("BemG"), "2");
+        TestApp.Type(Field(page, "LbH"), "3");
+        TestApp.Type(Field(page, "BemG"), "2");
 
         Assert.Equal(new[] { "BemG", "RahG" }, asked);
+    }
+
+    [Fact]
+    public void TopigsFocusGoesFromBemGToRahG()
+    {
+        var page = OpenZucht<ZuchtTopigs>("5");
+        Choose(page, "276097002");
+        var asked = FocusAsked(page, "RahG");
+
+        TestApp.Type(Field(page, "BemG"), "1");
+
+        Assert.Equal(new[] { "RahG" }, asked);
     }
 
     [Theory]

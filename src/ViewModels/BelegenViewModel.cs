@@ -3,6 +3,7 @@ using CommunityToolkit.Mvvm.Input;
 using System;
 using System.Collections.Generic;
 using System.Diagnostics.CodeAnalysis;
+using System.Globalization;
 using System.Linq;
 using System.Threading.Tasks;
 using zaldeTec.Data;
@@ -235,9 +236,8 @@ public partial class BelegenViewModel : BaseViewModel
         vorgang.Para2 = DateTime.Now.ToString("dd.MM.yyyy HH:mm:ss");
         vorgang.Para3 = "0"; //Ausgeführt
         vorgang.Para4 = _DsaId.ToString();
-        // Convert.ToDateTime parses Datum with the current culture, while Datum is produced as
-        // "dd.MM.yyyy"; a culture with another date order can misread or reject it.
-        vorgang.Para5 = Convert.ToDateTime(Datum).ToString("dd.MM.yyyy");
+        // Datum is produced as "dd.MM.yyyy" and read in that form, whatever the phone's date order.
+        vorgang.Para5 = DateTime.ParseExact(Datum, "dd.MM.yyyy", CultureInfo.InvariantCulture).ToString("dd.MM.yyyy");
 
         // _AnzahlBelegen picks the boar slot: round 1 writes Para6-10/33/36, round 2
         // Para11-15/34/37, round 3 Para16-20/35/38. Any other value writes no boar data, though
@@ -406,7 +406,7 @@ public partial class BelegenViewModel : BaseViewModel
             {
                 // Beim Eintritt in die Beläkgen Aktion wird geprueft, ob die Sau umgerauscht hat; ist das Belegungsdatum älter als 6 Tage wird 
                 // die Belegung als neue Belegung gewertet. Zu dem wird gleich danach die Frage gestellt ob die Sau umgerauscht hat.
-                if (Convert.ToDateTime(Datum) <= _BelDat.AddDays(6))
+                if (DateTime.ParseExact(Datum, "dd.MM.yyyy", CultureInfo.InvariantCulture) <= _BelDat.AddDays(6))
                 {
                     // Later checks overwrite earlier ones, so the highest filled slot wins even if
                     // a lower slot is empty.
@@ -514,7 +514,7 @@ public partial class BelegenViewModel : BaseViewModel
         if (ConvertToBarcode == true)
         {
             // wenn Barcode im KB-Bestand vorhanden, daten automatisch eintragen
-            if (Eber_kbeber_eintragen(eberNummer, "Scancode_valtedor", ""))
+            if (Eber_kbeber_eintragen(Barcode, "Scancode_valtedor", ""))
                 return;
         }
 
@@ -589,7 +589,7 @@ public partial class BelegenViewModel : BaseViewModel
     /// </summary>
     partial void OnDatumChanged(string oldValue, string newValue)
     {
-        Gruppe = Tier.SauGruppeErmitteln(Convert.ToDateTime(newValue));
+        Gruppe = Tier.SauGruppeErmitteln(DateTime.ParseExact(newValue, "dd.MM.yyyy", CultureInfo.InvariantCulture));
     }
 
 }

@@ -98,7 +98,7 @@ public partial class Belegen : ContentPage
             // can arrive for a scanner that has been dropped.
             barcodeScanner.IsDetecting = false;
             barcodeScanner.BarcodesDetected -= cameraBarcodeReaderView_BarcodesDetected;
-            scannerGrid.Children.Remove(barcodeScanner);
+            scannerContainer.Content = null;
             barcodeScanner = null;
         }
         columnChooserPopup.IsOpen = false;
@@ -119,6 +119,9 @@ public partial class Belegen : ContentPage
         // teardown must be touched through the dispatcher.
         Dispatcher.DispatchAsync(async () =>
         {
+            // A frame queued before the scanner was torn down finds it gone and is dropped.
+            if (sender != barcodeScanner)
+                return;
             EberNrText.Text = first.Value;
             _viewModel.EberNummer = first.Value;
             // Running ReturnCommand makes a scanned number go through the same SubmitEberCommand

@@ -185,11 +185,11 @@ public static class SampleFarm
             Row<valtedor_StammEber>(x => { x.Eber = "701"; x.Herk = 8; x.BesArt = 2; }),
             Row<valtedor_StammEber>(x => { x.Eber = "702"; x.Herk = 12; x.BesArt = 2; }),
         });
-        // Scancode_valtedor = the first 8 digits of the 16-digit scan code (BarcodeEberBeginn 1, TiernrLaenge 8)
+        // Scancode_valtedor = the whole 16-digit scan code the boar field reads (BarcodeEberStelligkeit 16)
         Table(new[]
         {
-            Row<valtedor_kbeber>(x => { x.Eber = "40123"; x.Herk = "12"; x.BesStation = "1"; x.Scancode = "4012345678901234"; x.Scancode_valtedor = "40123456"; }),
-            Row<valtedor_kbeber>(x => { x.Eber = "40456"; x.Herk = "12"; x.BesStation = "2"; x.Scancode = "4045678901234567"; x.Scancode_valtedor = "40456789"; }),
+            Row<valtedor_kbeber>(x => { x.Eber = "40123"; x.Herk = "12"; x.BesStation = "1"; x.Scancode = "4012345678901234"; x.Scancode_valtedor = "4012345678901234"; }),
+            Row<valtedor_kbeber>(x => { x.Eber = "40456"; x.Herk = "12"; x.BesStation = "2"; x.Scancode = "4045678901234567"; x.Scancode_valtedor = "4045678901234567"; }),
             Row<valtedor_kbeber>(x => { x.Eber = "50789"; x.Herk = "20"; x.BesStation = "1"; }),
         });
         Table(new[]

@@ -1,4 +1,6 @@
+using System.Globalization;
 using DevExpress.Maui.Editors;
+using ZXing.Net.Maui.Controls;
 using zaldeTec.Resources.Languages;
 using zaldeTec.SubViews;
 using zaldeTec.ViewModels;
@@ -72,6 +74,40 @@ public class BelegenTests
         Assert.Equal(("12 - Pi", "2 - Station Süd", "1 - KB"), (model.SelectedHerkunft, model.BesStat, model.SelectedBesArt));
         var r = Assert.Single(TestApp.Records("Belegen"));
         Assert.Equal(("40456", "2", "1", "12", "4045678901234567", "10"), (r.Para6, r.Para7, r.Para8, r.Para9, r.Para33, r.Para36));
+    }
+
+    [Fact]
+    public void ScannedKbBoarBarcodeFillsTheBoarAndReleasesTheCamera()
+    {
+        var (page, model) = ChooseSow("1202");
+
+        // the boar field's barcode icon opens the camera; the sperm tube of KB boar 40456 carries its whole scan code
+        page.FindByName<AutoCompleteEdit>("EberNrText").GetVisualTreeDescendants().OfType<Button>().Single(b => b.AutomationId == "StartIcon").SendClicked();
+        Assert.IsType<CameraBarcodeReaderView>(page.FindByName<ContentView>("scannerContainer").Content);
+        Assert.True(AppHost.Scan("4045678901234567"));
+        Assert.Null(page.FindByName<ContentView>("scannerContainer").Content);
+        model.ButtonSpeichernCommand.Execute(null);
+
+        var r = Assert.Single(TestApp.Records("Belegen"));
+        Assert.Equal(("40456", "2", "12", "4045678901234567", "10"), (r.Para6, r.Para7, r.Para9, r.Para33, r.Para36));
+    }
+
+    [Fact]
+    public void MatingDateIsReadAsDayMonthYearOnAMonthFirstPhone()
+    {
+        TestApp.Start();
+        CultureInfo.CurrentCulture = new CultureInfo("en-US");     // a phone set to a month-first region
+        var page = TestApp.Open<Belegen>("ButtonBelegen");
+        var model = (BelegenViewModel)page.BindingContext;
+        Choose(page, "1202");
+        DateTime date = new DateTime(DateTime.Today.Year, DateTime.Today.Month, 13).AddMonths(-1);   // day 13: read month-first, no date
+
+        page.GetVisualTreeDescendants().OfType<DatePicker>().Single().Date = date;
+        EnterBoar(page, "701");
+        model.ButtonSpeichernCommand.Execute(null);
+
+        var r = Assert.Single(TestApp.Records("Belegen"));
+        Assert.Equal(date.ToString("dd.MM.yyyy", CultureInfo.InvariantCulture), r.Para5);
     }
 
     [Fact]

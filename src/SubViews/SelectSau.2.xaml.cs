@@ -165,12 +165,15 @@ public partial class SelectSau : ContentView
         // are marshalled through the dispatcher before touching any view.
         Dispatcher.DispatchAsync(async () =>
         {
+            // A frame queued before the reader was stopped finds it gone and is dropped.
+            if (sender != barcodeScanner)
+                return;
             // Both the editor text and TierNrSelect are set because TierNrSelect binds OneWay by
             // default, so editing the text alone does not update a caller's source.
             autoComplete.Text = first.Value;
             TierNrSelect = first.Value;
-            // Detection is stopped and the handler detached before the event is raised, so a
-            // second frame with the same code cannot fire BarcodereaderEvent again.
+            // Detection is stopped and the handler detached before the event is raised; with the
+            // check above, a second frame with the same code cannot fire BarcodereaderEvent again.
             StopScanner();
             columnChooserPopup.IsOpen = false;
 
@@ -210,6 +213,9 @@ public partial class SelectSau : ContentView
         };
 
         barcodeScanner.BarcodesDetected += cameraBarcodeReaderView_BarcodesDetected;
+        // The new reader starts with the torch off, and so do the flag and the icon.
+        _isTorchOn = false;
+        btnTorch.ImageSource = "flash_off.png";
         // Clearing Content first forces the container to drop any previous reader view before the
         // new one is attached, even if it was the same instance.
         scannerContainer.Content = null;
@@ -222,8 +228,7 @@ public partial class SelectSau : ContentView
         if (barcodeScanner == null)
             return;
 
-        // The torch flag is kept on the control, not the reader, so after reopening the scanner it
-        // keeps its old value while the new reader starts with the torch off.
+        // The torch flag is kept on the control, not the reader; each new reader resets it to off.
         _isTorchOn = !_isTorchOn;
         barcodeScanner.IsTorchOn = _isTorchOn;
         btnTorch.ImageSource = _isTorchOn ? "flash_on.png" : "flash_off.png";
@@ -235,7 +240,7 @@ public partial class SelectSau : ContentView
         {
             barcodeScanner.IsDetecting = false;
             barcodeScanner.BarcodesDetected -= cameraBarcodeReaderView_BarcodesDetected;
-            scannerGrid.Children.Remove(barcodeScanner);
+            scannerContainer.Content = null;
             barcodeScanner = null;
         }
 

@@ -56,6 +56,8 @@ public class SelectSauTests
 
         Assert.Equal("8301", model.TierNrSelect);
         Assert.Equal("1301", model.TierNr);
+        // the scanner popup closed and released the camera view
+        Assert.Null(selector.FindByName<ContentView>("scannerContainer").Content);
     }
 
     [Fact]

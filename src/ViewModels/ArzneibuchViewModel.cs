@@ -179,7 +179,7 @@ namespace zaldeTec.ViewModels
             if (Sauenliste.Contains(item))
             {
                 Sauenliste.Remove(item);
-                tierListe.Remove(item.Sau);
+                tierListe.Remove(item.Sau.Trim());
                 // StatTag values of the rows that remain are not renumbered after a removal.
                 Anzahl = string.Format(AppResources.Arzneibuch_Collum_Anzahl, Sauenliste.Count);
             }
@@ -233,10 +233,10 @@ namespace zaldeTec.ViewModels
                 // so it is rejected.
                 if (item == null || (item.Sau == null) || (item.Sau.Trim().Length == 0))
                 {
-                    TierNrSelect = "";
                     await Shell.Current.DisplayAlert(AppResources.Allgemein_Fehler, 
                                                      string.Format(AppResources.Allgemein_Info_KeineTierDaten, CodeArt, TierNrSelect),
                                                      AppResources.Allgemein_OK);
+                    TierNrSelect = "";
                     return;
                 }
                 // Tiernummer ist schon vorhanden
@@ -503,8 +503,8 @@ namespace zaldeTec.ViewModels
             item.Para4 = DateTime.Now.ToString("dd.MM.yyyy");
             item.Para5 = "2";
             item.Para6 = string.Join(" ", tierListe);
-            // Takes the text after the first colon of the count label. If Anzahl has no colon, for
-            // example after felderLeeren sets it to "", the index [1] throws.
+            // Takes the text after the first colon of the count label. If Anzahl has no colon, the
+            // index [1] throws; felderLeeren leaves it as the count label with 0.
             item.Para7 = Anzahl.Split(":")[1].Trim();
             // Standort and Anwender items are "code - text". Only the code before the first hyphen
             // is stored.
@@ -563,7 +563,7 @@ namespace zaldeTec.ViewModels
         private void felderLeeren()
         {
             ArzneiText = "";
-            Anzahl = "";
+            Anzahl = string.Format(AppResources.Arzneibuch_Collum_Anzahl, 0);
             AnzahlInput = "";
             Standort = "";
             BemerkungStandort = "";

@@ -160,6 +160,9 @@ public static class SampleFarm
                 }));
         }
 
+        // sow 1601 (DSaID 13): only in valtedor_skSauen, its number stored with spaces around it
+        skSauen.Add(Row<valtedor_skSauen>(x => { x.DSaID = 13; x.Sau = " 1601 "; x.IdentNr = "27609121601"; }));
+
         Table(new[] { Row<valtedor_Betrieb>(b => { b.Btrnr = Btrnr; b.Name = BtrName; }) });
         Table(skSauen);
         Table(stamm);

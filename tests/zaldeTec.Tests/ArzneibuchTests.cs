@@ -2,6 +2,7 @@ using DevExpress.Maui.Controls;
 using DevExpress.Maui.Editors;
 using zaldeTec.Controls;
 using zaldeTec.Resources.Languages;
+using zaldeTec.SubViews;
 using zaldeTec.ViewModels;
 using zaldeTec.Views;
 
@@ -77,6 +78,28 @@ public class ArzneibuchTests
 
         Assert.Contains(AppHost.Shown, s => s.Contains(message));
         Assert.Equal("1101", Assert.Single(model.Sauenliste).Sau);
+    }
+
+    [Fact]
+    public void ARemovedSowStoredWithSpacesLeavesTheList()
+    {
+        TestApp.Start();
+        var page = TestApp.Open<Arzneibuch>("ButtonArzneibuch");
+        var model = (ArzneibuchViewModel)page.BindingContext;
+        var editor = Control<SelectSau>(page, _ => true).FindByName<AutoCompleteEdit>("autoComplete");
+
+        // sow 1601 is stored as " 1601 "; the list offers it so
+        editor.Text = "1601";
+        editor.SelectItem(" 1601 ");
+        Add(model, "1101");
+        model.DeleteCommand.Execute(model.Sauenliste.First(s => s.Sau.Trim() == "1601"));
+        editor.Text = "1601";
+        editor.SelectItem(" 1601 ");
+
+        Assert.DoesNotContain(AppHost.Shown, s => s.Contains("ist bereits in der Liste"));
+        Assert.Equal(2, model.Sauenliste.Count);
+        model.ButtonSpeichernCommand.Execute(null);
+        Assert.Equal("1101 1601", Assert.Single(TestApp.Records("Arznei")).Para6);
     }
 
     static void Add(ArzneibuchViewModel model, string number)

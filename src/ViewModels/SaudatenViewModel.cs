@@ -167,17 +167,18 @@ namespace zaldeTec.ViewModels
                 AbgAbnehmerId = AbgAbnehmer.Split("-")[0].Trim();
             }
 
-            // Vorhandene Einträge löschen
+            // Vorhandene Einträge löschen; a pending transponder of the animal is kept in the new one
+            valtedor_vorgaenge vorher = vorgaengeDatabase.GetItemAsync("Sau", this._DsaId.ToString()).LastOrDefault();
             vorgaengeDatabase.DeleteVorgang("Sau", this._DsaId.ToString());
 
             newVorgang.Para1 = "Sau";
             newVorgang.Para2 = System.DateTime.Now.ToString("dd.MM.yyyy HH:mm:ss");
             newVorgang.Para3 = "0";
             newVorgang.Para4 = this._DsaId.ToString();
-            newVorgang.Para7 = "";
+            newVorgang.Para7 = vorher?.Para7 ?? "";
             newVorgang.Para14 = AbgDatWrite;
             newVorgang.Para15 = AbgGrundId;
-            newVorgang.Para18 = "";
+            newVorgang.Para18 = vorher?.Para18 ?? "";
             newVorgang.Para20 = AbgAbnehmerId;
             newVorgang.Para31 = CheckboxSaugferkel ? "1" : "0";
             // The returned value is not awaited or checked. Confirmation is shown no matter how
@@ -229,7 +230,8 @@ namespace zaldeTec.ViewModels
 
             valtedor_vorgaenge newVorgang = new valtedor_vorgaenge();
 
-            // Vorhandene Einträge löschen
+            // Vorhandene Einträge löschen; a pending departure of the animal is kept in the new one
+            valtedor_vorgaenge vorher = vorgaengeDatabase.GetItemAsync("Sau", this._DsaId.ToString()).LastOrDefault();
             vorgaengeDatabase.DeleteVorgang("Sau", this._DsaId.ToString());
             //Trp in Tierdaten speichern
             valtedor_skSauen tier = skSauen.GetItemAsync(this._DsaId);
@@ -243,10 +245,11 @@ namespace zaldeTec.ViewModels
             newVorgang.Para3 = "0";
             newVorgang.Para4 = this._DsaId.ToString();
             newVorgang.Para7 = Tier.GetTierId(Transponder);
-            newVorgang.Para14 = "";
-            newVorgang.Para15 = "";
+            newVorgang.Para14 = vorher?.Para14 ?? "";
+            newVorgang.Para15 = vorher?.Para15 ?? "";
             newVorgang.Para18 = Bemerkung;
-            newVorgang.Para20 = "";
+            newVorgang.Para20 = vorher?.Para20 ?? "";
+            newVorgang.Para31 = vorher?.Para31;
             var result = vorgaengeDatabase.SaveItemAsync(newVorgang);
 
             felderLeeren();

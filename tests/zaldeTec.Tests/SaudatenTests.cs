@@ -79,6 +79,31 @@ public class SaudatenTests
     }
 
     [Fact]
+    public void ExitAndTransponderOfOneSowStayInItsSauRecord()
+    {
+        var (page, model) = OpenWithSow("entryAbgang", "1201");
+        Choose(page, "GrundText", "2 ");
+        Choose(page, "AbnehmerText", "1 ");
+        model.ButtonSpeichernAbgangCommand.Execute(null);
+
+        page.FindByName<SelectSau>("entryTransponder").FindByName<AutoCompleteEdit>("autoComplete").SelectItem("1201");
+        page.FindByName<InputField>("TransponderText").EntryText = "8999";
+        model.ButtonSpeichernTransponderCommand.Execute(null);
+
+        var r = Assert.Single(TestApp.Records("Sau"));
+        Assert.Equal(("3", Heute, "2", "1", "0", "8999"), (r.Para4, r.Para14, r.Para15, r.Para20, r.Para31, r.Para7));
+
+        // the exit corrected afterwards keeps the transponder
+        page.FindByName<SelectSau>("entryAbgang").FindByName<AutoCompleteEdit>("autoComplete").SelectItem("1201");
+        page.FindByName<AutoComplete>("GrundText").EntryText = "";
+        Choose(page, "GrundText", "3 ");
+        model.ButtonSpeichernAbgangCommand.Execute(null);
+
+        r = Assert.Single(TestApp.Records("Sau"));
+        Assert.Equal(("3", "1", "8999"), (r.Para15, r.Para20, r.Para7));
+    }
+
+    [Fact]
     public void RelocationWritesUmstallen()
     {
         var (page, model) = OpenWithSow("entryStandort", "1301");

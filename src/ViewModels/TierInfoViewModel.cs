@@ -277,9 +277,9 @@ namespace zaldeTec.ViewModels
                     
                     }
                 );
-                // With only one litter, all three averages are set to 0, even when that litter has
-                // values.
-                if (WurfDaten.Count > 1)
+                // A single litter gives its own values as averages; only a mated sow's single
+                // litter, not yet born, gives 0.
+                if (WurfDaten.Count > 1 || skSauItem.Status != "belegt")
                 {
 
                     // The sums are doubles, so e.g. 23 live piglets over 2 litters gives 11.5.
@@ -337,6 +337,7 @@ namespace zaldeTec.ViewModels
             Zitzen = "";
             Gruppe = "";
             Alter = "";
+            Standort = "";
             AmpelSource = "ampel_aus.png";
             WurfDatenVisible = false;
             IconVisible = false;

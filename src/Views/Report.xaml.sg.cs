@@ -136,7 +136,7 @@ public partial class Report : ContentPage
 		dataGridView.SetValue(DataGridView.RowHeightProperty, 50d);
 		// Two-way, so a selection mode changed on the grid is written back to the bound property.
 		dataGridView.SetBinding(DataGridView.SelectionModeProperty, new Binding("SelectionModeGridView", BindingMode.TwoWay));
-		dataGridView.SetValue(DataGridView.SelectedItemProperty, "null");
+		dataGridView.SetValue(DataGridView.SelectedItemProperty, null);
 
 		var headerAppearance = new ColumnHeaderAppearance();
 		headerAppearance.SetValue(DataGridItemAppearanceBase.BackgroundColorProperty, GetStaticResource("Primary"));

@@ -35,6 +35,7 @@ namespace zaldeTec.Services
             string encrUsername = Datentransfer.Encrypt(username, keyphrase);
             string encrPasswort = Datentransfer.Encrypt(password, keyphrase);
             bool downloadComplete = false;
+            Exception downloadError = null;
             bool b;
             bool isUserValid = false;
             webServiceSoapClient WService = new webServiceSoapClient(webServiceSoapClient.EndpointConfiguration.webServiceSoap);
@@ -72,14 +73,22 @@ namespace zaldeTec.Services
             Task startTask = Task.Run(() =>
                 {
                     WebClient wc = new WebClient();
-                    string urlDB = "http://transfer.example/dbs/OhneAuth/FileTransfer.ashx" + "?U=" + System.Web.HttpUtility.UrlEncode(encrUsername) + "&P=" + System.Web.HttpUtility.UrlEncode(encrPasswort) + "&T=1&L=de";
+                    string urlDB = "https://transfer.example/dbs/OhneAuth/FileTransfer.ashx" + "?U=" + System.Web.HttpUtility.UrlEncode(encrUsername) + "&P=" + System.Web.HttpUtility.UrlEncode(encrPasswort) + "&T=1&L=de";
                     Uri url = new Uri(urlDB);
                     wc.DownloadFileCompleted += (sender, e) =>
                  {
+                     downloadError = e.Error;
                      // Erst wenn die Datenbank heruntergeladen ist, diese auf Serverseite löschen. Bei Demodaten nicht !
-                     if (!demoDB)
+                     if (!demoDB && downloadError == null)
                      {
-                         WService.DeleteDatabaseAsync(encrUsername, encrPasswort).Wait();
+                         try
+                         {
+                             WService.DeleteDatabaseAsync(encrUsername, encrPasswort).Wait();
+                         }
+                         catch
+                         {
+
+                         }
                      }
                      downloadComplete = true;
                  };
@@ -96,6 +105,12 @@ namespace zaldeTec.Services
                 await Task.Delay(1);
             }
 
+            if (downloadError != null)
+            {
+                await Shell.Current.DisplayAlert("Fehler!", downloadError.Message, "OK");
+                return false;
+            }
+
             return true;
         }
 
@@ -104,13 +119,14 @@ namespace zaldeTec.Services
         {
 
             bool uploadComplete = false;
+            Exception uploadError = null;
             bool isUserValid = false;
             string encrUsername = Datentransfer.Encrypt(username, keyphrase);
             string encrPasswort = Datentransfer.Encrypt(password, keyphrase);
             string md5 = getMD5Checksum(Constants.pfadVorgaengeCSV);
 
             string url =
-        "http://transfer.example/dbs/OhneAuth/FileTransfer.ashx" + "?U=" + System.Web.HttpUtility.UrlEncode(encrUsername) + "&P=" + System.Web.HttpUtility.UrlEncode(encrPasswort) + "&T=1&L=de" + "&MD5=" + md5;
+        "https://transfer.example/dbs/OhneAuth/FileTransfer.ashx" + "?U=" + System.Web.HttpUtility.UrlEncode(encrUsername) + "&P=" + System.Web.HttpUtility.UrlEncode(encrPasswort) + "&T=1&L=de" + "&MD5=" + md5;
 
             webServiceSoapClient WService = new webServiceSoapClient(webServiceSoapClient.EndpointConfiguration.webServiceSoap);
 
@@ -158,10 +174,11 @@ namespace zaldeTec.Services
         {
             WebClient wc = new WebClient();
             Uri uri = new Uri(url);
-            // UploadFileAsync raises UploadFileCompleted; the caller deletes the CSV and the database once this returns,
-            // so it waits for the upload as DownloadDB waits for the download.
+            // UploadFileAsync raises UploadFileCompleted; the caller deletes the CSV and the database once this returns true,
+            // so it waits for the upload and its outcome as DownloadDB waits for the download.
             wc.UploadFileCompleted += (sender, e) =>
                     {
+                        uploadError = e.Error;
                         uploadComplete = true;
                     };
 
@@ -178,9 +195,15 @@ namespace zaldeTec.Services
                 {
                     await Task.Delay(1);
                 }
+                if (uploadError != null)
+                {
+                    throw uploadError;
+                }
             }
             catch (Exception ex)
             {
+                await Shell.Current.DisplayAlert("Fehler!", ex.Message, "OK");
+                return false;
             }
 
             return true;
@@ -335,7 +358,7 @@ namespace zaldeTec.Services
         //Methoden zum Senden von Emails
         public static void emailSenden(string adresse, string betreff, string nachricht, string[] attachments = null, bool isHTML = false)
         {
-            var message = new MimeMessage();
+            using var message = new MimeMessage();
             message.From.Add(new MailboxAddress("valteDor", "valtedor@mail.example"));
 
             message.To.Add(new MailboxAddress("Betrieb " + Constants.BtrNr + " " + Constants.BtrName, adresse));
@@ -379,6 +402,7 @@ namespace zaldeTec.Services
             }
             catch (Exception ex)
             {
+                Shell.Current.DisplayAlert("Fehler!", ex.Message, "OK");
             }
         }
     }

@@ -2,8 +2,8 @@
 // - the licence web service https://licensing.example/svc/OhneAuth/webService.asmx (SOAP 1.1, namespace
 //   http://tempuri.org/, XML serializer; the client is src/FenlaLia/Reference.cs): the licence operations always
 //   refuse, the file operations work on a folder per user;
-// - the file transfer http://transfer.example/dbs/OhneAuth/FileTransfer.ashx: GET sends the user's farm database,
-//   POST stores the uploaded CSV after checking its MD5 parameter;
+// - the file transfer https://transfer.example/dbs/OhneAuth/FileTransfer.ashx (also on plain HTTP): GET sends the
+//   user's farm database, POST stores the uploaded CSV after checking its MD5 parameter;
 // - the SMTP server mail.your-server.de:587 (STARTTLS, AUTH): each message becomes one .eml file in the mail folder.
 // The user's folder is <data>/<user name as it arrives, '/' written as '_'>; it holds the farm database
 // valtedor_btr.sdf and the uploaded CSV files. Settings (command line --Name value, or environment STUB_Name):

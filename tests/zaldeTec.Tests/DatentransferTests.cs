@@ -1,3 +1,4 @@
+using System.Diagnostics;
 using MimeKit;
 using zaldeTec.Data;
 using zaldeTec.Models;
@@ -35,6 +36,19 @@ public class DatentransferTests
 
     static string Alert(string title, string message) => $"Alert: {title} | {message} [{AppResources.MessageBox_OK}]";
 
+    // Records the addresses of the requests to the file transfer, as the app's HTTP client reports them.
+    static ActivityListener TransferRequests(List<string> urls)
+    {
+        var listener = new ActivityListener
+        {
+            ShouldListenTo = source => source.Name == "System.Net.Http",
+            Sample = (ref ActivityCreationOptions<ActivityContext> _) => ActivitySamplingResult.AllData,
+            ActivityStopped = a => { if (a.GetTagItem("url.full") is string url && url.Contains("transfer.example")) lock (urls) urls.Add(url); },
+        };
+        ActivitySource.AddActivityListener(listener);
+        return listener;
+    }
+
     [Theory]
     [InlineData(Password, "MessageBox_BenutzernameUngueltig")]
     [InlineData("", "MessageBox_BenutzernameFehlt")]
@@ -65,8 +79,11 @@ public class DatentransferTests
         Assert.True(TestApp.StartButton("ButtonBelegen").IsEnabled);
     }
 
-    [Fact]
-    public async Task UploadSendsTheRecordsArchivesThemAndMailsTheFarm()
+    // An address the mail server refuses (typed without its domain) still lets the upload finish, and says so.
+    [Theory]
+    [InlineData("betrieb@mail.example")]
+    [InlineData("betrieb")]
+    public async Task UploadSendsTheRecordsArchivesThemAndMailsTheFarm(string email)
     {
         TestApp.Start();
         string server = ServerFolder(farm: false);
@@ -74,7 +91,7 @@ public class DatentransferTests
         var settings = new SettingsDatabase();
         settings.SaveItemAsync("Benutzername", User);
         settings.SaveItemAsync("Passwort", Password);
-        settings.SaveItemAsync("email", "betrieb@mail.example");
+        settings.SaveItemAsync("email", email);
         var mails = Directory.GetFiles(MailFolder);
         var model = Settings();
         Assert.Equal(AppResources.Einstellung_Login_Button_Datenhochladen, model.ButtonDatenLadenText);
@@ -92,8 +109,13 @@ public class DatentransferTests
         }, csv[1..]);
         Assert.Equal("1301", Assert.Single(new SettingsDatabase().GetItemsAsync<valtedor_vorgaenge>()).Para3);
         Assert.False(File.Exists(Constants.DatabasePath));
-        var mail = MimeMessage.Load(Assert.Single(Directory.GetFiles(MailFolder).Except(mails)));
-        Assert.Equal("Datenübertragung 276001 Musterhof Sommer", mail.Subject);
+        if (email.Contains('@'))
+            Assert.Equal("Datenübertragung 276001 Musterhof Sommer", MimeMessage.Load(Assert.Single(Directory.GetFiles(MailFolder).Except(mails))).Subject);
+        else
+        {
+            Assert.Empty(Directory.GetFiles(MailFolder).Except(mails));
+            Assert.Contains(AppHost.Shown, s => s.StartsWith("Alert: Fehler! | "));
+        }
         Assert.Contains(Alert(AppResources.MessageBox_OK, AppResources.MessageBox_Datenhochgeladen), AppHost.Shown);
     }
 
@@ -101,6 +123,8 @@ public class DatentransferTests
     [Fact]
     public async Task AfterAnUploadTheNextDownloadIsTheFarmWorkedOn()
     {
+        var urls = new List<string>();
+        using var listener = TransferRequests(urls);
         TestApp.Start();
         ServerFolder(farm: false);
         new VorgaengeDatabase().SaveItemAsync(new valtedor_vorgaenge { Para1 = "Bel", Para2 = "5", Para3 = "1301" });
@@ -119,6 +143,8 @@ public class DatentransferTests
         await AppHost.CurrentPage.Navigation.PopAsync();
 
         Assert.Equal("276002 - Musterhof Sommer", TestApp.StartPage.Title);
+        // user and password travel in the address: both transfers go over TLS
+        Assert.Equal(new[] { "https", "https" }, urls.Select(u => new Uri(u).Scheme));
         var tk = (TKViewModel)TestApp.Open<TK>("ButtonTKBrunst").BindingContext;
         tk.TierNrSelect = "1301";
         tk.SubmitCommand.Execute(null);

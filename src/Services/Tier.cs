@@ -255,8 +255,7 @@ namespace zaldeTec.Services
             Data.SkSauenItemDatabase database = new Data.SkSauenItemDatabase();
             string TierNr = "";
 
-            // The id is converted to a 16-bit integer, so values outside that range throw.
-            valtedor_skSauen _valtedor_RFID_Schwein = database.GetItemAsync(Convert.ToInt16(DsaId));
+            valtedor_skSauen _valtedor_RFID_Schwein = database.GetItemAsync(Convert.ToInt32(DsaId));
             // Records with an empty Sau number yield an empty string, as does a missing record.
             if (_valtedor_RFID_Schwein != null && _valtedor_RFID_Schwein.Sau.Length > 0)
             {
@@ -317,20 +316,23 @@ namespace zaldeTec.Services
             }
             // The week number is not zero-padded, so 2024 week 5 gives "20245" under setting "1",
             // "245" under "2" and "5" under "3".
-            int Woche = System.Globalization.CultureInfo.CurrentCulture.Calendar.GetWeekOfYear(datum, System.Globalization.CalendarWeekRule.FirstFourDayWeek, ersterTag);
+            // Week and year are taken from the week's fourth day, which lies in the year the week
+            // belongs to, so 30.12.2024 gives "20251" and 01.01.2021 gives "202053".
+            DateTime wochenTag4 = datum.AddDays(3 - (7 + (int)datum.DayOfWeek - (int)ersterTag) % 7);
+            int Woche = System.Globalization.CultureInfo.CurrentCulture.Calendar.GetWeekOfYear(wochenTag4, System.Globalization.CalendarWeekRule.FirstFourDayWeek, ersterTag);
             switch (TabViewEinstellungModel.BelegenGruppe)
             {
                 case "1":
-                    Gruppe = $"{datum.ToString("yyyy")}{Woche}";
+                    Gruppe = $"{wochenTag4.ToString("yyyy")}{Woche}";
                     break;
                 case "2":
-                    Gruppe = $"{datum.ToString("yy")}{Woche}";
+                    Gruppe = $"{wochenTag4.ToString("yy")}{Woche}";
                     break;
                 case "3":
                     Gruppe = $"{Woche}";
                     break;
                 default:
-                    Gruppe = $"{datum.ToString("yyyy")}{Woche}";
+                    Gruppe = $"{wochenTag4.ToString("yyyy")}{Woche}";
                     break;
             }
             return Gruppe;

@@ -44,6 +44,23 @@ public class AbsetzenTests
         Assert.Single(new VorgaengeDatabase().GetItemAsync("Absetzen", "9"));
     }
 
+    // Sow ids beyond 32767 occur on farms with a long history: 1402, the sow that took 1401's piglets, gets one.
+    [Fact]
+    public void TransferredPigletsShowTheNumberOfTheSowThatTookThem()
+    {
+        TestApp.Start();
+        using (var db = new SQLite.SQLiteConnection(zaldeTec.Models.Constants.DatabasePath))
+        {
+            db.Execute("UPDATE valtedor_skSauen SET DSaID = ? WHERE DSaID = ?", 40000, 10);
+            db.Execute("UPDATE valtedor_vers SET Vers1SauIntern = ? WHERE DSaID = ?", 40000, 9);
+        }
+
+        var model = Choose("1401");
+
+        Assert.Equal("2", model.VersetzenGesamt);
+        Assert.Contains(AbsetzenViewModel.aAbgang, a => a[0] == "Versetzen" && a[1] == "2" && a[2] == "1402" && a[3] == "40000");
+    }
+
     [Theory]
     [InlineData("1101", "Allgemein_Info_Zuchtlaufer")]
     [InlineData("1201", "Allgemein_Info_Abgesetzt")]

@@ -61,6 +61,22 @@ public class BelegenTests
         Assert.Equal(("", "False", "", ""), (model.TierNrSelect, model.InputEnabled, model.SelectedKommentar1, model.SelectedKommentar2));
     }
 
+    // The group is the year of the mating week (four days or more in that year) and the week's number.
+    [Fact]
+    public void MatingGroupTakesTheYearOfItsWeek()
+    {
+        var (page, model) = ChooseSow("1201");
+        var datum = page.GetVisualTreeDescendants().OfType<Controls.DateSelect>().Single();
+        var gruppe = TestApp.Field(page, AppResources.Belegen_Label_Gruppe);
+
+        datum.EntryText = "30.12.2024";
+        Assert.Equal("20251", gruppe.Text);
+        datum.EntryText = "01.01.2021";
+        Assert.Equal("202053", gruppe.Text);
+        datum.EntryText = "15.06.2022";
+        Assert.Equal("202224", gruppe.Text);
+    }
+
     [Fact]
     public void KbBoarFillsOriginStationAndScanCode()
     {

@@ -522,6 +522,15 @@ namespace zaldeTec.ViewModels
         {
             SettingsDatabase settingsDatabase = new SettingsDatabase();
 
+            // The barcode and RFID fields are read as numbers here and at the next load, so nothing is
+            // stored unless all six are numbers.
+            if (!short.TryParse(EberStellen, out _) || !short.TryParse(EberBegin, out _) || !short.TryParse(EberLaenge, out _) ||
+                !short.TryParse(RfidStellen, out _) || !short.TryParse(RfidBegin, out _) || !short.TryParse(RfidLaenge, out _))
+            {
+                Services.MessageBox.SpeichernFehler();
+                return;
+            }
+
             // Barcode Ebernummer
             settingsDatabase.SaveItemAsync("BarcodeEberBeginn", EberBegin);
             settingsDatabase.SaveItemAsync("BarcodeEberStelligkeit", EberStellen);
@@ -630,6 +639,14 @@ namespace zaldeTec.ViewModels
         private async Task ButtonSpeichernZucht()
         {
             SettingsDatabase settingsDatabase = new SettingsDatabase();
+
+            // The age bounds and the ear-tag length are read as numbers when breeding animals are
+            // listed and looked up, so nothing is stored unless all three are numbers.
+            if (!short.TryParse(AlterVon, out _) || !short.TryParse(AlterBis, out _) || !int.TryParse(VKStellen, out _))
+            {
+                Services.MessageBox.SpeichernFehler();
+                return;
+            }
 
             // Ansicht bei Vorgangsstufe Belegen
             settingsDatabase.SaveItemAsync("AnsichtZucht", SelectedIndexAnsicht);

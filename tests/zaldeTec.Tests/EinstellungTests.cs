@@ -67,6 +67,27 @@ public class EinstellungTests
             TestApp.Setting("BarcodeEberStelligkeit"), TestApp.Setting("BarcodeEberBeginn"), TestApp.Setting("BarcodeEberTiernrLaenge")));
     }
 
+    // The numbers are read back at each start: a field that holds no number stores nothing.
+    [Theory]
+    [InlineData(nameof(TabViewEinstellungViewModel.EberLaenge), "acht")]
+    [InlineData(nameof(TabViewEinstellungViewModel.RfidLaenge), "")]
+    public async Task GeneralSettingsWithoutANumberAreNotSaved(string field, string text)
+    {
+        TestApp.Start();
+        var model = OpenSettings();
+        model.SelectedBarcodes = "Benutzerdefiniert";
+        (model.EberStellen, model.EberBegin, model.EberLaenge) = ("12", "2", "7");
+        model.RfidBegin = "19";
+        typeof(TabViewEinstellungViewModel).GetProperty(field).SetValue(model, text);
+
+        await model.ButtonSpeichernAllgemeinCommand.ExecuteAsync(null);
+
+        Assert.Contains($"Alert: {AppResources.Allgemein_Fehler}! | {AppResources.Allgemein_Info_Fehlerspeichern} [OK]", AppHost.Shown);
+        Assert.Equal((null, null, null), (TestApp.Setting("BarcodeEberTiernrLaenge"), TestApp.Setting("RFIDBeginn"), TestApp.Setting("RFIDTiernrLaenge")));
+        var again = await Reopen();
+        Assert.Equal(("DRATENOR", "5", "4"), (again.SelectedBarcodes, again.EberLaenge, again.RfidLaenge));
+    }
+
     [Fact]
     public async Task EnglishSwitchesTheTexts()
     {
@@ -108,6 +129,25 @@ public class EinstellungTests
             (TestApp.Setting("AnsichtZucht"), TestApp.Setting("AlterStart"), TestApp.Setting("AlterEnde"), TestApp.Setting("Sex")));
         await page.Navigation.PopAsync();
         TestApp.Open<ZuchtBZB>("ButtonZucht");
+    }
+
+    // The age bounds go into the breeding list's query and lookup: without a number nothing is stored, and Zucht still opens.
+    [Fact]
+    public async Task BreedingSettingsWithoutANumberAreNotSaved()
+    {
+        TestApp.Start();
+        var page = TestApp.Open<TabViewEinstellung>("ButtonEinstellung");
+        var model = (TabViewEinstellungViewModel)page.BindingContext;
+        model.AlterVon = "";
+        model.AlterBis = "180";
+
+        await model.ButtonSpeichernZuchtCommand.ExecuteAsync(null);
+
+        Assert.Contains($"Alert: {AppResources.Allgemein_Fehler}! | {AppResources.Allgemein_Info_Fehlerspeichern} [OK]", AppHost.Shown);
+        Assert.Equal((null, null), (TestApp.Setting("AlterStart"), TestApp.Setting("AlterEnde")));
+        await page.Navigation.PopAsync();
+        var zucht = (ZuchtViewModel)TestApp.Open<ZuchtMini>("ButtonZucht").BindingContext;
+        Assert.Contains("276097001", zucht.TierItemsZucht);
     }
 
     [Fact]

@@ -152,11 +152,14 @@ namespace zaldeTec.Data
                 else if (Liste.Count() == 1)
                 {
                     valtedor_AfETier tier = Liste.First<valtedor_AfETier>();
-                    DateTime d = DateTime.Parse(tier.WurfDat);
-                    TimeSpan ts = DateTime.Now - d;
-                    if (ts.TotalDays > short.Parse(TabViewEinstellungModel.AlterStart) && ts.TotalDays < short.Parse(TabViewEinstellungModel.AlterEnde))
+                    if (tier.WurfDat != null && tier.WurfDat.Trim().Length > 0)
                     {
-                        DsaID = tier.ETierIntern;
+                        DateTime d = DateTime.Parse(tier.WurfDat);
+                        TimeSpan ts = DateTime.Now - d;
+                        if (ts.TotalDays > short.Parse(TabViewEinstellungModel.AlterStart) && ts.TotalDays < short.Parse(TabViewEinstellungModel.AlterEnde))
+                        {
+                            DsaID = tier.ETierIntern;
+                        }
                     }
                 }
                 else

@@ -149,13 +149,14 @@ namespace zaldeTec.ViewModels
         }
 
         /// <summary>
-        /// The delivery-note view reads animals from the AfETier table. Every other view reads them
-        /// from the general animal list and applies the filter.
+        /// Every view reads the animals from the general animal list and applies the filter; the
+        /// delivery-note view adds the animals of the AfETier table to that fresh list.
         /// </summary>
         public async void _LoadTierItems(string TierCodeArt, string Filter = "")
         {
             if (LieferscheinView)
             {
+                TierItems = Tier.GetTierList(TierCodeArt, Filter);
                 _LoadAfeTier(TierCodeArt);
             }
             else

@@ -138,14 +138,20 @@ public class ZuchtTests
         Assert.Empty(TestApp.Records("ElETier"));
     }
 
-    [Fact]
-    public void AnimalOutsideTheAgeWindowIsNotFound()
+    // 7007 is older than the age window; 7001 is in it, but its litter date is then emptied, so its age is unknown.
+    [Theory]
+    [InlineData("276097007", false)]
+    [InlineData("276097001", true)]
+    public void AnimalOutsideTheAgeWindowIsNotFound(string ident, bool ohneWurfdatum)
     {
         var page = OpenZucht<ZuchtMini>("1");
-        page.FindByName<AutoComplete>("TierNr").EntryText = "276097007";
+        if (ohneWurfdatum)
+            using (var db = new SQLite.SQLiteConnection(Constants.DatabasePath))
+                db.Execute("UPDATE valtedor_AfETier SET WurfDat = ? WHERE IdentNr = ?", "", ident);
+        page.FindByName<AutoComplete>("TierNr").EntryText = ident;
         Model(page).SubmitCommand.Execute(null);
 
-        Assert.Contains($"Alert: {AppResources.Allgemein_Fehler} | {string.Format(AppResources.Allgemein_KeinTier, "IdentNr", "276097007")}", AppHost.Shown.Last());
+        Assert.Contains($"Alert: {AppResources.Allgemein_Fehler} | {string.Format(AppResources.Allgemein_KeinTier, "IdentNr", ident)}", AppHost.Shown.Last());
         Assert.Equal(0, Model(page)._DsaId);
     }
 

@@ -183,9 +183,8 @@ namespace zaldeTec.Models
                         // other length is taken as it is.
                         if (einstellung.Wert.Length == 4)
                         {
-                            // saveEinstellung inserts a new row rather than updating, so after
-                            // this repair there are two rows with this key. Because the later row
-                            // is read afterwards, the five-character value wins on the next load.
+                            // saveEinstellung updates the stored row, so the five-character
+                            // value is read on the next load.
                             saveEinstellung(TabViewEinstellungModel.DB_Sort_Tierinformation, "11111");
                             TabViewEinstellungModel.Sort_Auswahl_Tierinformation = "11111";
                         }
@@ -387,9 +386,7 @@ namespace zaldeTec.Models
         }
 
         /// <summary>
-        /// Always inserts a new row and never updates one with the same key, so repeated saves
-        /// build up duplicates; setEinstellung then relies on read order to decide which value
-        /// counts.
+        /// Updates the row with the same key, or inserts it when there is none.
         /// </summary>
         public void saveEinstellung(string sKey, string sValue)
         {

@@ -423,7 +423,8 @@ public partial class VerlusteVersetzenViewModel : BaseViewModel
     /// <summary>
     /// Normalises a reason entry to the form "code - text" for Verluste (list V_01) and Anomalien
     /// (list A_01). "12" or "12 - anything" both give "12 - " plus the looked-up text. For any
-    /// other input, and always for Versetzen, the result is " - ", which clears the field.
+    /// other input the result is " - ", which clears the field. For Versetzen the field holds a
+    /// sow number, which is returned as typed.
     /// </summary>
     string datenPrüfen(string txt)
     {
@@ -437,6 +438,8 @@ public partial class VerlusteVersetzenViewModel : BaseViewModel
             case "Anomalien":
                 sListe = "A_01";
                 break;
+            case "Versetzen":
+                return txt;
         }
         if (sListe != "")
         {
@@ -474,16 +477,16 @@ public partial class VerlusteVersetzenViewModel : BaseViewModel
             row[1] = autoCompleteTextViewAnzahl.ToString();
             if (sTarget == "Verluste")
             {
-                // After normalising, Split gives the code in [0] and the text in [1]. For an
-                // unparsable reason, " - " yields empty strings for both.
+                // After normalising, Split gives the code in [0] and the text, hyphens included,
+                // in [1]. For an unparsable reason, " - " yields empty strings for both.
                 autoCompleteTextViewGrund = datenPrüfen(autoCompleteTextViewGrund);
-                row[2] = autoCompleteTextViewGrund.Split("-")[1].ToString().Trim();
+                row[2] = autoCompleteTextViewGrund.Split("-", 2)[1].ToString().Trim();
                 row[3] = autoCompleteTextViewGrund.Split("-")[0].ToString().Trim();
             }
             else if (sTarget == "Anomalien")
             {
                 autoCompleteTextViewGrund = datenPrüfen(autoCompleteTextViewGrund);
-                row[2] = autoCompleteTextViewGrund.Split("-")[1].ToString().Trim();
+                row[2] = autoCompleteTextViewGrund.Split("-", 2)[1].ToString().Trim();
                 row[3] = autoCompleteTextViewGrund.Split("-")[0].ToString().Trim();
             }
             else if (sTarget == "Versetzen")

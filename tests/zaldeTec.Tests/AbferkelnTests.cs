@@ -1,3 +1,4 @@
+using zaldeTec.Controls;
 using zaldeTec.Resources.Languages;
 using zaldeTec.ViewModels;
 using zaldeTec.Views;
@@ -76,6 +77,25 @@ public class AbferkelnTests
         var (_, other) = Choose("1302");
         Assert.Equal("-2", other.VersetzenGesamt);
         Assert.Contains(AbferkelnViewModel.aAbgang, a => a[0] == "Versetzen" && a[1] == "-2" && a[2] == "1301" && a[3] == "5");
+    }
+
+    [Fact]
+    public void TransferSowNumberStaysWhenEnterIsPressedInItsField()
+    {
+        TestApp.Start();
+        var (page, model) = Choose("1301");
+        page.GetVisualTreeDescendants().OfType<Button>().Single(b => b.Text == AppResources.Abferkeln_Button_Versetzen).SendClicked();
+        var sub = Assert.IsType<VerlusteVersetzen>(AppHost.CurrentPage);
+        TestApp.Type(sub.FindByName<InputField>("Anzahl1").GetVisualTreeDescendants().OfType<Entry>().Single(), "2");
+        var sau = sub.FindByName<AutoComplete>("Grund1").GetVisualTreeDescendants().OfType<Entry>().Single();
+        TestApp.Type(sau, "1302");
+        sau.SendCompleted();
+
+        Assert.Equal("1302", sau.Text);
+        ((VerlusteVersetzenViewModel)sub.BindingContext).ButtonSpeichernCommand.Execute(null);
+        model.ButtonSpeichernCommand.Execute(null);
+        var r = Assert.Single(TestApp.Records("Versetzen"));
+        Assert.Equal(new[] { "5", "2", "6" }, new[] { r.Para4, r.Para5, r.Para6 });
     }
 
     [Theory]

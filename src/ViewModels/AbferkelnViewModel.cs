@@ -468,7 +468,7 @@ public partial class AbferkelnViewModel : BaseViewModel
         {
             foreach(valtedor_vorgaenge item in vorVerlItem)
             {
-                // An empty or "0" count ends nothing. Each of the nine slots is checked
+                // An empty or "0" count ends nothing. Each of the ten slots is checked
                 // separately, so gaps are allowed.
                 if(item.Para5.Trim().Length > 0 && item.Para5.Trim() != "0"){
                     // Rows from pending records pass false, so slot 5 becomes "True" (not yet
@@ -498,6 +498,9 @@ public partial class AbferkelnViewModel : BaseViewModel
                 }
                 if(item.Para21.Trim().Length > 0 && item.Para21.Trim() != "0"){
                     abgangEintragen("Verluste", item.Para21, Codes.CodeToText(Convert.ToInt16(item.Para22), "V_01"), item.Para22, "", false);
+                }
+                if(item.Para23 != null && item.Para23.Trim().Length > 0 && item.Para23.Trim() != "0"){
+                    abgangEintragen("Verluste", item.Para23, Codes.CodeToText(Convert.ToInt16(item.Para24), "V_01"), item.Para24, "", false);
                 }
             }
         }
@@ -552,6 +555,11 @@ public partial class AbferkelnViewModel : BaseViewModel
                         Convert.ToString(item.Para22), 
                         Convert.ToString(item.Para22), "", false);
                 }
+                if(item.Para23 != null && item.Para23.Trim().Length > 0 && item.Para23.Trim() != "0"){
+                    abgangEintragen("Versetzen", item.Para23, 
+                        Convert.ToString(item.Para24), 
+                        Convert.ToString(item.Para24), "", false);
+                }
             }
         }
         
@@ -567,8 +575,8 @@ public partial class AbferkelnViewModel : BaseViewModel
                 int iAnzahl = Convert.ToInt16(item.Para5);
                 iAnzahl = iAnzahl * -1;
 
-                // The same pattern repeats for each of the nine count/target column pairs of a
-                // pending "Versetzen" record (Para5/6 through Para21/22).
+                // The same pattern repeats for each of the first nine count/target column pairs
+                // of a pending "Versetzen" record (Para5/6 through Para21/22).
                 if (zaldeTec.Data.VersDatabase.checkVersetzenDoppelt(iAnzahl, item.Para4, aAbgang) == false)
                 {
                     abgangEintragen("Versetzen", iAnzahl.ToString(), item.Para4, item.Para4, "", false);
@@ -736,6 +744,9 @@ public partial class AbferkelnViewModel : BaseViewModel
                 if(item.Para21.Trim().Length > 0 && item.Para21.Trim() != "0"){
                     abgangEintragen("Anomalien", item.Para21, Codes.CodeToText(Convert.ToUInt16(item.Para22), "A_01"), item.Para22, "", false);
                 }
+                if(item.Para23 != null && item.Para23.Trim().Length > 0 && item.Para23.Trim() != "0"){
+                    abgangEintragen("Anomalien", item.Para23, Codes.CodeToText(Convert.ToUInt16(item.Para24), "A_01"), item.Para24, "", false);
+                }
             }
         }
         
@@ -888,8 +899,9 @@ public partial class AbferkelnViewModel : BaseViewModel
                 vorgangVerluste.Para2 = System.DateTime.Now.ToString("dd.MM.yyyy HH:mm:ss");
                 vorgangVerluste.Para3 = "0";
                 vorgangVerluste.Para4 = _DsaId.ToString();
-                // Only nine entries per kind fit, in the count/code pairs Para5/6 through
-                // Para21/22. A tenth or later entry of the same kind is not written.
+                // Ten entries per kind fit, as in the saved tables, in the count/code pairs
+                // Para5/6 through Para23/24. An eleventh or later entry of the same kind is not
+                // written.
                 vorgangVerluste.Para5 = itemsVerluste.Count > 0 ? itemsVerluste[0][1] : "";
                 vorgangVerluste.Para6 = itemsVerluste.Count > 0 ? itemsVerluste[0][3] : "";
                 vorgangVerluste.Para7 = itemsVerluste.Count > 1 ? itemsVerluste[1][1] : "";
@@ -908,6 +920,8 @@ public partial class AbferkelnViewModel : BaseViewModel
                 vorgangVerluste.Para20 = itemsVerluste.Count > 7 ? itemsVerluste[7][3] : "";
                 vorgangVerluste.Para21 = itemsVerluste.Count > 8 ? itemsVerluste[8][1] : "";
                 vorgangVerluste.Para22 = itemsVerluste.Count > 8 ? itemsVerluste[8][3] : "";
+                vorgangVerluste.Para23 = itemsVerluste.Count > 9 ? itemsVerluste[9][1] : "";
+                vorgangVerluste.Para24 = itemsVerluste.Count > 9 ? itemsVerluste[9][3] : "";
                 
                 id = vorgaengeDatabase.SaveItemAsync(vorgangVerluste);      
             }
@@ -940,6 +954,8 @@ public partial class AbferkelnViewModel : BaseViewModel
                 vorgangVersetzen.Para20 = itemsVersetzen.Count > 7 ? itemsVersetzen[7][3] : "";
                 vorgangVersetzen.Para21 = itemsVersetzen.Count > 8 ? itemsVersetzen[8][1] : "";
                 vorgangVersetzen.Para22 = itemsVersetzen.Count > 8 ? itemsVersetzen[8][3] : "";
+                vorgangVersetzen.Para23 = itemsVersetzen.Count > 9 ? itemsVersetzen[9][1] : "";
+                vorgangVersetzen.Para24 = itemsVersetzen.Count > 9 ? itemsVersetzen[9][3] : "";
                 
                 id = vorgaengeDatabase.SaveItemAsync(vorgangVersetzen);
             }
@@ -972,6 +988,8 @@ public partial class AbferkelnViewModel : BaseViewModel
                 vorgangAnomalien.Para20 = itemsAnomalien.Count > 7 ? itemsAnomalien[7][3] : "";
                 vorgangAnomalien.Para21 = itemsAnomalien.Count > 8 ? itemsAnomalien[8][1] : "";
                 vorgangAnomalien.Para22 = itemsAnomalien.Count > 8 ? itemsAnomalien[8][3] : "";
+                vorgangAnomalien.Para23 = itemsAnomalien.Count > 9 ? itemsAnomalien[9][1] : "";
+                vorgangAnomalien.Para24 = itemsAnomalien.Count > 9 ? itemsAnomalien[9][3] : "";
                 
                 id = vorgaengeDatabase.SaveItemAsync(vorgangAnomalien);
             }

@@ -322,8 +322,8 @@ public partial class AbsetzenViewModel : BaseViewModel
             abgangAusVorgang("Anomalien", item, "A_01");
         }
 
-        //IN-Versetzen: pending transfers of other sows to this one, in any of the nine count/target
-        // pairs (Para5/6 through Para21/22), with the count negated.
+        //IN-Versetzen: pending transfers of other sows to this one, in any of the first nine
+        // count/target pairs (Para5/6 through Para21/22), with the count negated.
         for (int p = 5; p <= 21; p += 2)
         {
             List<valtedor_vorgaenge> vorVersItemIn = vorgaengeDatabase.QueryAsync<valtedor_vorgaenge>("SELECT Para" + p + " AS Para5,Para4 FROM valtedor_vorgaenge where Para1='Versetzen' and Para" + (p + 1) + "='" + DsaId.ToString() + "';");
@@ -471,8 +471,8 @@ public partial class AbsetzenViewModel : BaseViewModel
     //<-- Send Button
 
     /// <summary>
-    /// One record of a loss kind: at most nine (count, code or sow id) pairs in Para5/6 through
-    /// Para21/22.
+    /// One record of a loss kind: at most ten (count, code or sow id) pairs, as in the saved
+    /// tables, in Para5/6 through Para23/24.
     /// </summary>
     private valtedor_vorgaenge vorgangAbgang(String sArt, List<String[]> items)
     {
@@ -499,6 +499,8 @@ public partial class AbsetzenViewModel : BaseViewModel
         vorgang.Para20 = items.Count > 7 ? items[7][3] : "";
         vorgang.Para21 = items.Count > 8 ? items[8][1] : "";
         vorgang.Para22 = items.Count > 8 ? items[8][3] : "";
+        vorgang.Para23 = items.Count > 9 ? items[9][1] : "";
+        vorgang.Para24 = items.Count > 9 ? items[9][3] : "";
         return vorgang;
     }
 
@@ -509,7 +511,7 @@ public partial class AbsetzenViewModel : BaseViewModel
     private void abgangAusVorgang(String sArt, valtedor_vorgaenge item, String sListe)
     {
         String[] p = { item.Para5, item.Para6, item.Para7, item.Para8, item.Para9, item.Para10, item.Para11, item.Para12, item.Para13,
-            item.Para14, item.Para15, item.Para16, item.Para17, item.Para18, item.Para19, item.Para20, item.Para21, item.Para22 };
+            item.Para14, item.Para15, item.Para16, item.Para17, item.Para18, item.Para19, item.Para20, item.Para21, item.Para22, item.Para23, item.Para24 };
         for (int i = 0; i < p.Length; i += 2)
         {
             if(p[i] != null && p[i].Trim().Length > 0 && p[i].Trim() != "0")

@@ -170,7 +170,17 @@ public static class SampleFarm
         // sow 1401 (DSaID 9): losses, a transfer to sow 1402 (DSaID 10) and an anomaly in the downloaded tables
         Table(new[] { Row<valtedor_verl>(x => { x.DSaID = 9; x.Verl1Anz = 1; x.Verl1Code = 1; x.Verl2Anz = 1; x.Verl2Code = 3; }) });
         Table(new[] { Row<valtedor_vers>(x => { x.DSaID = 9; x.Vers1Anz = 2; x.Vers1SauIntern = 10; }) });
-        Table(new[] { Row<valtedor_anom>(x => { x.DSaID = 9; x.Anom1Anz = 1; x.Anom1Code = 1; }) });
+        // sow 1403 (DSaID 11): all ten anomaly slots filled
+        Table(new[]
+        {
+            Row<valtedor_anom>(x => { x.DSaID = 9; x.Anom1Anz = 1; x.Anom1Code = 1; }),
+            Row<valtedor_anom>(x =>
+            {
+                x.DSaID = 11; x.Anom1Anz = 1; x.Anom1Code = 1; x.Anom2Anz = 1; x.Anom2Code = 2; x.Anom3Anz = 1; x.Anom3Code = 3;
+                x.Anom4Anz = 2; x.Anom4Code = 1; x.Anom5Anz = 2; x.Anom5Code = 2; x.Anom6Anz = 2; x.Anom6Code = 3; x.Anom7Anz = 3; x.Anom7Code = 1;
+                x.Anom8Anz = 3; x.Anom8Code = 2; x.Anom9Anz = 3; x.Anom9Code = 3; x.Anom10Anz = 4; x.Anom10Code = 2;
+            }),
+        });
         Table(new[]
         {
             Row<valtedor_SaKond>(x => { x.DSaID = 3; x.SauKoDat = De(today); x.Gewicht = "235"; x.BCS = 3; x.Speck1 = "17"; x.Speck2 = "18"; x.ZiLi = 7; x.ZiRe = 7; x.KTemperatur1 = "38,6"; }),

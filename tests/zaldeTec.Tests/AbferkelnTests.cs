@@ -1,4 +1,5 @@
 using zaldeTec.Controls;
+using zaldeTec.Models;
 using zaldeTec.Resources.Languages;
 using zaldeTec.ViewModels;
 using zaldeTec.Views;
@@ -96,6 +97,26 @@ public class AbferkelnTests
         model.ButtonSpeichernCommand.Execute(null);
         var r = Assert.Single(TestApp.Records("Versetzen"));
         Assert.Equal(new[] { "5", "2", "6" }, new[] { r.Para4, r.Para5, r.Para6 });
+    }
+
+    [Fact]
+    public void AllTenSavedAnomaliesAreWrittenAndReadBack()
+    {
+        TestApp.Start();
+        var (_, model) = Choose("1403");
+        // sow 1403's downloaded anomaly table fills all ten slots: (count, code) pairs in Para5 to Para24
+        var erwartet = new[] { "1", "1", "1", "2", "1", "3", "2", "1", "2", "2", "2", "3", "3", "1", "3", "2", "3", "3", "4", "2" };
+        string[] Paare(valtedor_vorgaenge r) =>
+            Enumerable.Range(5, 20).Select(n => (string)typeof(valtedor_vorgaenge).GetProperty("Para" + n).GetValue(r)).ToArray();
+
+        model.ButtonSpeichernCommand.Execute(null);
+        Assert.Equal(erwartet, Paare(Assert.Single(TestApp.Records("Anomalien"))));
+
+        // chosen again, the sow reads the ten from its pending record, and saving keeps them
+        model.TierNrSelect = "1403";
+        model.SubmitCommand.Execute(null);
+        model.ButtonSpeichernCommand.Execute(null);
+        Assert.Equal(erwartet, Paare(Assert.Single(TestApp.Records("Anomalien"))));
     }
 
     [Theory]

@@ -44,6 +44,23 @@ public class AbsetzenTests
         Assert.Single(new VorgaengeDatabase().GetItemAsync("Absetzen", "9"));
     }
 
+    [Fact]
+    public void AllTenSavedAnomaliesAreWrittenAndReadBack()
+    {
+        TestApp.Start();
+        var model = Choose("1403");
+        // sow 1403's downloaded anomaly table fills all ten slots; the tenth is 4 of code 2
+        model.ButtonSpeichernCommand.Execute(null);
+        var r = Assert.Single(TestApp.Records("Anomalien"));
+        Assert.Equal(("3", "3", "4", "2"), (r.Para21, r.Para22, r.Para23, r.Para24));
+
+        // chosen again, the sow reads the ten from its pending record, and saving keeps them
+        Choose(Assert.IsType<Absetzen>(AppHost.CurrentPage), "1403");
+        model.ButtonSpeichernCommand.Execute(null);
+        r = Assert.Single(TestApp.Records("Anomalien"));
+        Assert.Equal(("3", "3", "4", "2"), (r.Para21, r.Para22, r.Para23, r.Para24));
+    }
+
     [Theory]
     [InlineData("1101", "Allgemein_Info_Zuchtlaufer")]
     [InlineData("1201", "Allgemein_Info_Abgesetzt")]

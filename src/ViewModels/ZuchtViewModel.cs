@@ -251,7 +251,7 @@ namespace zaldeTec.ViewModels
             valtedor_vorgaenge vorgaenge = new valtedor_vorgaenge();
 
             // Testen ob etwas gespeichert werden kann
-            if (_DsaId.ToString().Trim().Length <= 1)
+            if (_DsaId == 0)
             {
                 await Shell.Current.DisplayAlert(AppResources.Allgemein_Fehler, String.Format(AppResources.Allgemein_KeinTier, CodeArt, TierNrSelect), AppResources.Allgemein_OK);
                 return;
@@ -568,6 +568,7 @@ namespace zaldeTec.ViewModels
                     Ausfall1Selected = actualVorgang.Para40;
                     Ausfall2Selected = actualVorgang.Para41;
                     AusfKommSelected = actualVorgang.Para42;
+                    KommSelected = actualVorgang.Para43;
                     Bemerkung = actualVorgang.Para45;
                 }
 
@@ -611,7 +612,7 @@ namespace zaldeTec.ViewModels
             else
             {
                 felderLeeren();
-                await Shell.Current.DisplayAlert(AppResources.Allgemein_Fehler, AppResources.Allgemein_KeinTier, AppResources.Allgemein_OK);
+                await Shell.Current.DisplayAlert(AppResources.Allgemein_Fehler, String.Format(AppResources.Allgemein_KeinTier, CodeArt, TierId), AppResources.Allgemein_OK);
             }
 
         }
@@ -784,8 +785,8 @@ namespace zaldeTec.ViewModels
         }
 
         /// <summary>
-        /// Clears only the measurement and selection fields. Animal identity, technician and error
-        /// flags are kept, unlike felderLeeren.
+        /// Clears only the measurement and selection fields with their error flags. Animal identity
+        /// and the technician with its error flag are kept, unlike felderLeeren.
         /// </summary>
         private void felderLeerenDaten()
         {
@@ -820,7 +821,12 @@ namespace zaldeTec.ViewModels
             Ausfall1Selected = "";
             Ausfall2Selected = "";
             AusfKommSelected = "";
+            KommSelected = "";
             Bemerkung = "";
+            Ausfall1HasError = false;
+            Ausfall2HasError = false;
+            AusfallKomHasError = false;
+            AnomalieHasError = false;
         }
 
         /// <summary>
@@ -867,12 +873,14 @@ namespace zaldeTec.ViewModels
             Ausfall1Selected = "";
             Ausfall2Selected = "";
             AusfKommSelected = "";
+            KommSelected = "";
             Bemerkung = "";
 
 
             Ausfall1HasError = false;
             Ausfall2HasError = false;
             AusfallKomHasError = false;
+            AnomalieHasError = false;
             TechnikerHasError = false;
 
             _DsaId = 0;

@@ -138,6 +138,43 @@ public class ZuchtTests
         Assert.Empty(TestApp.Records("ElETier"));
     }
 
+    // Types a code into the form's list field with that caption and presses Enter.
+    static void Enter(Page page, string label, string text)
+    {
+        var entry = page.GetVisualTreeDescendants().OfType<AutoComplete>().Single(a => a.LabelText == label)
+            .GetVisualTreeDescendants().OfType<Entry>().Single();
+        TestApp.Type(entry, text);
+        entry.SendCompleted();
+    }
+
+    [Fact]
+    public void NextAnimalTakesNeitherTheCommentNorTheUnknownCodesOfThePrevious()
+    {
+        var page = OpenZucht<ZuchtMini>("1");
+        var model = Choose(page, "276097001");
+        model.KommSelected = "2";
+        Save(page);
+
+        // an unknown anomaly, then a number that finds no animal resets the screen
+        Choose(page, "276097002");
+        Enter(page, AppResources.Zucht_Label_Anomalien, "9");
+        Assert.True(model.AnomalieHasError);
+        page.FindByName<AutoComplete>("TierNr").EntryText = "276097007";
+        model.SubmitCommand.Execute(null);
+        Choose(page, "276097003");
+        Save(page);
+
+        // an unknown anomaly and failure reason, then another animal chosen: it shows its own comment
+        Choose(page, "276097002");
+        Enter(page, AppResources.Zucht_Label_Anomalien, "9");
+        Enter(page, AppResources.Zucht_Label_Ausfall1, "9");
+        Choose(page, "276097001", "110");
+        Assert.Equal("2", model.KommSelected);
+        Save(page);
+
+        Assert.Equal(new[] { "7001 110 2", "7003 105 " }, TestApp.Records("ElETier").Select(r => $"{r.Para3} {r.Para13} {r.Para43}").OrderBy(x => x));
+    }
+
     [Fact]
     public void AnimalOutsideTheAgeWindowIsNotFound()
     {

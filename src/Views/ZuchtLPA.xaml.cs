@@ -251,6 +251,10 @@ public partial class ZuchtLPA : ContentPage
         }
         return null;
     }
+
+    // The key handler each native text field holds, so that a later wiring replaces it instead of
+    // adding a second one.
+    readonly Dictionary<Android.Widget.EditText, EventHandler<Android.Views.View.KeyEventArgs>> _keyHandlers = new();
 #endif
     private void WireNumpadEnter(Microsoft.Maui.Controls.VisualElement element, Action onSubmit)
     {
@@ -261,10 +265,11 @@ public partial class ZuchtLPA : ContentPage
             if (native == null) return;
             var editText = FindEditText(native);
             if (editText == null) return;
-            // Removing before adding keeps repeated Attach calls within one wiring from stacking
-            // handlers, so one key press does not submit twice.
-            editText.KeyPress -= OnKeyPress;
+            // Removing the field's handler before adding keeps repeated Attach calls, of this or an
+            // earlier wiring, from stacking handlers, so one key press does not submit twice.
+            if (_keyHandlers.TryGetValue(editText, out var previous)) editText.KeyPress -= previous;
             editText.KeyPress += OnKeyPress;
+            _keyHandlers[editText] = OnKeyPress;
         }
 
         void OnKeyPress(object sender, Android.Views.View.KeyEventArgs e)
@@ -295,6 +300,13 @@ public partial class ZuchtLPA : ContentPage
                 {
                     e.Handled = false;
                 }
+            }
+            else if ((int)e.KeyCode != 160 && e.KeyCode != Android.Views.Keycode.Enter && e.KeyCode != Android.Views.Keycode.DpadCenter)
+            {
+                // Key-down and repeated events of other keys are left unhandled too, so typing
+                // reaches the field. Those of the submit keys stay handled, so the native editor
+                // does not complete the entry a second time on key-up.
+                e.Handled = false;
             }
         }
 

@@ -1,6 +1,6 @@
 namespace zaldeTec.SubViews;
 
-// The constructor and the members are in SelectSau.2.xaml.cs.
+// The constructor and the members are in SelectSau.Members.cs.
 public partial class SelectSau : ContentView
 {
 }

@@ -80,7 +80,7 @@ public partial class SelectSau : ContentView
 		InitializeComponent();
         autoComplete.IsStartIconVisible = true;
         // Closing the popup by any route, tap outside included, releases the camera reader.
-        columnChooserPopup.Closed += (s, e) => StopScanner();
+        scannerPopup.Closed += (s, e) => StopScanner();
     }
 
     public string TierNrSelect
@@ -175,7 +175,7 @@ public partial class SelectSau : ContentView
             // Detection is stopped and the handler detached before the event is raised; with the
             // check above, a second frame with the same code cannot fire BarcodereaderEvent again.
             StopScanner();
-            columnChooserPopup.IsOpen = false;
+            scannerPopup.IsOpen = false;
 
             BarcodereaderEvent?.Invoke(this, EventArgs.Empty);
         });
@@ -183,7 +183,7 @@ public partial class SelectSau : ContentView
 
     private void starticonClicked(object sender, EventArgs e)
     {
-        columnChooserPopup.IsOpen = true;
+        scannerPopup.IsOpen = true;
 
         // A reader left over from an earlier open is removed from the grid and dropped before a
         // new one is created.
@@ -246,6 +246,6 @@ public partial class SelectSau : ContentView
 
         // The popup is closed even when no reader exists, so this is also the path used after a
         // successful scan.
-        columnChooserPopup.IsOpen = false;
+        scannerPopup.IsOpen = false;
     }
 }

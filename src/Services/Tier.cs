@@ -97,10 +97,10 @@ namespace zaldeTec.Services
                         {
                             // A non-empty filter must have at least four characters, or Substring
                             // throws; status 5 is never matched here.
-                            if ((Filter.Substring(0, 1) == "1" && stamm.Status_aktuell == 1) ||
-                                (Filter.Substring(1, 1) == "1" && stamm.Status_aktuell == 2) ||
-                                (Filter.Substring(2, 1) == "1" && stamm.Status_aktuell == 3) ||
-                                (Filter.Substring(3, 1) == "1" && stamm.Status_aktuell == 4))
+                            if ((Filter.Substring(0, 1) == "1" && stamm.Status_aktuell == ZUCHTLÄUFER) ||
+                                (Filter.Substring(1, 1) == "1" && stamm.Status_aktuell == ABGESETZT) ||
+                                (Filter.Substring(2, 1) == "1" && stamm.Status_aktuell == BELEGT) ||
+                                (Filter.Substring(3, 1) == "1" && stamm.Status_aktuell == FERKELFÜHREND))
                             {
                                 switch (CodeArt)
                                 {
@@ -169,9 +169,9 @@ namespace zaldeTec.Services
                 Data.VorgaengeDatabase dataVorgaenge = new Data.VorgaengeDatabase();
                 // Only ElETier events whose Para8 is non-empty are taken.
                 List<valtedor_vorgaenge> EartagTiereVorgaenge = dataVorgaenge.GetItemsByPara("ElETier", "Para8", "!=", "");
-                foreach (valtedor_vorgaenge _valtedor_vorgaenge in EartagTiereVorgaenge)
+                foreach (valtedor_vorgaenge vorgang in EartagTiereVorgaenge)
                 {
-                    tierlisteZucht.Add(_valtedor_vorgaenge.Para8);
+                    tierlisteZucht.Add(vorgang.Para8);
                 }
             }
             else
@@ -179,19 +179,19 @@ namespace zaldeTec.Services
                 Data.AfETierDatabase database = new Data.AfETierDatabase();
 
                 // mit Alter
-                string connectionString = "select *, cast(julianday(date('now')) - julianday(SUBSTR(WurfDat, 7,4)||'-'||substr(WurfDat, 4,2)||'-'||substr(WurfDat, 1,2)) as INTEGER) as 'Tage' from valtedor_AfETier";
-                connectionString += " where RegTestDT = ''";
+                string sql = "select *, cast(julianday(date('now')) - julianday(SUBSTR(WurfDat, 7,4)||'-'||substr(WurfDat, 4,2)||'-'||substr(WurfDat, 1,2)) as INTEGER) as 'Tage' from valtedor_AfETier";
+                sql += " where RegTestDT = ''";
 
                 // Single quotes are doubled because the sex value is concatenated straight into
                 // the SQL text.
                 string SexStr = TabViewEinstellungModel.Sex.ToUpper().Replace("'", "''");
 
-                connectionString += " and Sex = '" + SexStr + "'";
+                sql += " and Sex = '" + SexStr + "'";
                 // Both age bounds are exclusive: with AlterStart 100 and AlterEnde 200, ages 101
                 // to 199 are kept.
-                connectionString += " and Tage > " + TabViewEinstellungModel.AlterStart.ToString() + " and Tage < " + TabViewEinstellungModel.AlterEnde.ToString();
+                sql += " and Tage > " + TabViewEinstellungModel.AlterStart.ToString() + " and Tage < " + TabViewEinstellungModel.AlterEnde.ToString();
 
-                List<valtedor_AfETier> EartagTiere = database.QueryAsync(connectionString);
+                List<valtedor_AfETier> EartagTiere = database.QueryAsync(sql);
                 EartagTiere.ForEach(x => {
 
                     switch (CodeArt)
@@ -255,21 +255,21 @@ namespace zaldeTec.Services
             Data.SkSauenItemDatabase database = new Data.SkSauenItemDatabase();
             string TierNr = "";
 
-            valtedor_skSauen _valtedor_RFID_Schwein = database.GetItemAsync(Convert.ToInt32(DsaId));
+            valtedor_skSauen skSauen = database.GetItemAsync(Convert.ToInt32(DsaId));
             // Records with an empty Sau number yield an empty string, as does a missing record.
-            if (_valtedor_RFID_Schwein != null && _valtedor_RFID_Schwein.Sau.Length > 0)
+            if (skSauen != null && skSauen.Sau.Length > 0)
             {
                 if (TierCodeArt == "Transponder")
                 {
-                    TierNr = _valtedor_RFID_Schwein.Trp.ToString();
+                    TierNr = skSauen.Trp.ToString();
                 }
                 else if (TierCodeArt == "IdentNr")
                 {
-                    TierNr = _valtedor_RFID_Schwein.IdentNr.ToString();
+                    TierNr = skSauen.IdentNr.ToString();
                 }
                 else
                 {
-                    TierNr = _valtedor_RFID_Schwein.Sau.ToString();
+                    TierNr = skSauen.Sau.ToString();
                 }
             }
             return TierNr;

@@ -322,13 +322,13 @@ namespace zaldeTec.Services
             int Woche = System.Globalization.CultureInfo.CurrentCulture.Calendar.GetWeekOfYear(wochenTag4, System.Globalization.CalendarWeekRule.FirstFourDayWeek, ersterTag);
             switch (TabViewEinstellungModel.BelegenGruppe)
             {
-                case "1":
+                case TabViewEinstellungModel.JahrVollWoche:
                     Gruppe = $"{wochenTag4.ToString("yyyy")}{Woche}";
                     break;
-                case "2":
+                case TabViewEinstellungModel.JahrWoche:
                     Gruppe = $"{wochenTag4.ToString("yy")}{Woche}";
                     break;
-                case "3":
+                case TabViewEinstellungModel.Woche:
                     Gruppe = $"{Woche}";
                     break;
                 default:

@@ -316,13 +316,13 @@ namespace zaldeTec.ViewModels
             TkBis = TabViewEinstellungModel.AnzahlTageTKBis.ToString();
             switch (TabViewEinstellungModel.BelegenGruppe)
             {
-                case "1":
+                case TabViewEinstellungModel.JahrVollWoche:
                     GruppeJahrLangWoche = true;
                     break;
-                case "2":
+                case TabViewEinstellungModel.JahrWoche:
                     GruppeJahrWoche = true;
                     break;
-                case "3":
+                case TabViewEinstellungModel.Woche:
                     GruppeWoche = true;
                     break;
                 default:
@@ -571,23 +571,23 @@ namespace zaldeTec.ViewModels
             // Wochentage
             if (GruppeJahrLangWoche)
             {
-                settingsDatabase.SaveItemAsync("BelegenGruppe", "1");
-                TabViewEinstellungModel.BelegenGruppe = "1";
+                settingsDatabase.SaveItemAsync("BelegenGruppe", TabViewEinstellungModel.JahrVollWoche);
+                TabViewEinstellungModel.BelegenGruppe = TabViewEinstellungModel.JahrVollWoche;
             }
             else if (GruppeJahrWoche)
             {
-                settingsDatabase.SaveItemAsync("BelegenGruppe", "2");
-                TabViewEinstellungModel.BelegenGruppe = "2";
+                settingsDatabase.SaveItemAsync("BelegenGruppe", TabViewEinstellungModel.JahrWoche);
+                TabViewEinstellungModel.BelegenGruppe = TabViewEinstellungModel.JahrWoche;
             } 
             else if (GruppeWoche)
             {
-                settingsDatabase.SaveItemAsync("BelegenGruppe", "3");
-                TabViewEinstellungModel.BelegenGruppe = "3";
+                settingsDatabase.SaveItemAsync("BelegenGruppe", TabViewEinstellungModel.Woche);
+                TabViewEinstellungModel.BelegenGruppe = TabViewEinstellungModel.Woche;
             }
             else
             {
-                settingsDatabase.SaveItemAsync("BelegenGruppe", "1");
-                TabViewEinstellungModel.BelegenGruppe = "1";
+                settingsDatabase.SaveItemAsync("BelegenGruppe", TabViewEinstellungModel.JahrVollWoche);
+                TabViewEinstellungModel.BelegenGruppe = TabViewEinstellungModel.JahrVollWoche;
             } 
 
             settingsDatabase.SaveItemAsync("ErsterWochenTag", SelectedWochentag);

@@ -36,7 +36,6 @@ namespace zaldeTec.Services
             string encrPasswort = Datentransfer.Encrypt(password, keyphrase);
             bool downloadComplete = false;
             Exception downloadError = null;
-            bool b;
             bool isUserValid = false;
             webServiceSoapClient WService = new webServiceSoapClient(webServiceSoapClient.EndpointConfiguration.webServiceSoap);
 
@@ -62,9 +61,7 @@ namespace zaldeTec.Services
             }
 
             bool datenbankDa = await WService.DatabaseExistsAsync(encrUsername, encrPasswort);
-            bool flag = datenbankDa;
-            b = !flag;
-            if (b)
+            if (!datenbankDa)
             {
                 await Shell.Current.DisplayAlert("Fehler!", "Es steht derzeit keine Datenbank bereit. Erstellen Sie eine aus Ihrem db.Planer unter Datenaustausch - db.mobil - Auslesen an db.mobil.", "OK");
                 return false;
@@ -350,9 +347,8 @@ namespace zaldeTec.Services
             FileStream fs = File.OpenRead(filePath);
             byte[] hash = md5.ComputeHash(fs);
             fs.Close();
-            string md5Checksum = BitConverter.ToString(hash);
 
-            return md5Checksum;
+            return BitConverter.ToString(hash);
         }
 
         //Methoden zum Senden von Emails

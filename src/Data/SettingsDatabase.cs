@@ -109,7 +109,7 @@ namespace zaldeTec.Data
         public int InsertItem<T>(T item) where T : new()
         {
             Init();
-            return (_connection.Insert((object)item));
+            return (_connection.Insert(item));
         }
 
         public T_Einstellungen GetItemAsync(string bezeichnung)

@@ -16,23 +16,23 @@ namespace zaldeTec.Data
         /// </summary>
         public valtedor_skProd GetItemAsync(int Dsaid)
         {
-            SkProdItemDatabase.Init();
-            return SkProdItemDatabase._connection.Table<valtedor_skProd>().Where(x => x.DSaID == Dsaid).FirstOrDefault();
+            Init();
+            return _connection.Table<valtedor_skProd>().Where(x => x.DSaID == Dsaid).FirstOrDefault();
         }
 
         public List<valtedor_skProd> GetWurfItemsAsync(int Dsaid)
         {
-            SkProdItemDatabase.Init();
+            Init();
 
 
-            return SkProdItemDatabase._connection.Table<valtedor_skProd>().Where
-                (x => x.DSaID == Dsaid).OrderBy(y => y.BelNr).ToList<valtedor_skProd>();
+            return _connection.Table<valtedor_skProd>().Where
+                (x => x.DSaID == Dsaid).OrderBy(y => y.BelNr).ToList();
         }
 
         public valtedor_skProd GetWurfAsync(int Dsaid, int WurfNr)
         {
-            SkProdItemDatabase.Init();
-            return SkProdItemDatabase._connection.Table<valtedor_skProd>().Where
+            Init();
+            return _connection.Table<valtedor_skProd>().Where
                 (x => x.DSaID == Dsaid && x.BelNr == WurfNr).FirstOrDefault();
         }
 
@@ -42,9 +42,9 @@ namespace zaldeTec.Data
         /// </summary>
         public valtedor_skProd GetLastItem(int Dsaid)
         {
-            SkProdItemDatabase.Init();
-            return SkProdItemDatabase._connection.Table<valtedor_skProd>().Where
-                (x => x.DSaID == Dsaid).LastOrDefault<valtedor_skProd>();
+            Init();
+            return _connection.Table<valtedor_skProd>().Where
+                (x => x.DSaID == Dsaid).LastOrDefault();
         }
 
 

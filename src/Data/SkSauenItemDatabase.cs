@@ -13,9 +13,9 @@ namespace zaldeTec.Data
 
         public int UpdateItemAsync(valtedor_skSauen skSauen)
         {
-            SkSauenItemDatabase.Init();
+            Init();
 
-            return SkSauenItemDatabase._connection.Update(skSauen);
+            return _connection.Update(skSauen);
         }
         /// <summary>
         /// The column name is built into the SQL text, so item must be a real column of
@@ -23,10 +23,10 @@ namespace zaldeTec.Data
         /// </summary>
         public int UpdateItemAsync(int DSaID, string item, string newValue)
         {
-            SkSauenItemDatabase.Init();
+            Init();
 
-            List<valtedor_skSauen>  changedItems = Database._connection.Query<valtedor_skSauen>
-                ("update valtedor_sksauen set " + item + " = ? where DSaID = " + DSaID.ToString(), newValue).ToList<valtedor_skSauen>();
+            List<valtedor_skSauen>  changedItems = _connection.Query<valtedor_skSauen>
+                ("update valtedor_sksauen set " + item + " = ? where DSaID = " + DSaID.ToString(), newValue).ToList();
             return changedItems.Count();
         }
 
@@ -36,9 +36,9 @@ namespace zaldeTec.Data
         /// </summary>
         public List<valtedor_skSauen> GetItemAsync(List<int> AuswahlStatus)
         {
-            SkSauenItemDatabase.Init();
+            Init();
 
-            return Database._connection.Query<valtedor_skSauen>
+            return _connection.Query<valtedor_skSauen>
                 ("select * from valtedor_sksauen sk " +
                      "left join valtedor_stammsau s on sk.DSaID = s.DSaID " +
                      " where s.status_aktuell in (" + string.Join(",", AuswahlStatus) + ")", "");
@@ -46,8 +46,8 @@ namespace zaldeTec.Data
 
         public valtedor_skSauen GetItemAsync(int Dsaid)
         {
-            SkSauenItemDatabase.Init();
-            return SkSauenItemDatabase._connection.Table<valtedor_skSauen>().Where(x => x.DSaID == Dsaid).FirstOrDefault();
+            Init();
+            return _connection.Table<valtedor_skSauen>().Where(x => x.DSaID == Dsaid).FirstOrDefault();
         }
 
         /// <summary>
@@ -57,7 +57,7 @@ namespace zaldeTec.Data
         public int GetDsaIdLieferschein(string TierNr, string CodeArt="")
         {
             int DsaID = 0;
-            SkSauenItemDatabase.Init();
+            Init();
 
             DsaID = GetDsaId(TierNr, CodeArt);       // erstmal Zuchttiere abholen!
             if (DsaID == 0)
@@ -65,18 +65,18 @@ namespace zaldeTec.Data
                 valtedor_AfETier atierinfo=null;
                 if (CodeArt == "Transponder")
                 {
-                    atierinfo = SkSauenItemDatabase._connection.Table<valtedor_AfETier>().Where(x => x.Transponder == TierNr).FirstOrDefault();
+                    atierinfo = _connection.Table<valtedor_AfETier>().Where(x => x.Transponder == TierNr).FirstOrDefault();
                 }
                 else if (CodeArt == "Ident")
                 {
-                    atierinfo = SkSauenItemDatabase._connection.Table<valtedor_AfETier>().Where(x => x.IdentNr == TierNr).FirstOrDefault();
+                    atierinfo = _connection.Table<valtedor_AfETier>().Where(x => x.IdentNr == TierNr).FirstOrDefault();
                 }
                 else if (CodeArt == "Ohrmarke")
                 {
                     int iOhrmarke = 0;
                     if (int.TryParse(TierNr, out iOhrmarke))
                     {
-                        atierinfo = SkSauenItemDatabase._connection.Table<valtedor_AfETier>().Where(x => x.ManaOhrm == iOhrmarke).FirstOrDefault();
+                        atierinfo = _connection.Table<valtedor_AfETier>().Where(x => x.ManaOhrm == iOhrmarke).FirstOrDefault();
                     }
                     else
                     {
@@ -100,7 +100,7 @@ namespace zaldeTec.Data
         public int GetDsaIdZucht(string TierNr, string CodeArt = "")
         {
             int DsaID = 0;
-            SkSauenItemDatabase.Init();
+            Init();
             string spalte = "IdentNr";
             switch (CodeArt)
             {
@@ -151,7 +151,7 @@ namespace zaldeTec.Data
                 }
                 else if (Liste.Count() == 1)
                 {
-                    valtedor_AfETier tier = Liste.First<valtedor_AfETier>();
+                    valtedor_AfETier tier = Liste.First();
                     if (tier.WurfDat != null && tier.WurfDat.Trim().Length > 0)
                     {
                         DateTime d = DateTime.Parse(tier.WurfDat);
@@ -175,24 +175,24 @@ namespace zaldeTec.Data
         /// </summary>
         public int GetDsaId(string TierNr, string CodeArt = "")
         {
-            SkSauenItemDatabase.Init();
+            Init();
             valtedor_skSauen skSauen = null;
 
             if (CodeArt == "Transponder")
             {
-                skSauen = SkSauenItemDatabase._connection.Table<valtedor_skSauen>().Where(x => x.Trp == TierNr).FirstOrDefault();
+                skSauen = _connection.Table<valtedor_skSauen>().Where(x => x.Trp == TierNr).FirstOrDefault();
             }
             else if (CodeArt == "Ident")
             {
-                skSauen = SkSauenItemDatabase._connection.Table<valtedor_skSauen>().Where(x => x.IdentNr == TierNr).FirstOrDefault();
+                skSauen = _connection.Table<valtedor_skSauen>().Where(x => x.IdentNr == TierNr).FirstOrDefault();
             }
             else if (CodeArt == "Ohrmarke")
             {
-                skSauen = SkSauenItemDatabase._connection.Table<valtedor_skSauen>().Where(x => x.Ohrm == TierNr).FirstOrDefault();
+                skSauen = _connection.Table<valtedor_skSauen>().Where(x => x.Ohrm == TierNr).FirstOrDefault();
             }
             else
             {
-                skSauen = SkSauenItemDatabase._connection.Table<valtedor_skSauen>().Where(x => x.Sau == TierNr).FirstOrDefault();
+                skSauen = _connection.Table<valtedor_skSauen>().Where(x => x.Sau == TierNr).FirstOrDefault();
             }
             if(skSauen!=null)
             {

@@ -12,16 +12,16 @@ namespace zaldeTec.Data
 
         public List<valtedor_StammEber> GetItemAsync(string EberNr)
         {
-            StammEberDatabase.Init();
+            Init();
 
-            return StammEberDatabase._connection.Table<valtedor_StammEber>().Where(x => x.Eber == EberNr).ToList<valtedor_StammEber>();
+            return _connection.Table<valtedor_StammEber>().Where(x => x.Eber == EberNr).ToList();
         }
 
         public List<valtedor_StammEber> QueryAsync(string sql)
         {
-            StammEberDatabase.Init();
+            Init();
 
-            return Database._connection.Query<valtedor_StammEber>(sql, new object[0]);
+            return _connection.Query<valtedor_StammEber>(sql);
         }
 
         /// <summary>
@@ -30,9 +30,9 @@ namespace zaldeTec.Data
         /// </summary>
         public List<valtedor_StammEber> DeleteItem(int Dsaid)
         {
-            StammEberDatabase.Init();
+            Init();
 
-            return Database._connection.Query<valtedor_StammEber>("DELETE from valtedor_StammEber where Eber=" + Dsaid.ToString(), new object[0]);
+            return _connection.Query<valtedor_StammEber>("DELETE from valtedor_StammEber where Eber=" + Dsaid.ToString());
         }
 
 

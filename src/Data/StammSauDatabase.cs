@@ -28,9 +28,9 @@ namespace zaldeTec.Data
 
         public valtedor_StammSau GetItemAsync(int Dsaid)
         {
-            StammSauDatabase.Init();
+            Init();
 
-            return StammSauDatabase._connection.Table<valtedor_StammSau>().Where(x => x.DSaID == Dsaid).FirstOrDefault();
+            return _connection.Table<valtedor_StammSau>().Where(x => x.DSaID == Dsaid).FirstOrDefault();
         }
 
     }

@@ -12,16 +12,16 @@ namespace zaldeTec.Data
 
         public List<valtedor_verl> GetItemAsync(int Dsaid)
         {
-            VerlDatabase.Init();
+            Init();
 
-            return VerlDatabase._connection.Table<valtedor_verl>().Where(x => x.DSaID == Dsaid).ToList();
+            return _connection.Table<valtedor_verl>().Where(x => x.DSaID == Dsaid).ToList();
         }
 
         public List<valtedor_verl> QueryAsync(string sql)
         {
-            VerlDatabase.Init();
+            Init();
 
-            return VerlDatabase._connection.Query<valtedor_verl>(sql, new object[0]);
+            return _connection.Query<valtedor_verl>(sql);
         }
 
         /// <summary>
@@ -29,9 +29,9 @@ namespace zaldeTec.Data
         /// </summary>
         public List<valtedor_verl> DeleteItem(int Dsaid)
         {
-            VerlDatabase.Init();
+            Init();
 
-            return Database._connection.Query<valtedor_verl>("DELETE from valtedor_verl where DSaID=" + Dsaid.ToString(), new object[0]);
+            return _connection.Query<valtedor_verl>("DELETE from valtedor_verl where DSaID=" + Dsaid.ToString());
         }
 
         

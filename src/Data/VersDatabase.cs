@@ -12,16 +12,16 @@ namespace zaldeTec.Data
 
         public List<valtedor_vers> GetItemAsync(int Dsaid)
         {
-            VersDatabase.Init();
+            Init();
 
-            return VersDatabase._connection.Table<valtedor_vers>().Where(x => x.DSaID == Dsaid).ToList();
+            return _connection.Table<valtedor_vers>().Where(x => x.DSaID == Dsaid).ToList();
         }
 
         public List<valtedor_vers> QueryAsync(string sql)
         {
-            VersDatabase.Init();
+            Init();
 
-            return VersDatabase._connection.Query<valtedor_vers>(sql, new object[0]);
+            return _connection.Query<valtedor_vers>(sql);
         }
 
         /// <summary>
@@ -29,9 +29,9 @@ namespace zaldeTec.Data
         /// </summary>
         public List<valtedor_vers> DeleteItem(int Dsaid)
         {
-            VersDatabase.Init();
+            Init();
 
-            return Database._connection.Query<valtedor_vers>("DELETE from valtedor_vers where DSaID=" + Dsaid.ToString(), new object[0]);
+            return _connection.Query<valtedor_vers>("DELETE from valtedor_vers where DSaID=" + Dsaid.ToString());
         }
 
         /// <summary>

@@ -15,16 +15,16 @@ namespace zaldeTec.Data
         /// </summary>
         public List<valtedor_vorgaenge> GetItemAsync(string vorgang, string Dsaid)
         {
-            VorgaengeDatabase.Init();
+            Init();
 
-            return  VorgaengeDatabase._connection.Table<valtedor_vorgaenge>().Where(x =>x.Para1 == vorgang && x.Para4 == Dsaid).ToList<valtedor_vorgaenge>();
+            return  _connection.Table<valtedor_vorgaenge>().Where(x =>x.Para1 == vorgang && x.Para4 == Dsaid).ToList();
         }
 
         public List<valtedor_vorgaenge> DeleteVorgang(string vorgang, string DsaID)
         {
-            VorgaengeDatabase.Init();
+            Init();
 
-            return VorgaengeDatabase._connection.Query<valtedor_vorgaenge>("DELETE from valtedor_vorgaenge WHERE Para4 = ? AND Para1 = ?", DsaID, vorgang);
+            return _connection.Query<valtedor_vorgaenge>("DELETE from valtedor_vorgaenge WHERE Para4 = ? AND Para1 = ?", DsaID, vorgang);
         }
 
         /// <summary>
@@ -33,9 +33,9 @@ namespace zaldeTec.Data
         /// </summary>
         public List<valtedor_vorgaenge> GetItemAsyncELT(int DsaID)
         {
-            VorgaengeDatabase.Init();
+            Init();
 
-            return VorgaengeDatabase._connection.Query<valtedor_vorgaenge>("select * from valtedor_vorgaenge where Para1 = 'ElETier' and Para3 = " + DsaID.ToString() + " order by Para2", new object[0]);
+            return _connection.Query<valtedor_vorgaenge>("select * from valtedor_vorgaenge where Para1 = 'ElETier' and Para3 = " + DsaID.ToString() + " order by Para2");
         }
 
         /// <summary>
@@ -44,9 +44,9 @@ namespace zaldeTec.Data
         /// </summary>
         public List<valtedor_vorgaenge> GetItemsByPara(string vorgang, string para, string comparison, string value)
         {
-            VorgaengeDatabase.Init();
+            Init();
 
-            return VorgaengeDatabase._connection.Query<valtedor_vorgaenge>("select * from valtedor_vorgaenge where Para1 = ? and " + para + " " + comparison + " ?;", vorgang, value);
+            return _connection.Query<valtedor_vorgaenge>("select * from valtedor_vorgaenge where Para1 = ? and " + para + " " + comparison + " ?;", vorgang, value);
         }
 
         /// <summary>
@@ -54,9 +54,9 @@ namespace zaldeTec.Data
         /// </summary>
         public List<valtedor_vorgaenge> DeleteVorgangELT(string vorgang, string DsaID)
         {
-            VorgaengeDatabase.Init();
+            Init();
 
-            return VorgaengeDatabase._connection.Query<valtedor_vorgaenge>("DELETE from valtedor_vorgaenge WHERE Para3 = ? AND Para1 = ?", DsaID, vorgang);
+            return _connection.Query<valtedor_vorgaenge>("DELETE from valtedor_vorgaenge WHERE Para3 = ? AND Para1 = ?", DsaID, vorgang);
         }
     }
 }

@@ -227,11 +227,11 @@ namespace zaldeTec.Services
             arz.MT = "";
             // Unit and route are stored as numbers and resolved through the "B_08" and "B_07" code
             // lists.
-            arz.ME = arzneien.Count > 0 ? Codes.CodeToText(arzneien.First<Models.valtedor_arz1>().MengenEinh,"B_08") : "";
-            arz.VA = arzneien.Count > 0 ? Codes.CodeToText(arzneien.First<Models.valtedor_arz1>().VerabrArt, "B_07") : "";
+            arz.ME = arzneien.Count > 0 ? Codes.CodeToText(arzneien.First().MengenEinh,"B_08") : "";
+            arz.VA = arzneien.Count > 0 ? Codes.CodeToText(arzneien.First().VerabrArt, "B_07") : "";
             arz.Bel = "";
             arz.Bed = "";
-            arz.WZ = arzneien.Count > 0 ? arzneien.First<Models.valtedor_arz1>().Wartezeit.ToString() : "";
+            arz.WZ = arzneien.Count > 0 ? arzneien.First().Wartezeit.ToString() : "";
             return arz;
         }
         public static List<string> getBehandlung()

@@ -30,7 +30,7 @@ namespace zaldeTec.Data
 
             // Create makes the file if it is missing, so a wrong path gives an empty database, not
             // an error.
-            _connection = new SQLiteConnection(Constants.DatabasePath, SQLiteOpenFlags.ReadWrite | SQLiteOpenFlags.Create, true);
+            _connection = new SQLiteConnection(Constants.DatabasePath, Constants.Flags, true);
         }
 
         public List<T> GetItemsAsync<T>() where T : new()

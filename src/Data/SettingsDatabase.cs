@@ -26,7 +26,7 @@ namespace zaldeTec.Data
                 return;
             }
 
-            _connection = new SQLiteConnection(Constants.DatabaseSettingsPath, SQLiteOpenFlags.ReadWrite | SQLiteOpenFlags.Create, true);
+            _connection = new SQLiteConnection(Constants.DatabaseSettingsPath, Constants.FlagsSettings, true);
         }
 
         /// <summary>

@@ -18,7 +18,7 @@ namespace zaldeTec.Data
         public const int ZUCHTLAEUFER = 1;
         public const int ABGESETZT = 2;
         public const int BELEGT = 3;
-        public const int FERKELFUEhREND = 4;
+        public const int FERKELFUEHREND = 4;
         public const int ABGANG = 5;
 
 

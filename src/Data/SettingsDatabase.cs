@@ -136,14 +136,14 @@ namespace zaldeTec.Data
 
             if (liste.Count > 0)
             {
-                List<T_Einstellungen> Einstellungens = _connection.Query<T_Einstellungen>
+                _connection.Query<T_Einstellungen>
                     ("Update T_Einstellungen set Wert = ? where Bezeichnung = ?;",
                     sValue,
                     sKey);
             }
             else
             {
-                List<T_Einstellungen> Einstellungens = _connection.Query<T_Einstellungen>
+                _connection.Query<T_Einstellungen>
                     ("insert into T_Einstellungen (Wert, Bezeichnung) values (?, ?);",
                     sValue,
                     sKey);

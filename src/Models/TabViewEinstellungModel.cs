@@ -394,7 +394,7 @@ namespace zaldeTec.Models
             t_Einstellungen.Bezeichnung = sKey;
             t_Einstellungen.Wert = sValue;
 
-            int added = settingsDatabase.SaveItemAsync(t_Einstellungen);
+            settingsDatabase.SaveItemAsync(t_Einstellungen);
         }
 
         public void generateDatenbank()

@@ -4,8 +4,7 @@ using SQLite;
 namespace zaldeTec.Models
 {
     /// <summary>
-    /// Sits in Tabellen.cs although it is a stand-alone record; the date fields are strings, not
-    /// DateTime.
+    /// The date fields are strings, not DateTime.
     /// </summary>
     public class valtedor_abf
     {

@@ -26,7 +26,7 @@ namespace zaldeTec.Data
                 return;
             }
 
-            _connection = new SQLiteConnection(Constants.DatabaseSettingsPath, SQLiteOpenFlags.ReadWrite | SQLiteOpenFlags.Create, true);
+            _connection = new SQLiteConnection(Constants.DatabaseSettingsPath, Constants.FlagsSettings, true);
         }
 
         /// <summary>
@@ -109,7 +109,7 @@ namespace zaldeTec.Data
         public int InsertItem<T>(T item) where T : new()
         {
             Init();
-            return (_connection.Insert((object)item));
+            return (_connection.Insert(item));
         }
 
         public T_Einstellungen GetItemAsync(string bezeichnung)
@@ -136,14 +136,14 @@ namespace zaldeTec.Data
 
             if (liste.Count > 0)
             {
-                List<T_Einstellungen> Einstellungens = _connection.Query<T_Einstellungen>
+                _connection.Query<T_Einstellungen>
                     ("Update T_Einstellungen set Wert = ? where Bezeichnung = ?;",
                     sValue,
                     sKey);
             }
             else
             {
-                List<T_Einstellungen> Einstellungens = _connection.Query<T_Einstellungen>
+                _connection.Query<T_Einstellungen>
                     ("insert into T_Einstellungen (Wert, Bezeichnung) values (?, ?);",
                     sValue,
                     sKey);

@@ -6,7 +6,7 @@ using zaldeTec.ViewModels;
 namespace zaldeTec.Views;
 
 /// <summary>
-/// ContentPage fürs Module-Report; InitializeComponent is in Report.xaml.sg.cs.
+/// ContentPage fürs Module-Report; InitializeComponent is in Report.InitializeComponent.cs.
 /// </summary>
 public partial class Report : ContentPage
 {

@@ -1,5 +1,6 @@
 using DevExpress.Maui.Charts;
 using DevExpress.Maui.Controls;
+using DevExpress.Maui.DataGrid;
 using zaldeTec.Models;
 using zaldeTec.ViewModels;
 using Microsoft.Maui.Controls;

@@ -11,7 +11,7 @@ public partial class Lieferscheine : ContentPage
 
     LieferscheineViewModel _viewModel;
 
-    // The named elements that InitializeComponent (Lieferscheine.g.cs) assigns.
+    // The named elements that InitializeComponent (Lieferscheine.InitializeComponent.cs) assigns.
     private ContentPage @this;
     private SelectSau SaunummerText;
     private CollectionView collectionView;

@@ -223,11 +223,11 @@ public partial class Arzneibuch : ContentPage
         collectionView.SetBinding(ItemsView.ItemsSourceProperty, new Binding("Sauenliste", BindingMode.TwoWay));
         collectionView.SetBinding(StructuredItemsView.HeaderProperty, new Binding("."));
         collectionView.SetBinding(StructuredItemsView.FooterProperty, new Binding("."));
-        _headerTemplate = new DataTemplate(LoadHeaderTemplate);
+        _headerTemplate = new DataTemplate(CreateHeaderTemplate);
         collectionView.HeaderTemplate = _headerTemplate;
-        _itemTemplate = new DataTemplate(LoadItemTemplate);
+        _itemTemplate = new DataTemplate(CreateItemTemplate);
         collectionView.ItemTemplate = _itemTemplate;
-        _footerTemplate = new DataTemplate(LoadFooterTemplate);
+        _footerTemplate = new DataTemplate(CreateFooterTemplate);
         collectionView.FooterTemplate = _footerTemplate;
         inputGrid.Add(collectionView, 0, 6);
         Grid.SetColumnSpan(collectionView, 4);
@@ -298,7 +298,7 @@ public partial class Arzneibuch : ContentPage
         }
     };
 
-    private object LoadHeaderTemplate()
+    private object CreateHeaderTemplate()
     {
         var grid = CreateListGrid();
         grid.BackgroundColor = (Color)GetResource("Primary");
@@ -315,7 +315,7 @@ public partial class Arzneibuch : ContentPage
     }
 
     // One row per animal in Sauenliste; the delete button runs the page's DeleteCommand with the row.
-    private object LoadItemTemplate()
+    private object CreateItemTemplate()
     {
         var grid = CreateListGrid();
         string[] paths = { "Sau", "IdentNr", "LieferOhrm", "GebDat", "Herk" };
@@ -333,7 +333,7 @@ public partial class Arzneibuch : ContentPage
         return grid;
     }
 
-    private object LoadFooterTemplate()
+    private object CreateFooterTemplate()
     {
         var label = new Label { TextColor = Colors.White, BackgroundColor = (Color)GetResource("Primary") };
         label.SetBinding(Label.TextProperty, new Binding("Anzahl"));

@@ -10,7 +10,7 @@ namespace zaldeTec.Views;
 
 public partial class Lieferscheine : ContentPage
 {
-    [System.Diagnostics.CodeAnalysis.MemberNotNull(nameof(@this))]
+    [System.Diagnostics.CodeAnalysis.MemberNotNull(nameof(page))]
     [System.Diagnostics.CodeAnalysis.MemberNotNull(nameof(SaunummerText))]
     [System.Diagnostics.CodeAnalysis.MemberNotNull(nameof(collectionView))]
     private void InitializeComponent()
@@ -42,7 +42,7 @@ public partial class Lieferscheine : ContentPage
         nameScope.RegisterName("collectionView", collectionViewControl);
         if (collectionViewControl.StyleId is null) collectionViewControl.StyleId = "collectionView";
 
-        @this = this;
+        page = this;
         SaunummerText = selectSau;
         collectionView = collectionViewControl;
 

@@ -6,12 +6,12 @@ using global::Microsoft.Maui.Graphics;
 
 public partial class Lieferscheine : global::Microsoft.Maui.Controls.ContentPage {
     
-    private sealed partial class ci {
+    private sealed partial class SauenlisteRow {
         /// <summary>
         /// Builds one row of the list; every call returns a new SwipeView tree, so rows never share
         /// controls. The row's binding context is the item itself.
         /// </summary>
-        internal object LoadDataTemplate() {
+        internal object Create() {
             global::System.Type viewModelType = typeof(global::zaldeTec.ViewModels.LieferscheineViewModel);
 
             // 'SwipeView'

@@ -12,7 +12,7 @@ public partial class Lieferscheine : ContentPage
     LieferscheineViewModel _viewModel;
 
     // The named elements that InitializeComponent (Lieferscheine.InitializeComponent.cs) assigns.
-    private ContentPage @this;
+    private ContentPage page;
     private SelectSau SaunummerText;
     private CollectionView collectionView;
 
@@ -53,7 +53,7 @@ public partial class Lieferscheine : ContentPage
         return grid;
     }
 
-    private object CreateItemTemplate() => new ci().LoadDataTemplate();
+    private object CreateItemTemplate() => new SauenlisteRow().Create();
 
     private object CreateFooterTemplate() => AnzahlTemplate().CreateContent();
 

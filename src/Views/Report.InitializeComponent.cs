@@ -15,7 +15,7 @@ public partial class Report : ContentPage
 	/// These attributes tell nullable analysis that the named fields are non-null once this method
 	/// returns, so the fields must stay assigned below.
 	/// </summary>
-	[System.Diagnostics.CodeAnalysis.MemberNotNull("this")]
+	[System.Diagnostics.CodeAnalysis.MemberNotNull("page")]
 	[System.Diagnostics.CodeAnalysis.MemberNotNull("dataGridViewBelegt")]
 	[System.Diagnostics.CodeAnalysis.MemberNotNull("dataGridViewFerkel")]
 	[System.Diagnostics.CodeAnalysis.MemberNotNull("dataGridViewAbgesetzt")]
@@ -47,13 +47,13 @@ public partial class Report : ContentPage
 		tabView.SetValue(TabView.HeaderPanelPaddingProperty, new Thickness(0));
 
 		tabView.Items.Add(CreateTab(nameScope, "dataGridViewBelegt", AppResources.Report_Tab_Belegt, "belegen_ios.png",
-			"ItemsBelegt", 1, new DataTemplate(LoadDataTemplateBelegt), out DataGridView gridBelegt));
+			"ItemsBelegt", 1, new DataTemplate(CreateBelegtButtons), out DataGridView gridBelegt));
 		tabView.Items.Add(CreateTab(nameScope, "dataGridViewFerkel", AppResources.Report_Tab_Ferkelfuehrend, "abferkeln_ios.png",
-			"ItemsFerkel", 5, new DataTemplate(LoadDataTemplateFerkel), out DataGridView gridFerkel));
+			"ItemsFerkel", 5, new DataTemplate(CreateFerkelButtons), out DataGridView gridFerkel));
 		tabView.Items.Add(CreateTab(nameScope, "dataGridViewAbgesetzt", AppResources.Report_Tab_Abgesetzt, "absetzen_ios.png",
-			"ItemsAbgesetzt", 5, new DataTemplate(LoadDataTemplateAbgesetzt), out DataGridView gridAbgesetzt));
+			"ItemsAbgesetzt", 5, new DataTemplate(CreateAbgesetztButtons), out DataGridView gridAbgesetzt));
 
-		this.@this = this;
+		this.page = this;
 		dataGridViewBelegt = gridBelegt;
 		dataGridViewFerkel = gridFerkel;
 		dataGridViewAbgesetzt = gridAbgesetzt;

@@ -10,7 +10,7 @@ namespace zaldeTec.Views;
 /// </summary>
 public partial class Report : ContentPage
 {
-	private Report @this;
+	private Report page;
 	private DataGridView dataGridViewBelegt;
 	private DataGridView dataGridViewFerkel;
 	private DataGridView dataGridViewAbgesetzt;
@@ -22,9 +22,9 @@ public partial class Report : ContentPage
 	}
 
 	// The template column of each tab offers the next step of the row's sow and its exit.
-	private object LoadDataTemplateBelegt() => CreateButtons(AppResources.Report_Button_Abferkeln, OnAbferkelnClicked);
-	private object LoadDataTemplateFerkel() => CreateButtons(AppResources.Report_Button_Abesetzen, OnAbsetzenClicked);
-	private object LoadDataTemplateAbgesetzt() => CreateButtons(AppResources.Report_Button_Belegen, OnBelegenClicked);
+	private object CreateBelegtButtons() => CreateButtons(AppResources.Report_Button_Abferkeln, OnAbferkelnClicked);
+	private object CreateFerkelButtons() => CreateButtons(AppResources.Report_Button_Abesetzen, OnAbsetzenClicked);
+	private object CreateAbgesetztButtons() => CreateButtons(AppResources.Report_Button_Belegen, OnBelegenClicked);
 
 	private View CreateButtons(string text, EventHandler clicked)
 	{

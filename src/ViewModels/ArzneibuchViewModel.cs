@@ -316,14 +316,14 @@ namespace zaldeTec.ViewModels
         }
 
         /// <summary>
-        /// count selects which of the three drug slots gets its unit, administration and withdrawal
+        /// number selects which of the three drug slots gets its unit, administration and withdrawal
         /// fields filled. The selected text is "Kurzname:…", and only the part before the first
         /// colon is looked up. Whichever slot is filled last sets Wartezeit.
         /// </summary>
-        private void ArzneiFuellen(int count)
+        private void ArzneiFuellen(int number)
         {
             string Kurzname = "";
-            switch (count)
+            switch (number)
             {
                 case 1: Kurzname = Arznei1.Split(":")[0]; break;
                 case 2: Kurzname = Arznei2.Split(":")[0]; break;
@@ -331,7 +331,7 @@ namespace zaldeTec.ViewModels
             }
             Arzneimittel item = ComboboxItems.getArznei(Kurzname);
 
-            switch (count)
+            switch (number)
             {
                 case 1:
                     Me1 = item.ME;
@@ -364,12 +364,12 @@ namespace zaldeTec.ViewModels
         [RelayCommand]
         private void ArzneiButton()
         {
-            double meneAmpulle1 = 0.0;
-            double meneMenge1 = 0.0;
-            double meneAmpulle2 = 0.0;
-            double meneMenge2 = 0.0;
-            double meneAmpulle3 = 0.0;
-            double meneMenge3 = 0.0;
+            double menge1 = 0.0;
+            double verbrauch1 = 0.0;
+            double menge2 = 0.0;
+            double verbrauch2 = 0.0;
+            double menge3 = 0.0;
+            double verbrauch3 = 0.0;
 
             string kurzname1 = Arznei1.Split(":")[0];
             string kurzname2 = Arznei2.Split(":")[0];
@@ -382,23 +382,23 @@ namespace zaldeTec.ViewModels
             int ges_TM = m1 + m2 + m3;
             Console.WriteLine(ges_TM);
             ArzneiText = "";
-            ArzneiTextErstellen(kurzname1, meneAmpulle1, meneMenge1, out meneAmpulle1, out meneMenge1);
-            ArzneiTextErstellen(kurzname2, meneAmpulle2, meneMenge2, out meneAmpulle2, out meneMenge2);
-            ArzneiTextErstellen(kurzname3, meneAmpulle3, meneMenge3, out meneAmpulle3, out meneMenge3);
+            ArzneiTextErstellen(kurzname1, menge1, verbrauch1, out menge1, out verbrauch1);
+            ArzneiTextErstellen(kurzname2, menge2, verbrauch2, out menge2, out verbrauch2);
+            ArzneiTextErstellen(kurzname3, menge3, verbrauch3, out menge3, out verbrauch3);
         }
 
         /// <summary>
         /// wird in ArzneiButton und Behandlung_eintragen aufgerufen
         /// liest die Inhaltsstoffe der Arznei über arz3Database.GetItemAsync(arznei)
         /// und hängt Menge minus Verbrauch an ArzneiText an.
-        /// Falls count grösser als "0", werden die Felder der Arznei über ArzneiFuellen vorbelegt.
+        /// Falls number grösser als "0", werden die Felder der Arznei über ArzneiFuellen vorbelegt.
         /// </summary>
-        private void ArzneiTextErstellen(string arznei, double menge, double verbrauch, out double arzneiMenge, out double arzneiVerbrauch, int count = 0)
+        private void ArzneiTextErstellen(string arznei, double menge, double verbrauch, out double arzneiMenge, out double arzneiVerbrauch, int number = 0)
         {
             if (arznei.Length > 0)
             {
                 var items = arz3Database.GetItemAsync(arznei);
-                if (count > 0) { ArzneiFuellen(count); }
+                if (number > 0) { ArzneiFuellen(number); }
                 if (items.Count > 0)
                 {
                     items.ForEach(x =>
@@ -432,20 +432,20 @@ namespace zaldeTec.ViewModels
                 Arznei2 = bh.First().Arz2_Kuerzel ?? "";
                 Arznei3 = bh.First().Arz3_Kuerzel ?? "";
                 ArzneiText = "";
-                double meneAmpulle1 = 0.0;
-                double v1 = 0.0;
-                double meneAmpulle2 = 0.0;
-                double v2 = 0.0;
-                double meneAmpulle3 = 0.0;
-                double v3 = 0.0;
+                double menge1 = 0.0;
+                double verbrauch1 = 0.0;
+                double menge2 = 0.0;
+                double verbrauch2 = 0.0;
+                double menge3 = 0.0;
+                double verbrauch3 = 0.0;
 
                 ArzneiText = "";
                 // The slot numbers 1 to 3 make ArzneiTextErstellen also fill the unit and
                 // administration fields of each preset drug. The Wartezeit of the last filled drug
                 // replaces the treatment's value set above.
-                ArzneiTextErstellen(Arznei1, meneAmpulle1, v1, out meneAmpulle1, out v1, 1);
-                ArzneiTextErstellen(Arznei2, meneAmpulle2, v2, out meneAmpulle2, out v2, 2);
-                ArzneiTextErstellen(Arznei3, meneAmpulle3, v3, out meneAmpulle3, out v3, 3);
+                ArzneiTextErstellen(Arznei1, menge1, verbrauch1, out menge1, out verbrauch1, 1);
+                ArzneiTextErstellen(Arznei2, menge2, verbrauch2, out menge2, out verbrauch2, 2);
+                ArzneiTextErstellen(Arznei3, menge3, verbrauch3, out menge3, out verbrauch3, 3);
             }
         }
 
@@ -459,7 +459,7 @@ namespace zaldeTec.ViewModels
         /// <summary>
         /// The "Arznei" button: opens the drug popup and shows the stock of the chosen drugs.
         /// </summary>
-        public void Button_Click(object sender, EventArgs e)
+        public void OpenArzneiPopup(object sender, EventArgs e)
         {
             ArzneiButton();
             ArzneiPopupIsOpen = true;
@@ -469,7 +469,7 @@ namespace zaldeTec.ViewModels
         /// The popup's close button (it also runs ArzneiButtonCommand): closes the drug popup, so the
         /// page's entries are open again.
         /// </summary>
-        public void OpenOverlayEntry()
+        public void CloseArzneiPopup()
         {
             ArzneiPopupIsOpen = false;
         }
@@ -477,7 +477,7 @@ namespace zaldeTec.ViewModels
         /// <summary>
         /// The camera reader of the animal entry closed with a scanned number: the animal is added.
         /// </summary>
-        public void CloseOverlayEntry()
+        public void LoadScannedAnimal()
         {
             _LoadData();
         }

@@ -96,7 +96,7 @@ public partial class Arzneibuch : ContentPage
         AddArzneiFields(arzneiGrid, 8, 3, AppResources.Arzneibuch_Label_Arznei3);
 
         var closeButton = new Button { Text = AppResources.Arzneibuch_Button_Schliessen };
-        closeButton.Clicked += Button_Clicked_1;
+        closeButton.Clicked += CloseButton_Clicked;
         closeButton.SetBinding(Button.CommandProperty, new Binding("ArzneiButtonCommand"));
         arzneiGrid.Add(closeButton, 0, 11);
         Grid.SetColumnSpan(closeButton, 3);
@@ -178,7 +178,7 @@ public partial class Arzneibuch : ContentPage
             BackgroundColor = (Color)GetResource("Primary"),
             Margin = new Thickness(0, 8, 0, 0)
         };
-        arzneiButton.Clicked += Button_Clicked;
+        arzneiButton.Clicked += ArzneiButton_Clicked;
         inputGrid.Add(arzneiButton, 3, 2);
 
         var wartezeit = CreateInputField("Wartezeit", AppResources.Arzneibuch_Label_Wartezeit);
@@ -347,7 +347,7 @@ public partial class Arzneibuch : ContentPage
         return Application.Current!.Resources[key];
     }
 
-    private void Button_Clicked_1(object? sender, EventArgs e)
+    private void CloseButton_Clicked(object? sender, EventArgs e)
     {
         // The close button raises Clicked and also runs ArzneiButtonCommand, so this runs
         // alongside the command. Event handler exceptions are shown here instead of escaping to
@@ -356,7 +356,7 @@ public partial class Arzneibuch : ContentPage
         {
             if (BindingContext is ArzneibuchViewModel viewModel)
             {
-                viewModel.OpenOverlayEntry();
+                viewModel.CloseArzneiPopup();
             }
         }
         catch (Exception ex)
@@ -371,7 +371,7 @@ public partial class Arzneibuch : ContentPage
         {
             if (BindingContext is ArzneibuchViewModel viewModel)
             {
-                viewModel.CloseOverlayEntry();
+                viewModel.LoadScannedAnimal();
             }
         }
         catch (Exception ex)
@@ -379,13 +379,13 @@ public partial class Arzneibuch : ContentPage
             HandlerExceptions.Display(ex);
         }
     }
-    private void Button_Clicked(object? sender, EventArgs e)
+    private void ArzneiButton_Clicked(object? sender, EventArgs e)
     {
         try
         {
             if (BindingContext is ArzneibuchViewModel viewModel)
             {
-                viewModel.Button_Click(sender, e);
+                viewModel.OpenArzneiPopup(sender, e);
             }
         }
         catch (Exception ex)

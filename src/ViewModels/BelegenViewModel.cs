@@ -219,16 +219,16 @@ public partial class BelegenViewModel : BaseViewModel
     [RelayCommand]
     private async Task ButtonSpeichern()
     {
-        bool Gefunden = false;
+        bool hasError = false;
         // Each picker value is reduced to its code part before "-", so "3 - Text" is stored as
         // "3"; a code that itself contains "-" would be cut at its first dash.
-        Art = Codes.CheckAutocomplete(BesStat, "B_01", out Gefunden).Split("-")[0].Trim();
-        Herkunft = Codes.CheckAutocomplete(SelectedHerkunft, "E_01", out Gefunden).Split("-")[0].Trim();
-        Besamungsart = Codes.CheckAutocomplete(SelectedBesArt, "X_BA", out Gefunden).Split("-")[0].Trim();
-        KB = Codes.CheckAutocomplete(SelectedKBTechniker, "B_03", out Gefunden).Split("-")[0].Trim();
-        Bucht = Codes.CheckAutocomplete(SelectedBucht, "B_02", out Gefunden).Split("-")[0].Trim();
-        Kommentar1 = Codes.CheckAutocomplete(SelectedKommentar1, "K_20", out Gefunden).Split("-")[0].Trim();
-        Kommentar2 = Codes.CheckAutocomplete(SelectedKommentar2, "K_20", out Gefunden).Split("-")[0].Trim();
+        Art = Codes.CheckAutocomplete(BesStat, "B_01", out hasError).Split("-")[0].Trim();
+        Herkunft = Codes.CheckAutocomplete(SelectedHerkunft, "E_01", out hasError).Split("-")[0].Trim();
+        Besamungsart = Codes.CheckAutocomplete(SelectedBesArt, "X_BA", out hasError).Split("-")[0].Trim();
+        KB = Codes.CheckAutocomplete(SelectedKBTechniker, "B_03", out hasError).Split("-")[0].Trim();
+        Bucht = Codes.CheckAutocomplete(SelectedBucht, "B_02", out hasError).Split("-")[0].Trim();
+        Kommentar1 = Codes.CheckAutocomplete(SelectedKommentar1, "K_20", out hasError).Split("-")[0].Trim();
+        Kommentar2 = Codes.CheckAutocomplete(SelectedKommentar2, "K_20", out hasError).Split("-")[0].Trim();
 
         Console.WriteLine("Speichern");
         var vorgang = new valtedor_vorgaenge();
@@ -296,25 +296,25 @@ public partial class BelegenViewModel : BaseViewModel
     [RelayCommand]
     public void SubmitKommentar1()
     {
-        bool Gefunden = false;
-        SelectedKommentar1 = Codes.CheckAutocomplete(SelectedKommentar1, "K_20", out Gefunden);
-        HasErrorKommentar1 = Gefunden;
+        bool hasError = false;
+        SelectedKommentar1 = Codes.CheckAutocomplete(SelectedKommentar1, "K_20", out hasError);
+        HasErrorKommentar1 = hasError;
     }
 
     [RelayCommand]
     public void SubmitKommentar2()
     {
-        bool Gefunden = false;
-        SelectedKommentar2 = Codes.CheckAutocomplete(SelectedKommentar2, "K_20", out Gefunden);
-        HasErrorKommentar2 = Gefunden;
+        bool hasError = false;
+        SelectedKommentar2 = Codes.CheckAutocomplete(SelectedKommentar2, "K_20", out hasError);
+        HasErrorKommentar2 = hasError;
     }
 
     [RelayCommand]
     public void SubmitTechniker()
     {
-        bool Gefunden = false;
-        SelectedKBTechniker = Codes.CheckAutocomplete(SelectedKBTechniker, "B_03", out Gefunden);
-        HasErrorTechniker = Gefunden;
+        bool hasError = false;
+        SelectedKBTechniker = Codes.CheckAutocomplete(SelectedKBTechniker, "B_03", out hasError);
+        HasErrorTechniker = hasError;
     }
 
     [RelayCommand]

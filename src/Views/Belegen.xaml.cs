@@ -49,9 +49,9 @@ public partial class Belegen : ContentPage
         await Navigation.PushAsync(new TierInfo());
     }
 
-    private  void OnSubmit(object sender, EventArgs e)
+    private  void OnEberScanClicked(object sender, EventArgs e)
     {
-        columnChooserPopup.IsOpen = true;
+        scannerPopup.IsOpen = true;
 
         // Any earlier scanner is discarded first, so each tap of the icon gets a fresh camera
         // view.
@@ -62,10 +62,10 @@ public partial class Belegen : ContentPage
         }
 
         ZXing.Net.Maui.BarcodeFormat qrCode = ZXing.Net.Maui.BarcodeFormat.QrCode;
-        // Despite its name, this mask also includes the Code39, Code93 and EAN-8/13 formats. Which
+        // Besides Code128, this mask includes the Code39, Code93 and EAN-8/13 formats. Which
         // mask is used depends on whether the configured barcode type contains "QR".
-        ZXing.Net.Maui.BarcodeFormat ean128 = ZXing.Net.Maui.BarcodeFormat.Code39 | ZXing.Net.Maui.BarcodeFormat.Code93 | ZXing.Net.Maui.BarcodeFormat.Code128 | ZXing.Net.Maui.BarcodeFormat.Ean8 | ZXing.Net.Maui.BarcodeFormat.Ean13;
-        ZXing.Net.Maui.BarcodeFormat barcodereader = ean128 | qrCode;
+        ZXing.Net.Maui.BarcodeFormat linearFormats = ZXing.Net.Maui.BarcodeFormat.Code39 | ZXing.Net.Maui.BarcodeFormat.Code93 | ZXing.Net.Maui.BarcodeFormat.Code128 | ZXing.Net.Maui.BarcodeFormat.Ean8 | ZXing.Net.Maui.BarcodeFormat.Ean13;
+        ZXing.Net.Maui.BarcodeFormat barcodereader = linearFormats | qrCode;
 
        
         barcodeScanner = new CameraBarcodeReaderView
@@ -76,7 +76,7 @@ public partial class Belegen : ContentPage
             ZIndex = 10,
             Options = new ZXing.Net.Maui.BarcodeReaderOptions
             {
-                Formats = TabViewEinstellungModel.BarcodeType.Contains("QR") ? qrCode : ean128,
+                Formats = TabViewEinstellungModel.BarcodeType.Contains("QR") ? qrCode : linearFormats,
                 AutoRotate = true,
                 Multiple = false,
             },
@@ -101,7 +101,7 @@ public partial class Belegen : ContentPage
             scannerContainer.Content = null;
             barcodeScanner = null;
         }
-        columnChooserPopup.IsOpen = false;
+        scannerPopup.IsOpen = false;
     }
 
     private void cameraBarcodeReaderView_BarcodesDetected(object sender, ZXing.Net.Maui.BarcodeDetectionEventArgs e)
@@ -130,7 +130,7 @@ public partial class Belegen : ContentPage
             // The scanner is torn down right after the first hit. This keeps later frames from
             // overwriting the number or firing the command again.
             StopScanner();
-            columnChooserPopup.IsOpen = false;
+            scannerPopup.IsOpen = false;
         });
     }
 

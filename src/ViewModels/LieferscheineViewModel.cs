@@ -252,7 +252,7 @@ namespace zaldeTec.ViewModels
         private async void _LoadData()
         {
             // Hier wird die neue Sau in die Liste Sauenliste geladen
-            string saueoderGebarkote = "sk";
+            string tierTabelle = "sk";
             valtedor_AfETier sauitem = null;
             // GetTierId may return null for input it cannot resolve; the entry field is
             // overwritten with the resolved id before the null check, so the typed text is
@@ -290,10 +290,10 @@ namespace zaldeTec.ViewModels
                 }
                 else
                 {
-                    saueoderGebarkote = "afe";
+                    tierTabelle = "afe";
                 }
             }
-            if (saueoderGebarkote == "afe")
+            if (tierTabelle == "afe")
             {
                 // tierListe holds the ids already in Sauenliste as strings and is the only
                 // duplicate check, so it must be added to and removed from together with

@@ -472,15 +472,15 @@ namespace zaldeTec.ViewModels
                 }
 
                 //Vorgänge lesen, ggf. Inhalt Felder überschreiben
-                List<valtedor_vorgaenge> _vl;
+                List<valtedor_vorgaenge> vorgaenge;
                 // Pending "Sau" records override the values loaded from the animal tables. This
                 // way an unsent departure or transponder entry shows up again when the animal is
                 // looked up. If several records match, the last non-empty field wins.
-                _vl = this.vorgaengeDatabase.GetItemAsync("Sau", this._DsaId.ToString());
-                if (_vl.Count > 0)
+                vorgaenge = this.vorgaengeDatabase.GetItemAsync("Sau", this._DsaId.ToString());
+                if (vorgaenge.Count > 0)
                 {
 
-                    _vl.ForEach(v =>
+                    vorgaenge.ForEach(v =>
                     {
                         if (v.Para14.Length > 0)
                         {

@@ -218,7 +218,7 @@ namespace zaldeTec.ViewModels
             List<valtedor_skProd> items = skProd.GetWurfItemsAsync(dsaId);
             // Litters are ordered newest first (highest BelNr first), so the running index i
             // numbers the table rows from the latest litter down.
-            items = items.OrderByDescending(comparer => comparer.BelNr).ToList();
+            items = items.OrderByDescending(prod => prod.BelNr).ToList();
             if (items.Count > 0)
             {
                 // Initialisierung Grafik
@@ -231,7 +231,7 @@ namespace zaldeTec.ViewModels
                 double countagf = 0;
                 double countau = 0;
 
-                var tmp = new List<WurfDatenModel>();
+                var litters = new List<WurfDatenModel>();
                 int i = 0;
                 foreach (var item in items)
                 {
@@ -251,7 +251,7 @@ namespace zaldeTec.ViewModels
                     
                     i +=1;
                     
-                    tmp.Add(new WurfDatenModel(i, item.BelNr, belDat, leb, abg, agf, wurfDat, absDat));
+                    litters.Add(new WurfDatenModel(i, item.BelNr, belDat, leb, abg, agf, wurfDat, absDat));
                 }
 
                 await MainThread.InvokeOnMainThreadAsync(() =>
@@ -261,19 +261,19 @@ namespace zaldeTec.ViewModels
                         MaxValue = double.NaN;
 
                         WurfDaten.Clear();
-                        foreach (var t in tmp)
+                        foreach (var litter in litters)
                         {
-                            WurfDaten.Add(t);
+                            WurfDaten.Add(litter);
                         }
                
                         // Anzuzeigende Würfe filtern (die letzten drei)
-                        var tmp2 = tmp.OrderBy(x => x.BelNr).ToList();
-                        int take = Math.Min(3, tmp2.Count);
-                        var tmp3 = tmp2.Skip(tmp2.Count - take).ToList();
-                        // At this point tmp3 always has at least one element, because this branch
+                        var littersByBelNr = litters.OrderBy(x => x.BelNr).ToList();
+                        int take = Math.Min(3, littersByBelNr.Count);
+                        var shownLitters = littersByBelNr.Skip(littersByBelNr.Count - take).ToList();
+                        // At this point shownLitters always has at least one element, because this branch
                         // runs only when items.Count > 0.
-                        MinValue = tmp3.First().BelNr-0.5;   
-                        MaxValue = tmp3.Last().BelNr+0.5;
+                        MinValue = shownLitters.First().BelNr-0.5;   
+                        MaxValue = shownLitters.Last().BelNr+0.5;
                     
                     }
                 );
@@ -368,19 +368,19 @@ namespace zaldeTec.ViewModels
             valtedor_skProd item = Tier.GetWurfDaten(_DsaId, int.Parse(newValue));
             if (item != null && item.BelNr > 0)
             {
-                string string1 = "";
-                string string2 = "";
+                string gestationDays = "";
+                string sucklingDays = "";
                 // The bracketed number is a span in days: from mating to farrowing, and from
                 // farrowing to weaning.
                 if (item.BelDat != null && item.WurfDat != null)
-                    string1 = " (" + (DateTime.Parse(item.WurfDat)-DateTime.Parse(item.BelDat)).Days.ToString() + ")";
+                    gestationDays = " (" + (DateTime.Parse(item.WurfDat)-DateTime.Parse(item.BelDat)).Days.ToString() + ")";
                 if (item.WurfDat != null && item.AbsDat != null)
-                    string2 = " (" + (DateTime.Parse(item.AbsDat)-DateTime.Parse(item.WurfDat)).Days.ToString() + ")";
+                    sucklingDays = " (" + (DateTime.Parse(item.AbsDat)-DateTime.Parse(item.WurfDat)).Days.ToString() + ")";
                 
                 Belegungnummer = item.BelNr.ToString() ;
                 Belegdatum = item.BelDat == null ? "" : DateTime.Parse(item.BelDat).ToString("dd.MM.yyyy");
-                Wurfdatum = item.WurfDat != null ? DateTime.Parse(item.WurfDat).ToString("dd.MM.yyyy") + string1 : "";
-                Absetzdatum = item.AbsDat != null ? DateTime.Parse(item.AbsDat).ToString("dd.MM.yyyy") + string2 : "";
+                Wurfdatum = item.WurfDat != null ? DateTime.Parse(item.WurfDat).ToString("dd.MM.yyyy") + gestationDays : "";
+                Absetzdatum = item.AbsDat != null ? DateTime.Parse(item.AbsDat).ToString("dd.MM.yyyy") + sucklingDays : "";
                 Eber1 = item.Eber1Nr;
                 EberHerkunft1 = item.Eber1Herk;
                 Eber2 = item.Eber2Nr;

@@ -518,19 +518,19 @@ namespace zaldeTec.ViewModels
             item.Para13 = Anwender.Split("-")[0].Trim();
             // Only the drug short code before the colon is stored, and an empty slot is stored as
             // "".
-            item.Para14 = Arznei1.Trim().Length > 0 ? Arznei1.Split(":")[0].ToString() : "";
+            item.Para14 = Arznei1.Trim().Length > 0 ? Arznei1.Split(":")[0] : "";
             item.Para15 = Mt1;
             // Unit and administration texts are stored as their codes from the B_08 and B_07
             // lists.
             item.Para16 = Codes.TextToCode(Me1, "B_08").ToString();
             item.Para17 = Codes.TextToCode(Va1, "B_07").ToString();
             item.Para18 = Bel1;
-            item.Para19 = Arznei2.Trim().Length > 0 ? Arznei2.Split(":")[0].ToString() : "";
+            item.Para19 = Arznei2.Trim().Length > 0 ? Arznei2.Split(":")[0] : "";
             item.Para20 = Mt2;
             item.Para21 = Codes.TextToCode(Me2, "B_08").ToString();
             item.Para22 = Codes.TextToCode(Va2, "B_07").ToString();
             item.Para23 = Bel2;
-            item.Para24 = Arznei3.Trim().Length > 0 ? Arznei3.Split(":")[0].ToString() : "";
+            item.Para24 = Arznei3.Trim().Length > 0 ? Arznei3.Split(":")[0] : "";
             item.Para25 = Mt3;
             item.Para26 = Codes.TextToCode(Me3, "B_08").ToString();
             item.Para27 = Codes.TextToCode(Va3, "B_07").ToString();
@@ -538,7 +538,7 @@ namespace zaldeTec.ViewModels
 
             // The form is cleared and success is reported unconditionally; the returned result is
             // not checked.
-            int res = vorgaengeDatabase.SaveItemAsync(item);
+            vorgaengeDatabase.SaveItemAsync(item);
             felderLeeren();
             MessageBox.SpeichernOK();
         }

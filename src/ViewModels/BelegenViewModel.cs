@@ -288,7 +288,7 @@ public partial class BelegenViewModel : BaseViewModel
 
         // The returned value is not awaited or checked, so the fields are cleared and success is
         // reported whatever the save does.
-        var ergebnis = vorgaengeDatabase.SaveItemAsync<valtedor_vorgaenge>(vorgang);
+        vorgaengeDatabase.SaveItemAsync<valtedor_vorgaenge>(vorgang);
         felderLeeren();
         MessageBox.SpeichernOK();
     }
@@ -456,8 +456,6 @@ public partial class BelegenViewModel : BaseViewModel
             }
 
             _DatenaustauschCodeset = "10";
-            string besStation = kbeber[0].BesStation;
-            string herkunft = kbeber[0].Herk;
             _SpermaTubeCode = kbeber[0].Scancode.Length > 0 ? kbeber[0].Scancode : "";
 
             Ebernr = kbeber[0].Eber;

@@ -399,9 +399,9 @@ namespace zaldeTec.ViewModels
             vorgang.Para9 = Artikel.Split("-").Length > 1 ? Artikel.Split("-")[1].Trim() : "";
             vorgang.Para10 = Transporteur.Split("-")[0].Trim();
             vorgang.Para11 = Rechnungsempfaenger.Split("-")[0].Trim();
-            // The header record is written first and its return value is overwritten by the loop;
+            // The header record is written first;
             // no link between header and animal rows is stored beyond shared date and buyer.
-            int ii = vorgaengeDatabase.SaveItemAsync(vorgang);
+            vorgaengeDatabase.SaveItemAsync(vorgang);
             // Jede Sau einzeln speichern 
             foreach (var sau in Sauenliste)
             {
@@ -413,7 +413,7 @@ namespace zaldeTec.ViewModels
                 vorgang.Para5 = Abgangscode.Split("-")[0].Trim();
                 vorgang.Para6 = Abnehmer.Split("-")[0].Trim();
                 vorgang.Para7 = Kommentar.Split("-")[0].Trim();
-                ii = vorgaengeDatabase.SaveItemAsync(vorgang);
+                vorgaengeDatabase.SaveItemAsync(vorgang);
             }
             // Felder löschen 
             felderLeeren();

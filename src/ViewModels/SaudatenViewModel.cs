@@ -183,7 +183,7 @@ namespace zaldeTec.ViewModels
             newVorgang.Para31 = CheckboxSaugferkel ? "1" : "0";
             // The returned value is not awaited or checked. Confirmation is shown no matter how
             // the save turns out.
-            var result = vorgaengeDatabase.SaveItemAsync(newVorgang);
+            vorgaengeDatabase.SaveItemAsync(newVorgang);
 
             felderLeeren();
 
@@ -250,7 +250,7 @@ namespace zaldeTec.ViewModels
             newVorgang.Para18 = Bemerkung;
             newVorgang.Para20 = vorher?.Para20 ?? "";
             newVorgang.Para31 = vorher?.Para31;
-            var result = vorgaengeDatabase.SaveItemAsync(newVorgang);
+            vorgaengeDatabase.SaveItemAsync(newVorgang);
 
             felderLeeren();
 
@@ -295,7 +295,7 @@ namespace zaldeTec.ViewModels
             newVorgang.Para8 = Standort.Split("-")[0].Trim();
 
 
-            var result = vorgaengeDatabase.SaveItemAsync(newVorgang);
+            vorgaengeDatabase.SaveItemAsync(newVorgang);
 
             felderLeeren();
 
@@ -335,7 +335,7 @@ namespace zaldeTec.ViewModels
                 // is stored as "38,5". Any other length is stored as typed.
                 newVorgang.Para13 = Temp1.Length == 3 ? Temp1.Substring(0, 2) + "," + Temp1.Substring(2, 1) : Temp1;
                 newVorgang.Para14 = Temp2.Length == 3 ? Temp2.Substring(0, 2) + "," + Temp2.Substring(2, 1) : Temp2;
-                var result = vorgaengeDatabase.SaveItemAsync(newVorgang);
+                vorgaengeDatabase.SaveItemAsync(newVorgang);
 
                 felderLeeren();
 
@@ -436,7 +436,7 @@ namespace zaldeTec.ViewModels
                         // Integer division on Days happens before the float division, so only
                         // whole days count. Example: 500 days gives 500/365f ≈ 1.37, which rounds
                         // to "1.4 Jahre"; 365 days or fewer shows days instead.
-                        Alter = Math.Round((double)(DiffGeb.Days / 365f), 1).ToString() + " Jahre";
+                        Alter = Math.Round(DiffGeb.Days / 365f, 1).ToString() + " Jahre";
                     }
                     else
                     {

@@ -65,7 +65,6 @@ public partial class Belegen : ContentPage
         // Besides Code128, this mask includes the Code39, Code93 and EAN-8/13 formats. Which
         // mask is used depends on whether the configured barcode type contains "QR".
         ZXing.Net.Maui.BarcodeFormat linearFormats = ZXing.Net.Maui.BarcodeFormat.Code39 | ZXing.Net.Maui.BarcodeFormat.Code93 | ZXing.Net.Maui.BarcodeFormat.Code128 | ZXing.Net.Maui.BarcodeFormat.Ean8 | ZXing.Net.Maui.BarcodeFormat.Ean13;
-        ZXing.Net.Maui.BarcodeFormat barcodereader = linearFormats | qrCode;
 
        
         barcodeScanner = new CameraBarcodeReaderView

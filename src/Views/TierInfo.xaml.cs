@@ -33,7 +33,7 @@ public partial class TierInfo : ContentPage
 
     private void collectionView_SelectionChanged(object sender, SelectionChangedEventArgs e)
     {
-        if (e.CurrentSelection.FirstOrDefault() as WurfDatenModel is WurfDatenModel item)
+        if (e.CurrentSelection.FirstOrDefault() is WurfDatenModel item)
         {            
             _viewModel.WurfInfoShown = item.BelNr.ToString();            
             PopUpWurfInfo.IsOpen = true;

@@ -355,28 +355,28 @@ namespace zaldeTec.ViewModels
             // The barcode buttons log the selection and load the animal for their own tab index,
             // which matches the TABID constants.
             Console.WriteLine(TierArtItems[SelectedSauArt].Name + ":" + TierNrSelect);
-            _LoadData(0);
+            _LoadData(TABID_ABGANG);
         }
 
         [RelayCommand]
         public void BarcodeIconRFID()
         {
             Console.WriteLine(TierArtItems[SelectedSauArt].Name + ":" + TierNrSelect);
-            _LoadData(1);
+            _LoadData(TABID_TRANSPONDER);
         }
 
         [RelayCommand]
         public void BarcodeIconStandort()
         {
             Console.WriteLine(TierArtItems[SelectedSauArt].Name + ":" + TierNrSelect);
-            _LoadData(2);
+            _LoadData(TABID_STANDORT);
         }
 
         [RelayCommand]
         public void BarcodeIconBCS()
         {
             Console.WriteLine(TierArtItems[SelectedSauArt].Name + ":" + TierNrSelect);
-            _LoadData(3);
+            _LoadData(TABID_GESUNDHEIT);
         }
 
         #endregion

@@ -257,20 +257,20 @@ namespace zaldeTec.ViewModels
             // GetTierId may return null for input it cannot resolve; the entry field is
             // overwritten with the resolved id before the null check, so the typed text is
             // replaced even when the lookup fails.
-            string DSauID = Tier.GetTierId(TierNrSelect);
-            TierNrSelect = DSauID;
-            if (DSauID == null)
+            string tierId = Tier.GetTierId(TierNrSelect);
+            TierNrSelect = tierId;
+            if (tierId == null)
             {
                 return;
             }
             CodeArt = TierArtItems[SelectedSauArt].Name;
             // A DsaId of 0 means no animal matched this number under the chosen code kind; the
             // field is cleared so the next scan starts empty.
-            int iDsaId = Tier.GetDsaIdLieferschein(DSauID, CodeArt);
+            int iDsaId = Tier.GetDsaIdLieferschein(tierId, CodeArt);
             if (iDsaId == 0)
             {
                 TierNrSelect = "";
-                MessageBox.FehlerKeineSau(CodeArt, DSauID);
+                MessageBox.FehlerKeineSau(CodeArt, tierId);
                 return;
             }
             _DsaId = iDsaId;

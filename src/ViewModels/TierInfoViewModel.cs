@@ -243,15 +243,15 @@ namespace zaldeTec.ViewModels
                     // still raises the divisor for the averages.
                     int.TryParse(item.leb.ToString(), out var leb); // Lebend
                     int.TryParse(item.abg, out var abg); // Abgesetzt
-                    int.TryParse(item.ABT_URT, out var agf);
+                    int.TryParse(item.ABT_URT, out var au);
 
                     countlgf += leb;
                     countagf += abg;
-                    countau += agf;
+                    countau += au;
                     
                     i +=1;
                     
-                    litters.Add(new WurfDatenModel(i, item.BelNr, belDat, leb, abg, agf, wurfDat, absDat));
+                    litters.Add(new WurfDatenModel(i, item.BelNr, belDat, leb, abg, au, wurfDat, absDat));
                 }
 
                 await MainThread.InvokeOnMainThreadAsync(() =>

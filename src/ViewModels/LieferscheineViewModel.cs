@@ -252,25 +252,25 @@ namespace zaldeTec.ViewModels
         private async void _LoadData()
         {
             // Hier wird die neue Sau in die Liste Sauenliste geladen
-            string saueoderGebarkote = "sk";
+            string tierTabelle = "sk";
             valtedor_AfETier sauitem = null;
             // GetTierId may return null for input it cannot resolve; the entry field is
             // overwritten with the resolved id before the null check, so the typed text is
             // replaced even when the lookup fails.
-            string DSauID = Tier.GetTierId(TierNrSelect);
-            TierNrSelect = DSauID;
-            if (DSauID == null)
+            string tierId = Tier.GetTierId(TierNrSelect);
+            TierNrSelect = tierId;
+            if (tierId == null)
             {
                 return;
             }
             CodeArt = TierArtItems[SelectedSauArt].Name;
             // A DsaId of 0 means no animal matched this number under the chosen code kind; the
             // field is cleared so the next scan starts empty.
-            int iDsaId = Tier.GetDsaIdLieferschein(DSauID, CodeArt);
+            int iDsaId = Tier.GetDsaIdLieferschein(tierId, CodeArt);
             if (iDsaId == 0)
             {
                 TierNrSelect = "";
-                MessageBox.FehlerKeineSau(CodeArt, DSauID);
+                MessageBox.FehlerKeineSau(CodeArt, tierId);
                 return;
             }
             _DsaId = iDsaId;
@@ -290,10 +290,10 @@ namespace zaldeTec.ViewModels
                 }
                 else
                 {
-                    saueoderGebarkote = "afe";
+                    tierTabelle = "afe";
                 }
             }
-            if (saueoderGebarkote == "afe")
+            if (tierTabelle == "afe")
             {
                 // tierListe holds the ids already in Sauenliste as strings and is the only
                 // duplicate check, so it must be added to and removed from together with
@@ -399,9 +399,9 @@ namespace zaldeTec.ViewModels
             vorgang.Para9 = Artikel.Split("-").Length > 1 ? Artikel.Split("-")[1].Trim() : "";
             vorgang.Para10 = Transporteur.Split("-")[0].Trim();
             vorgang.Para11 = Rechnungsempfaenger.Split("-")[0].Trim();
-            // The header record is written first and its return value is overwritten by the loop;
+            // The header record is written first;
             // no link between header and animal rows is stored beyond shared date and buyer.
-            int ii = vorgaengeDatabase.SaveItemAsync(vorgang);
+            vorgaengeDatabase.SaveItemAsync(vorgang);
             // Jede Sau einzeln speichern 
             foreach (var sau in Sauenliste)
             {
@@ -413,7 +413,7 @@ namespace zaldeTec.ViewModels
                 vorgang.Para5 = Abgangscode.Split("-")[0].Trim();
                 vorgang.Para6 = Abnehmer.Split("-")[0].Trim();
                 vorgang.Para7 = Kommentar.Split("-")[0].Trim();
-                ii = vorgaengeDatabase.SaveItemAsync(vorgang);
+                vorgaengeDatabase.SaveItemAsync(vorgang);
             }
             // Felder löschen 
             felderLeeren();

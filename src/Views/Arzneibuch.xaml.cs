@@ -96,7 +96,7 @@ public partial class Arzneibuch : ContentPage
         AddArzneiFields(arzneiGrid, 8, 3, AppResources.Arzneibuch_Label_Arznei3);
 
         var closeButton = new Button { Text = AppResources.Arzneibuch_Button_Schliessen };
-        closeButton.Clicked += Button_Clicked_1;
+        closeButton.Clicked += CloseButton_Clicked;
         closeButton.SetBinding(Button.CommandProperty, new Binding("ArzneiButtonCommand"));
         arzneiGrid.Add(closeButton, 0, 11);
         Grid.SetColumnSpan(closeButton, 3);
@@ -178,7 +178,7 @@ public partial class Arzneibuch : ContentPage
             BackgroundColor = (Color)GetResource("Primary"),
             Margin = new Thickness(0, 8, 0, 0)
         };
-        arzneiButton.Clicked += Button_Clicked;
+        arzneiButton.Clicked += ArzneiButton_Clicked;
         inputGrid.Add(arzneiButton, 3, 2);
 
         var wartezeit = CreateInputField("Wartezeit", AppResources.Arzneibuch_Label_Wartezeit);
@@ -223,11 +223,11 @@ public partial class Arzneibuch : ContentPage
         collectionView.SetBinding(ItemsView.ItemsSourceProperty, new Binding("Sauenliste", BindingMode.TwoWay));
         collectionView.SetBinding(StructuredItemsView.HeaderProperty, new Binding("."));
         collectionView.SetBinding(StructuredItemsView.FooterProperty, new Binding("."));
-        _headerTemplate = new DataTemplate(LoadHeaderTemplate);
+        _headerTemplate = new DataTemplate(CreateHeaderTemplate);
         collectionView.HeaderTemplate = _headerTemplate;
-        _itemTemplate = new DataTemplate(LoadItemTemplate);
+        _itemTemplate = new DataTemplate(CreateItemTemplate);
         collectionView.ItemTemplate = _itemTemplate;
-        _footerTemplate = new DataTemplate(LoadFooterTemplate);
+        _footerTemplate = new DataTemplate(CreateFooterTemplate);
         collectionView.FooterTemplate = _footerTemplate;
         inputGrid.Add(collectionView, 0, 6);
         Grid.SetColumnSpan(collectionView, 4);
@@ -298,7 +298,7 @@ public partial class Arzneibuch : ContentPage
         }
     };
 
-    private object LoadHeaderTemplate()
+    private object CreateHeaderTemplate()
     {
         var grid = CreateListGrid();
         grid.BackgroundColor = (Color)GetResource("Primary");
@@ -315,7 +315,7 @@ public partial class Arzneibuch : ContentPage
     }
 
     // One row per animal in Sauenliste; the delete button runs the page's DeleteCommand with the row.
-    private object LoadItemTemplate()
+    private object CreateItemTemplate()
     {
         var grid = CreateListGrid();
         string[] paths = { "Sau", "IdentNr", "LieferOhrm", "GebDat", "Herk" };
@@ -333,7 +333,7 @@ public partial class Arzneibuch : ContentPage
         return grid;
     }
 
-    private object LoadFooterTemplate()
+    private object CreateFooterTemplate()
     {
         var label = new Label { TextColor = Colors.White, BackgroundColor = (Color)GetResource("Primary") };
         label.SetBinding(Label.TextProperty, new Binding("Anzahl"));
@@ -347,7 +347,7 @@ public partial class Arzneibuch : ContentPage
         return Application.Current!.Resources[key];
     }
 
-    private void Button_Clicked_1(object? sender, EventArgs e)
+    private void CloseButton_Clicked(object? sender, EventArgs e)
     {
         // The close button raises Clicked and also runs ArzneiButtonCommand, so this runs
         // alongside the command. Event handler exceptions are shown here instead of escaping to
@@ -356,7 +356,7 @@ public partial class Arzneibuch : ContentPage
         {
             if (BindingContext is ArzneibuchViewModel viewModel)
             {
-                viewModel.OpenOverlayEntry();
+                viewModel.CloseArzneiPopup();
             }
         }
         catch (Exception ex)
@@ -371,7 +371,7 @@ public partial class Arzneibuch : ContentPage
         {
             if (BindingContext is ArzneibuchViewModel viewModel)
             {
-                viewModel.CloseOverlayEntry();
+                viewModel.LoadScannedAnimal();
             }
         }
         catch (Exception ex)
@@ -379,13 +379,13 @@ public partial class Arzneibuch : ContentPage
             HandlerExceptions.Display(ex);
         }
     }
-    private void Button_Clicked(object? sender, EventArgs e)
+    private void ArzneiButton_Clicked(object? sender, EventArgs e)
     {
         try
         {
             if (BindingContext is ArzneibuchViewModel viewModel)
             {
-                viewModel.Button_Click(sender, e);
+                viewModel.OpenArzneiPopup(sender, e);
             }
         }
         catch (Exception ex)

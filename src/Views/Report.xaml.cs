@@ -6,11 +6,11 @@ using zaldeTec.ViewModels;
 namespace zaldeTec.Views;
 
 /// <summary>
-/// ContentPage fürs Module-Report; InitializeComponent is in Report.xaml.sg.cs.
+/// ContentPage fürs Module-Report; InitializeComponent is in Report.InitializeComponent.cs.
 /// </summary>
 public partial class Report : ContentPage
 {
-	private Report @this;
+	private Report page;
 	private DataGridView dataGridViewBelegt;
 	private DataGridView dataGridViewFerkel;
 	private DataGridView dataGridViewAbgesetzt;
@@ -22,9 +22,9 @@ public partial class Report : ContentPage
 	}
 
 	// The template column of each tab offers the next step of the row's sow and its exit.
-	private object LoadDataTemplateBelegt() => CreateButtons(AppResources.Report_Button_Abferkeln, OnAbferkelnClicked);
-	private object LoadDataTemplateFerkel() => CreateButtons(AppResources.Report_Button_Abesetzen, OnAbsetzenClicked);
-	private object LoadDataTemplateAbgesetzt() => CreateButtons(AppResources.Report_Button_Belegen, OnBelegenClicked);
+	private object CreateBelegtButtons() => CreateButtons(AppResources.Report_Button_Abferkeln, OnAbferkelnClicked);
+	private object CreateFerkelButtons() => CreateButtons(AppResources.Report_Button_Abesetzen, OnAbsetzenClicked);
+	private object CreateAbgesetztButtons() => CreateButtons(AppResources.Report_Button_Belegen, OnBelegenClicked);
 
 	private View CreateButtons(string text, EventHandler clicked)
 	{

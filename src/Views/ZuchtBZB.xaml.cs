@@ -16,7 +16,7 @@ public partial class ZuchtBZB : ContentPage
         
         // Testmaske is set after the view model is assigned as BindingContext, so bindings on this
         // page observe the change.
-        _viewModel.Testmaske = "3";
+        _viewModel.Testmaske = ZuchtViewModel.BASIS;
         // The view model raises these events to move focus between named fields without
         // referencing view controls. Each handler only forwards to the matching x:Name element in
         // the XAML.

@@ -17,7 +17,7 @@ public partial class ZuchtLPA : ContentPage
         BindingContext = _viewModel = new ZuchtViewModel();
         // Set right after construction so the view model knows which test form it serves before
         // any input arrives.
-        _viewModel.Testmaske = "4";
+        _viewModel.Testmaske = ZuchtViewModel.LPA;
 
         WireNumpadEnter(TierNr, () => _viewModel.SubmitCommand.Execute(null));
         WireNumpadEnter(Techniker, () => _viewModel.SubmitCommand.Execute(null));

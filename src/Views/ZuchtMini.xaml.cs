@@ -15,7 +15,7 @@ public partial class ZuchtMini : ContentPage
         BindingContext = _viewModel = new ZuchtViewModel();
 
         // The view model gets Testmaske "0" before any input; this page always sets that value.
-        _viewModel.Testmaske = "0";
+        _viewModel.Testmaske = ZuchtViewModel.MINIMAL;
         // The view model raises these events to move focus between named fields, since it has no
         // reference to the controls.
         _viewModel.TierNrFocus += OnTierNrFocus;

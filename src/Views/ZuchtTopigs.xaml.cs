@@ -18,7 +18,7 @@ public partial class ZuchtTopigs : ContentPage
 
 		// Set before any focus event is wired. The value "5" selects the test mask this page is
 		// built for.
-		_viewModel.Testmaske = "5";
+		_viewModel.Testmaske = ZuchtViewModel.TOPIGS;
 
 		//Setzen der Eventhandler für die Fokussierung der Eingabefelder
 		_viewModel.TierNrFocus += OnTierNrFocus;

@@ -20,7 +20,7 @@ public partial class ZuchtVermehrer : ContentPage
         BindingContext = _viewModel = new ZuchtViewModel();
 
         // Selects which test mask the shared view model serves for this page.
-        _viewModel.Testmaske = "2";
+        _viewModel.Testmaske = ZuchtViewModel.VERMEHREER;
 
         // Focus Kommandos
         _viewModel.TierNrFocus += OnTierNrFocus;

@@ -15,7 +15,7 @@ public partial class ZuchtVorab : ContentPage
 
         // Testmaske and testArt are set after construction, so anything the view model derives
         // from them in its constructor cannot see these values.
-        _viewModel.Testmaske = "0";
+        _viewModel.Testmaske = ZuchtViewModel.MINIMAL;
 
         // These handlers let the view model move focus to named controls. The names must match the
         // x:Name entries in the XAML.
@@ -29,7 +29,7 @@ public partial class ZuchtVorab : ContentPage
         _viewModel.AbgeschFocus += OnAbgeschFocus;
         _viewModel.SaveFocus += OnSaveFocus;
 
-        _viewModel.testArt = "vorab";
+        _viewModel.testArt = ZuchtViewModel.VORABTEST;
     }
 
     private void OnTierNrFocus(object sender, EventArgs e)

@@ -42,7 +42,7 @@ public partial class ZuchtBZB : ContentPage
         _viewModel.LbHFocus += OnLbHFocus;
         _viewModel.KuHFocus += OnKuHFocus;
         _viewModel.BemRFocus += OnBemRFocus;
-        _viewModel.BemSFocus += OnbemSFocus;
+        _viewModel.BemSFocus += OnBemSFocus;
         _viewModel.RahHFocus += OnRahHFocus; 
         _viewModel.RahLFocus += OnRahLFocus; 
         _viewModel.SaveFocus += OnSaveFocus;
@@ -210,7 +210,7 @@ public partial class ZuchtBZB : ContentPage
         BemR.Focus();
     }
     
-    private void OnbemSFocus(object? sender, EventArgs e)
+    private void OnBemSFocus(object? sender, EventArgs e)
     {
         BemS.Focus();
     }

@@ -49,7 +49,7 @@ public partial class ZuchtLPA : ContentPage
         _viewModel.LbHFocus += OnLbHFocus;
         _viewModel.KuHFocus += OnKuHFocus;
         _viewModel.BemRFocus += OnBemRFocus;
-        _viewModel.BemSFocus += OnbemSFocus;
+        _viewModel.BemSFocus += OnBemSFocus;
         _viewModel.RahHFocus += OnRahHFocus;
         _viewModel.RahLFocus += OnRahLFocus;
         _viewModel.SaveFocus += OnSaveFocus;
@@ -214,7 +214,7 @@ public partial class ZuchtLPA : ContentPage
         BemR.Focus();
     }
 
-    private void OnbemSFocus(object sender, EventArgs e)
+    private void OnBemSFocus(object sender, EventArgs e)
     {
         BemS.Focus();
     }

@@ -281,7 +281,7 @@ public partial class ZuchtLPA : ContentPage
             if (action == Android.Views.KeyEventActions.Up && repeat == 0)
             {
                 // 160 = KEYCODE_NUMPAD_ENTER, 66 = KEYCODE_ENTER, 23 = KEYCODE_DPAD_CENTER.
-                if ((int)e.KeyCode == 160 || e.KeyCode == Android.Views.Keycode.Enter || e.KeyCode == Android.Views.Keycode.DpadCenter)
+                if (e.KeyCode == Android.Views.Keycode.NumpadEnter || e.KeyCode == Android.Views.Keycode.Enter || e.KeyCode == Android.Views.Keycode.DpadCenter)
                 {
                     // Exceptions from the submit action are swallowed so a failing submit does not
                     // escape the Android key callback.
@@ -301,7 +301,7 @@ public partial class ZuchtLPA : ContentPage
                     e.Handled = false;
                 }
             }
-            else if ((int)e.KeyCode != 160 && e.KeyCode != Android.Views.Keycode.Enter && e.KeyCode != Android.Views.Keycode.DpadCenter)
+            else if (e.KeyCode != Android.Views.Keycode.NumpadEnter && e.KeyCode != Android.Views.Keycode.Enter && e.KeyCode != Android.Views.Keycode.DpadCenter)
             {
                 // Key-down and repeated events of other keys are left unhandled too, so typing
                 // reaches the field. Those of the submit keys stay handled, so the native editor

@@ -79,9 +79,9 @@ public partial class ZuchtVermehrer : ContentPage
         {
             // Diaglog: "notification", "There are unsaved data?", "Yes", "No"
             e.Cancel();
-            bool answer = await DisplayAlert($"{AppResources.MessageBox_Hinweis}",
-                $"{AppResources.MessageBox_Datenvorhanden}",
-                $"{AppResources.MessageBox_Ja}", $"{AppResources.MessageBox_Nein}");
+            bool answer = await DisplayAlert(AppResources.MessageBox_Hinweis,
+                AppResources.MessageBox_Datenvorhanden,
+                AppResources.MessageBox_Ja, AppResources.MessageBox_Nein);
     
             if (answer)
             {

@@ -21,22 +21,19 @@ public partial class Abferkeln : ContentPage
 
     async void VerlusteSpeichern(System.Object sender, System.EventArgs e)
     {
-        // An empty ear tag is passed; the target page gets only the source page and the mode
+        // An empty sow number is passed; the target page gets only the source page and the mode
         // ("Verluste", "Versetzen", "Anomalien").
-        string EarTag = "";
-        await Navigation.PushAsync(new VerlusteVersetzen("Abferkeln", "Verluste", EarTag));
+        await Navigation.PushAsync(new VerlusteVersetzen("Abferkeln", "Verluste", ""));
     }
 
     async void VersetzenSpeichern(System.Object sender, System.EventArgs e)
     {
-        string EarTag = "";
-        await Navigation.PushAsync(new VerlusteVersetzen("Abferkeln", "Versetzen", EarTag));
+        await Navigation.PushAsync(new VerlusteVersetzen("Abferkeln", "Versetzen", ""));
     }
 
     async void AnomalienSpeichern(System.Object sender, System.EventArgs e)
     {
-        string EarTag = "";
-        await Navigation.PushAsync(new VerlusteVersetzen("Abferkeln", "Anomalien", EarTag));
+        await Navigation.PushAsync(new VerlusteVersetzen("Abferkeln", "Anomalien", ""));
     }
 
     async void OnInfoClicked(System.Object sender, System.EventArgs e)

@@ -27,22 +27,19 @@ public partial class Absetzen : ContentPage
 
     async void VerlusteSpeichern(object sender, EventArgs e)
     {
-        // An empty litter string is passed; the target form gets only the source page and the form
+        // An empty sow number is passed; the target form gets only the source page and the form
         // type.
-        string weblitter = "";
-        await Navigation.PushAsync(new VerlusteVersetzen("Absetzen", "Verluste", weblitter));
+        await Navigation.PushAsync(new VerlusteVersetzen("Absetzen", "Verluste", ""));
     }
 
     async void VersetzenSpeichern(object sender, EventArgs e)
     {
-        string weblitter = "";
-        await Navigation.PushAsync(new VerlusteVersetzen("Absetzen", "Versetzen", weblitter));
+        await Navigation.PushAsync(new VerlusteVersetzen("Absetzen", "Versetzen", ""));
     }
 
     async void AnomalienSpeichern(object sender, EventArgs e)
     {
-        string weblitter = "";
-        await Navigation.PushAsync(new VerlusteVersetzen("Absetzen", "Anomalien", weblitter));
+        await Navigation.PushAsync(new VerlusteVersetzen("Absetzen", "Anomalien", ""));
     }
 
     private async void OnInfoClicked(object sender, EventArgs e)

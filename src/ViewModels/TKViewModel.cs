@@ -153,12 +153,12 @@ public partial class TKViewModel : BaseViewModel
 
             // Statuses 1, 2, 4 and 5 stop the lookup before any field is filled, and input stays
             // disabled.
-            if (stammSau.Status_aktuell == 1)   // zuchtläufer
+            if (stammSau.Status_aktuell == (int)Constants.Status.Zuchtlaeufer)   // zuchtläufer
             {
                 Services.MessageBox.FehlerZuchtlaufer(CodeArt, tier_id);
                 return;
             }
-            if (stammSau.Status_aktuell == 2)   // Abgesetzt
+            if (stammSau.Status_aktuell == (int)Constants.Status.abgesetzt)   // Abgesetzt
             {
                 Services.MessageBox.FehlerAbgesetzt(CodeArt, tier_id);
                 return;
@@ -168,7 +168,7 @@ public partial class TKViewModel : BaseViewModel
                 Services.MessageBox.FehlerFerkelfuehrend(CodeArt, tier_id);
                 return;
             }
-            if (stammSau.Status_aktuell == 5)   // ist Abgg
+            if (stammSau.Status_aktuell == (int)Constants.Status.Abgang)   // ist Abgg
             {
                 Services.MessageBox.FehlerAbgang(CodeArt, tier_id);
                 return;
@@ -281,28 +281,28 @@ public partial class TKViewModel : BaseViewModel
         {
             // The codes match the constants at the top of the class; an unknown code falls back to
             // no symptom.
-            if (listBrunst[0].Para6 == "2")
+            if (listBrunst[0].Para6 == OHNE)
             {
                 KeinSymptom = true;
                 Duldung = false;
                 Roetung = false;
                 Belegaktion = false;
             }
-            else if (listBrunst[0].Para6 == "4")
+            else if (listBrunst[0].Para6 == DULDUNG)
             {
                 KeinSymptom = false;
                 Duldung = true;
                 Roetung = false;
                 Belegaktion = false;
             }
-            else if (listBrunst[0].Para6 == "3")
+            else if (listBrunst[0].Para6 == ROETUNG)
             {
                 KeinSymptom = false;
                 Duldung = false;
                 Roetung = true;
                 Belegaktion = false;
             }
-            else if (listBrunst[0].Para6 == "5")
+            else if (listBrunst[0].Para6 == BELEGAKTION)
             {
                 KeinSymptom = false;
                 Duldung = false;
@@ -340,7 +340,7 @@ public partial class TKViewModel : BaseViewModel
         var list = vorgaengeDatabase.QueryAsync<Models.valtedor_vorgaenge>("DELETE from valtedor_vorgaenge WHERE Para4='" + _DsaId +
             "' AND Para1='brunst' AND Para5='"+ SqlText(Kontrolldatum)+"'");
 
-        string symptom_gefunden = "1";
+        string symptom_gefunden = DEFAULT;
         // The first checked flag wins, in the order no symptom, Duldung, Rötung, Belegaktion; with
         // none checked, DEFAULT ("1") is stored.
         if (KeinSymptom) symptom_gefunden = OHNE;

@@ -884,7 +884,7 @@ public partial class AbferkelnViewModel : BaseViewModel
         vorgang.Para10 = SelectedKommentar2.Split("-")[0].Trim();
         vorgang.Para11 = Bemerkung;
 
-        int id = vorgaengeDatabase.SaveItemAsync(vorgang);
+        vorgaengeDatabase.SaveItemAsync(vorgang);
         
         //--> Abgang - Verluste
         if(aAbgang.Count > 0){
@@ -923,7 +923,7 @@ public partial class AbferkelnViewModel : BaseViewModel
                 vorgangVerluste.Para23 = itemsVerluste.Count > 9 ? itemsVerluste[9][1] : "";
                 vorgangVerluste.Para24 = itemsVerluste.Count > 9 ? itemsVerluste[9][3] : "";
                 
-                id = vorgaengeDatabase.SaveItemAsync(vorgangVerluste);      
+                vorgaengeDatabase.SaveItemAsync(vorgangVerluste);      
             }
         //<-- Abgang - Vertluste
 
@@ -957,7 +957,7 @@ public partial class AbferkelnViewModel : BaseViewModel
                 vorgangVersetzen.Para23 = itemsVersetzen.Count > 9 ? itemsVersetzen[9][1] : "";
                 vorgangVersetzen.Para24 = itemsVersetzen.Count > 9 ? itemsVersetzen[9][3] : "";
                 
-                id = vorgaengeDatabase.SaveItemAsync(vorgangVersetzen);
+                vorgaengeDatabase.SaveItemAsync(vorgangVersetzen);
             }
         //<-- Abgang - Versetzen
 
@@ -991,7 +991,7 @@ public partial class AbferkelnViewModel : BaseViewModel
                 vorgangAnomalien.Para23 = itemsAnomalien.Count > 9 ? itemsAnomalien[9][1] : "";
                 vorgangAnomalien.Para24 = itemsAnomalien.Count > 9 ? itemsAnomalien[9][3] : "";
                 
-                id = vorgaengeDatabase.SaveItemAsync(vorgangAnomalien);
+                vorgaengeDatabase.SaveItemAsync(vorgangAnomalien);
             }
             //<-- Abgang - Anomalien
         }

@@ -337,7 +337,7 @@ public partial class TKViewModel : BaseViewModel
         Console.WriteLine("Speichern");
         Models.valtedor_vorgaenge vorgaenge = new Models.valtedor_vorgaenge();
         // Löschen event vorhandene Einträge
-        var list = vorgaengeDatabase.QueryAsync<Models.valtedor_vorgaenge>("DELETE from valtedor_vorgaenge WHERE Para4='" + _DsaId +
+        vorgaengeDatabase.QueryAsync<Models.valtedor_vorgaenge>("DELETE from valtedor_vorgaenge WHERE Para4='" + _DsaId +
             "' AND Para1='brunst' AND Para5='"+ SqlText(Kontrolldatum)+"'");
 
         string symptom_gefunden = DEFAULT;
@@ -363,7 +363,7 @@ public partial class TKViewModel : BaseViewModel
         vorgaenge.Para5 = kontrollDatum.ToString("dd.MM.yyyy");
         vorgaenge.Para6 = symptom_gefunden;
 
-        int ret1 = vorgaengeDatabase.SaveItemAsync(vorgaenge);
+        vorgaengeDatabase.SaveItemAsync(vorgaenge);
 
         felderLeeren();
 
@@ -380,7 +380,7 @@ public partial class TKViewModel : BaseViewModel
         Console.WriteLine("Speichern");
         Models.valtedor_vorgaenge vorgaenge = new Models.valtedor_vorgaenge();
         // Löschen event vorhandene Einträge
-        var list = vorgaengeDatabase.QueryAsync<Models.valtedor_vorgaenge>("DELETE from valtedor_vorgaenge WHERE Para4='" + _DsaId +
+        vorgaengeDatabase.QueryAsync<Models.valtedor_vorgaenge>("DELETE from valtedor_vorgaenge WHERE Para4='" + _DsaId +
             "' AND Para1='TK_Kontrolle' AND Para5='"+ SqlText(Kontrolldatum)+"'");
 
         string kontrolle_ergebnis = "";
@@ -402,7 +402,7 @@ public partial class TKViewModel : BaseViewModel
         vorgaenge.Para5 = kontrollDatum.ToString("dd.MM.yyyy");
         vorgaenge.Para6 = kontrolle_ergebnis;
 
-        int ret1 = vorgaengeDatabase.SaveItemAsync(vorgaenge);
+        vorgaengeDatabase.SaveItemAsync(vorgaenge);
 
         felderLeeren();
 

@@ -236,15 +236,15 @@ public partial class AbferkelnViewModel : BaseViewModel
                 }
                 if(abf.WKom1.Length > 0)
                 {
-                    SelectedKommentar1 = abf.WKom1.ToString();
+                    SelectedKommentar1 = abf.WKom1;
                 }
                 if(abf.WKom2.Length > 0)
                 {
-                    SelectedKommentar2 = abf.WKom2.ToString();
+                    SelectedKommentar2 = abf.WKom2;
                 }
                 if(abf.WBem.Length > 0)
                 {
-                    Bemerkung = abf.WBem.ToString();
+                    Bemerkung = abf.WBem;
                 }
             }
         
@@ -512,53 +512,53 @@ public partial class AbferkelnViewModel : BaseViewModel
             {
                 if(item.Para5.Trim().Length > 0 && item.Para5.Trim() != "0"){
                     abgangEintragen("Versetzen", item.Para5, 
-                        Convert.ToString(item.Para6), 
-                        Convert.ToString(item.Para6), "", false);
+                        item.Para6, 
+                        item.Para6, "", false);
                 }
                 if(item.Para7.Trim().Length > 0 && item.Para7.Trim() != "0"){
                     abgangEintragen("Versetzen", item.Para7, 
-                        Convert.ToString(item.Para8), 
-                        Convert.ToString(item.Para8), "", false);
+                        item.Para8, 
+                        item.Para8, "", false);
                 }
                 if(item.Para9.Trim().Length > 0 && item.Para9.Trim() != "0"){
                     abgangEintragen("Versetzen", item.Para9, 
-                        Convert.ToString(item.Para10), 
-                        Convert.ToString(item.Para10), "", false);
+                        item.Para10, 
+                        item.Para10, "", false);
                 }
                 if(item.Para11.Trim().Length > 0 && item.Para11.Trim() != "0"){
                     abgangEintragen("Versetzen", item.Para11, 
-                        Convert.ToString(item.Para12), 
-                        Convert.ToString(item.Para12), "", false);
+                        item.Para12, 
+                        item.Para12, "", false);
                 }
                 if(item.Para13.Trim().Length > 0 && item.Para13.Trim() != "0"){
                     abgangEintragen("Versetzen", item.Para13, 
-                        Convert.ToString(item.Para14), 
-                        Convert.ToString(item.Para14), "", false);
+                        item.Para14, 
+                        item.Para14, "", false);
                 }
                 if(item.Para15.Trim().Length > 0 && item.Para15.Trim() != "0"){
                     abgangEintragen("Versetzen", item.Para15, 
-                        Convert.ToString(item.Para16), 
-                        Convert.ToString(item.Para16), "", false);
+                        item.Para16, 
+                        item.Para16, "", false);
                 }
                 if(item.Para17.Trim().Length > 0 && item.Para17.Trim() != "0"){
                     abgangEintragen("Versetzen", item.Para17, 
-                        Convert.ToString(item.Para18), 
-                        Convert.ToString(item.Para18), "", false);
+                        item.Para18, 
+                        item.Para18, "", false);
                 }
                 if(item.Para19.Trim().Length > 0 && item.Para19.Trim() != "0"){
                     abgangEintragen("Versetzen", item.Para19, 
-                        Convert.ToString(item.Para20), 
-                        Convert.ToString(item.Para20), "", false);
+                        item.Para20, 
+                        item.Para20, "", false);
                 }
                 if(item.Para21.Trim().Length > 0 && item.Para21.Trim() != "0"){
                     abgangEintragen("Versetzen", item.Para21, 
-                        Convert.ToString(item.Para22), 
-                        Convert.ToString(item.Para22), "", false);
+                        item.Para22, 
+                        item.Para22, "", false);
                 }
                 if(item.Para23 != null && item.Para23.Trim().Length > 0 && item.Para23.Trim() != "0"){
                     abgangEintragen("Versetzen", item.Para23, 
-                        Convert.ToString(item.Para24), 
-                        Convert.ToString(item.Para24), "", false);
+                        item.Para24, 
+                        item.Para24, "", false);
                 }
             }
         }

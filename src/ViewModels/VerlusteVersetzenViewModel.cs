@@ -388,7 +388,7 @@ public partial class VerlusteVersetzenViewModel : BaseViewModel
         // anything other than "True"/"False".
         for (int i = aAbgang.Count - 1; i > -1; i--)
         {
-            if (aAbgang[i][0].ToString().Trim().ToLower() == sTarget.Trim().ToLower() && Convert.ToBoolean(aAbgang[i][5]))
+            if (aAbgang[i][0].Trim().ToLower() == sTarget.Trim().ToLower() && Convert.ToBoolean(aAbgang[i][5]))
             {
                 aAbgang.RemoveAt(i);
             }
@@ -474,20 +474,20 @@ public partial class VerlusteVersetzenViewModel : BaseViewModel
         if (autoCompleteTextViewAnzahl.Length > 0 && EnabledFerkel == "True")
         {
             row[0] = sTarget;
-            row[1] = autoCompleteTextViewAnzahl.ToString();
+            row[1] = autoCompleteTextViewAnzahl;
             if (sTarget == "Verluste")
             {
                 // After normalising, Split gives the code in [0] and the text, hyphens included,
                 // in [1]. For an unparsable reason, " - " yields empty strings for both.
                 autoCompleteTextViewGrund = datenPrüfen(autoCompleteTextViewGrund);
-                row[2] = autoCompleteTextViewGrund.Split("-", 2)[1].ToString().Trim();
-                row[3] = autoCompleteTextViewGrund.Split("-")[0].ToString().Trim();
+                row[2] = autoCompleteTextViewGrund.Split("-", 2)[1].Trim();
+                row[3] = autoCompleteTextViewGrund.Split("-")[0].Trim();
             }
             else if (sTarget == "Anomalien")
             {
                 autoCompleteTextViewGrund = datenPrüfen(autoCompleteTextViewGrund);
-                row[2] = autoCompleteTextViewGrund.Split("-", 2)[1].ToString().Trim();
-                row[3] = autoCompleteTextViewGrund.Split("-")[0].ToString().Trim();
+                row[2] = autoCompleteTextViewGrund.Split("-", 2)[1].Trim();
+                row[3] = autoCompleteTextViewGrund.Split("-")[0].Trim();
             }
             else if (sTarget == "Versetzen")
             {

@@ -467,34 +467,34 @@ public partial class VerlusteVersetzenViewModel : BaseViewModel
     /// Appends a row only when a count was entered and the field is editable. Locked fields are
     /// skipped because their rows were kept during the save.
     /// </summary>
-    async void datenInGridSpeichern(string autoCompleteTextViewAnzahl, string autoCompleteTextViewGrund, string EnabledFerkel)
+    async void datenInGridSpeichern(string sAnzahl, string sGrund, string EnabledFerkel)
     {
         string[] row = new string[6];
 
-        if (autoCompleteTextViewAnzahl.Length > 0 && EnabledFerkel == "True")
+        if (sAnzahl.Length > 0 && EnabledFerkel == "True")
         {
             row[0] = sTarget;
-            row[1] = autoCompleteTextViewAnzahl;
+            row[1] = sAnzahl;
             if (sTarget == "Verluste")
             {
                 // After normalising, Split gives the code in [0] and the text, hyphens included,
                 // in [1]. For an unparsable reason, " - " yields empty strings for both.
-                autoCompleteTextViewGrund = datenPrüfen(autoCompleteTextViewGrund);
-                row[2] = autoCompleteTextViewGrund.Split("-", 2)[1].Trim();
-                row[3] = autoCompleteTextViewGrund.Split("-")[0].Trim();
+                sGrund = datenPrüfen(sGrund);
+                row[2] = sGrund.Split("-", 2)[1].Trim();
+                row[3] = sGrund.Split("-")[0].Trim();
             }
             else if (sTarget == "Anomalien")
             {
-                autoCompleteTextViewGrund = datenPrüfen(autoCompleteTextViewGrund);
-                row[2] = autoCompleteTextViewGrund.Split("-", 2)[1].Trim();
-                row[3] = autoCompleteTextViewGrund.Split("-")[0].Trim();
+                sGrund = datenPrüfen(sGrund);
+                row[2] = sGrund.Split("-", 2)[1].Trim();
+                row[3] = sGrund.Split("-")[0].Trim();
             }
             else if (sTarget == "Versetzen")
             {
                 // For Versetzen the reason field holds a sow number. It is stored as typed, with
                 // its DsaId looked up via the "Saunummer" key.
-                int iDsaIdx = Tier.GetDsaId(autoCompleteTextViewGrund, "Saunummer");
-                row[2] = autoCompleteTextViewGrund;
+                int iDsaIdx = Tier.GetDsaId(sGrund, "Saunummer");
+                row[2] = sGrund;
                 row[3] = iDsaIdx.ToString();
             }
             // Item [5] records the field's enabled state, which is always "True" at this point.

@@ -329,7 +329,7 @@ namespace zaldeTec.ViewModels
             vorgaenge.Para2 = DateTime.Now.ToString("dd.MM.yyyy HH:mm:ss");
             vorgaenge.Para3 = _DsaId.ToString();
             // Para4 is "3" for a preliminary test and "1" for every other value of testArt.
-            vorgaenge.Para4 = (testArt == VORABTEST) ? "3" : "1"; ;
+            vorgaenge.Para4 = (testArt == VORABTEST) ? "3" : "1";
             vorgaenge.Para5 = Testdatum;
             // Only the code part before the first "-" is stored. "17 - Name" becomes "17", and an
             // empty selection stays "".
@@ -514,18 +514,17 @@ namespace zaldeTec.ViewModels
                 // leaves the field empty.
                 if (VKOhrm.Trim().Length == 0)
                 {
-                    int lastUvw = 0;
-                    String stringLastUvw = TabViewEinstellungModel.letzteVKOhrm;
-                    if (Int32.TryParse(TabViewEinstellungModel.letzteVKOhrm, out lastUvw))
+                    int lastVKOhrm = 0;
+                    if (Int32.TryParse(TabViewEinstellungModel.letzteVKOhrm, out lastVKOhrm))
                     {
                         if (Boolean.Parse(TabViewEinstellungModel.VKAuto))
                         {
-                            VKOhrm = (lastUvw + 1).ToString();
+                            VKOhrm = (lastVKOhrm + 1).ToString();
 
                         }
                         else
                         {
-                            VKOhrm = lastUvw.ToString();
+                            VKOhrm = lastVKOhrm.ToString();
                         }
                     }
                 }

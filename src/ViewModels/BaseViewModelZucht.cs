@@ -49,7 +49,7 @@ namespace zaldeTec.ViewModels
             TierItemsZucht = Tier.GetTierListZucht(TierArtItemsZucht[value].Name);
 
             var Einstellung = new TabViewEinstellungModel();
-            Einstellung.saveEinstellung("SelectBoxTierArtZucht", TierArtItemsZucht[value].Name);
+            Einstellung.saveEinstellung(TabViewEinstellungModel.DB_SelectBoxTierArtZucht, TierArtItemsZucht[value].Name);
             TabViewEinstellungModel.SelectBoxTierArtZucht = TierArtItemsZucht[value].Name;
         }
     }

@@ -383,7 +383,7 @@ namespace zaldeTec.ViewModels
             if (VKOhrm.Trim().Length > 0)
             {
                 TabViewEinstellungModel einstellung = new TabViewEinstellungModel();
-                einstellung.saveEinstellung("letzteVKOhrm", VKOhrm);
+                einstellung.saveEinstellung(TabViewEinstellungModel.DB_letzteVKOhrm, VKOhrm);
                 TabViewEinstellungModel.letzteVKOhrm = VKOhrm;
             }
 

@@ -377,7 +377,7 @@ namespace zaldeTec.ViewModels
             vorgaenge.Para45 = Bemerkung; // Bemerkung
             vorgaenge.Para46 = ""; // MutterSchwein
 
-            int result = vorgaengeDatabase.SaveItemAsync(vorgaenge);
+            vorgaengeDatabase.SaveItemAsync(vorgaenge);
 
             // UVW merken
             if (VKOhrm.Trim().Length > 0)

@@ -16,7 +16,7 @@ public partial class ZuchtBZB : ContentPage
         
         // Testmaske is set after the view model is assigned as BindingContext, so bindings on this
         // page observe the change.
-        _viewModel.Testmaske = "3";
+        _viewModel.Testmaske = ZuchtViewModel.BASIS;
         // The view model raises these events to move focus between named fields without
         // referencing view controls. Each handler only forwards to the matching x:Name element in
         // the XAML.
@@ -42,7 +42,7 @@ public partial class ZuchtBZB : ContentPage
         _viewModel.LbHFocus += OnLbHFocus;
         _viewModel.KuHFocus += OnKuHFocus;
         _viewModel.BemRFocus += OnBemRFocus;
-        _viewModel.BemSFocus += OnbemSFocus;
+        _viewModel.BemSFocus += OnBemSFocus;
         _viewModel.RahHFocus += OnRahHFocus; 
         _viewModel.RahLFocus += OnRahLFocus; 
         _viewModel.SaveFocus += OnSaveFocus;
@@ -210,7 +210,7 @@ public partial class ZuchtBZB : ContentPage
         BemR.Focus();
     }
     
-    private void OnbemSFocus(object? sender, EventArgs e)
+    private void OnBemSFocus(object? sender, EventArgs e)
     {
         BemS.Focus();
     }

@@ -17,7 +17,7 @@ public partial class ZuchtLPA : ContentPage
         BindingContext = _viewModel = new ZuchtViewModel();
         // Set right after construction so the view model knows which test form it serves before
         // any input arrives.
-        _viewModel.Testmaske = "4";
+        _viewModel.Testmaske = ZuchtViewModel.LPA;
 
         WireNumpadEnter(TierNr, () => _viewModel.SubmitCommand.Execute(null));
         WireNumpadEnter(Techniker, () => _viewModel.SubmitCommand.Execute(null));
@@ -49,7 +49,7 @@ public partial class ZuchtLPA : ContentPage
         _viewModel.LbHFocus += OnLbHFocus;
         _viewModel.KuHFocus += OnKuHFocus;
         _viewModel.BemRFocus += OnBemRFocus;
-        _viewModel.BemSFocus += OnbemSFocus;
+        _viewModel.BemSFocus += OnBemSFocus;
         _viewModel.RahHFocus += OnRahHFocus;
         _viewModel.RahLFocus += OnRahLFocus;
         _viewModel.SaveFocus += OnSaveFocus;
@@ -214,7 +214,7 @@ public partial class ZuchtLPA : ContentPage
         BemR.Focus();
     }
 
-    private void OnbemSFocus(object sender, EventArgs e)
+    private void OnBemSFocus(object sender, EventArgs e)
     {
         BemS.Focus();
     }
@@ -281,7 +281,7 @@ public partial class ZuchtLPA : ContentPage
             if (action == Android.Views.KeyEventActions.Up && repeat == 0)
             {
                 // 160 = KEYCODE_NUMPAD_ENTER, 66 = KEYCODE_ENTER, 23 = KEYCODE_DPAD_CENTER.
-                if ((int)e.KeyCode == 160 || e.KeyCode == Android.Views.Keycode.Enter || e.KeyCode == Android.Views.Keycode.DpadCenter)
+                if (e.KeyCode == Android.Views.Keycode.NumpadEnter || e.KeyCode == Android.Views.Keycode.Enter || e.KeyCode == Android.Views.Keycode.DpadCenter)
                 {
                     // Exceptions from the submit action are swallowed so a failing submit does not
                     // escape the Android key callback.
@@ -301,7 +301,7 @@ public partial class ZuchtLPA : ContentPage
                     e.Handled = false;
                 }
             }
-            else if ((int)e.KeyCode != 160 && e.KeyCode != Android.Views.Keycode.Enter && e.KeyCode != Android.Views.Keycode.DpadCenter)
+            else if (e.KeyCode != Android.Views.Keycode.NumpadEnter && e.KeyCode != Android.Views.Keycode.Enter && e.KeyCode != Android.Views.Keycode.DpadCenter)
             {
                 // Key-down and repeated events of other keys are left unhandled too, so typing
                 // reaches the field. Those of the submit keys stay handled, so the native editor

@@ -20,7 +20,7 @@ public partial class ZuchtVermehrer : ContentPage
         BindingContext = _viewModel = new ZuchtViewModel();
 
         // Selects which test mask the shared view model serves for this page.
-        _viewModel.Testmaske = "2";
+        _viewModel.Testmaske = ZuchtViewModel.VERMEHREER;
 
         // Focus Kommandos
         _viewModel.TierNrFocus += OnTierNrFocus;
@@ -79,9 +79,9 @@ public partial class ZuchtVermehrer : ContentPage
         {
             // Diaglog: "notification", "There are unsaved data?", "Yes", "No"
             e.Cancel();
-            bool answer = await DisplayAlert($"{AppResources.MessageBox_Hinweis}",
-                $"{AppResources.MessageBox_Datenvorhanden}",
-                $"{AppResources.MessageBox_Ja}", $"{AppResources.MessageBox_Nein}");
+            bool answer = await DisplayAlert(AppResources.MessageBox_Hinweis,
+                AppResources.MessageBox_Datenvorhanden,
+                AppResources.MessageBox_Ja, AppResources.MessageBox_Nein);
     
             if (answer)
             {
